@@ -1,0 +1,25 @@
+using System.ComponentModel;
+using System.Globalization;
+using System.Runtime.InteropServices;
+
+namespace ObroVik.Design
+{
+    /// <summary>
+    /// Shows a function collection as the fixed label "(Functions)" in the property grid.
+    /// </summary>
+    [ComVisible(false)]
+    public class OBDELIXExcelFunctionCollectionConverter : CollectionConverter
+    {
+        public OBDELIXExcelFunctionCollectionConverter() : base() { }
+
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, System.Type destinationType)
+        {
+            // Only an ICollection shown as a string gets the label. Everything else goes to the
+            // base.
+            if (destinationType == typeof(string) && value is System.Collections.ICollection)
+                return "(Functions)";
+            else
+                return base.ConvertTo(context, culture, value, destinationType);
+        }
+    }
+}
