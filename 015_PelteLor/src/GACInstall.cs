@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Security;
+using ObroVik.ToolbarControls;
 
 namespace PelteLor
 {

@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Globalization;
+using System.Reflection;
+using System.Runtime.InteropServices;
 
 namespace PelteLor
 {
@@ -50,6 +53,113 @@ namespace PelteLor
 		}
 
 		public static bool AddinInstallationCanceled = false;
+
+		/// <summary>
+		/// The proxy most recently created for a generated server type.
+		/// </summary>
+		public static MarshalByRefObject CurrentProxy = null;
+
+		/// <summary>
+		/// Releases a runtime-callable wrapper. A managed object (or null) holds no COM
+		/// reference, so nothing is released and 0 comes back.
+		/// </summary>
+		public static int ReleaseComObject(object obj)
+		{
+			if (obj != null && Marshal.IsComObject(obj))
+				return Marshal.ReleaseComObject(obj);
+			return 0;
+		}
+
+		/// <summary>
+		/// Position of the host among its enum's public static fields, the row of the host
+		/// tables where row 0 is "(None)".
+		/// </summary>
+		public static int IndexOfApp(Enum host)
+		{
+			FieldInfo[] fields = host.GetType().GetFields(BindingFlags.Static | BindingFlags.Public);
+			return Array.IndexOf(fields, host.GetType().GetField(host.ToString(), BindingFlags.Static | BindingFlags.Public));
+		}
+
+		/// <summary>
+		/// The version-independent ProgID of a host application, by its OBDELIXOfficeHostApp name.
+		/// </summary>
+		public static string GetHostProgID(Enum host)
+		{
+			switch (host.ToString())
+			{
+				case "ohaExcel": return "Excel.Application";
+				case "ohaWord": return "Word.Application";
+				case "ohaOutlook": return "Outlook.Application";
+				case "ohaPowerPoint": return "PowerPoint.Application";
+				case "ohaAccess": return "Access.Application";
+				case "ohaProject": return "MSProject.Application";
+				case "ohaFrontPage": return "FrontPage.Application";
+				case "ohaMapPoint": return "MapPoint.Application";
+				case "ohaVisio": return "Visio.InvisibleApp";
+				case "ohaPublisher": return "Publisher.Application";
+				case "ohaInfoPath": return "InfoPath.Application";
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A host is installed when its ProgID is registered. Where the runtime has no COM
+		/// activation, the ProgID's CLSID key, which the activation reads, is looked up instead.
+		/// </summary>
+		public static bool IsHostAppInstalled(Enum host)
+		{
+			string progID = GetHostProgID(host);
+			if (progID == null) return false;
+			try
+			{
+				return Type.GetTypeFromProgID(progID, false) != null;
+			}
+			catch (NotImplementedException)
+			{
+				using (OBDELIXRegistry key = OBDELIXRegistry.ClassesRoot.OpenKey(progID + @"\CLSID", false))
+					return key.CurrentKey != null && key.CurrentKey.GetValue(string.Empty) != null;
+			}
+		}
+
+		/// <summary>
+		/// Resolves a host's COM class (its CLSID) to the executable registered as its
+		/// LocalServer32, without the quotes and switches that may follow the path.
+		/// </summary>
+		public static bool IsHostInstalled(string clsid, ref string path)
+		{
+			using (OBDELIXRegistry key = OBDELIXRegistry.ClassesRoot.OpenKey(@"CLSID\" + clsid + @"\LocalServer32", false))
+			{
+				string server = key.CurrentKey == null ? null : key.CurrentKey.GetValue(string.Empty) as string;
+				if (string.IsNullOrEmpty(server)) return false;
+				server = server.Trim();
+				if (server.StartsWith("\""))
+					server = server.Substring(1, server.IndexOf('"', 1) - 1);
+				else
+				{
+					int exe = IndexOfOBDELIXString(server, ".exe");
+					if (exe > 0) server = server.Substring(0, exe + 4);
+				}
+				path = server;
+				return true;
+			}
+		}
+
+		/// <summary>
+		/// Major versions (8 = Excel 97 ... 16) of the Excel installations that registered their
+		/// install root.
+		/// </summary>
+		public static ArrayList GetInstalledExcelVersions()
+		{
+			ArrayList versions = new ArrayList();
+			for (int version = 8; version <= 16; version++)
+			{
+				using (OBDELIXRegistry key = OBDELIXRegistry.LocalMachine.OpenKey(string.Format(@"SOFTWARE\Microsoft\Office\{0}.0\Excel\InstallRoot", version), false))
+				{
+					if (key.CurrentKey != null) versions.Add(version);
+				}
+			}
+			return versions;
+		}
 
 	} //class Globals
 } //namespace PelteLor

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Reflection;
 using System.IO;
+using ObroVik.ToolbarControls;
 
 namespace PelteLor
 {
