@@ -9,4 +9,10 @@ scratch="$(mktemp -d)"
 trap 'rm -rf "$scratch"' EXIT
 mkdir -p "$scratch/home" "$scratch/machine"
 HOME="$scratch/home" MONO_REGISTRY_PATH="$scratch/machine" MONO_IOMAP=all \
-  xvfb-run -a mono "$runner" bin/Release/ObroVik.Tests.dll -noshadow -parallel none
+  xvfb-run -a mono "$runner" bin/Release/ObroVik.Tests.dll -noshadow -parallel none \
+  -xml "$scratch/results.xml" "$@"
+python3 - "$scratch/results.xml" <<'PY'
+import sys, xml.etree.ElementTree as ET
+a = ET.parse(sys.argv[1]).getroot().find("assembly")
+print(f"{a.get('passed')} passed, {a.get('failed')} failed, {a.get('skipped')} skipped")
+PY
