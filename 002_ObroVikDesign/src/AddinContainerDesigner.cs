@@ -761,6 +761,20 @@ namespace ObroVik.Design
 			}
 		}
 
+		/// <summary>
+		/// A new Ribbons value on a ribbon component that holds controls is passed down to every
+		/// control below it.
+		/// </summary>
+		protected virtual void ComponentPropertyChanged(object sender, ComponentChangedEventArgs e)
+		{
+			if (e.Member != null && e.Member.Name == "Ribbons" && e.NewValue is OBDELIXRibbons)
+			{
+				PropertyDescriptor controls = TypeDescriptor.GetProperties(e.Component)["Controls"];
+				if (controls != null && controls.GetValue(e.Component) is OBDELIXRibbonControlCollection)
+					this.UpdateRibbonsProperty((OBDELIXRibbonControlCollection)controls.GetValue(e.Component), (OBDELIXRibbons)e.NewValue);
+			}
+		}
+
 		protected virtual void ComponentRemoving(object sender, ComponentEventArgs e)
 		{
 			// When an image list leaves the container, each button or ribbon component that points

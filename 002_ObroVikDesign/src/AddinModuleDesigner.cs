@@ -2758,6 +2758,20 @@ namespace ObroVik.Design
 		}
 
 		/// <summary>
+		/// A new Ribbons value on a ribbon component that holds controls is passed down to every
+		/// control below it.
+		/// </summary>
+		protected virtual void ComponentPropertyChanged(object sender, ComponentChangedEventArgs e)
+		{
+			if (e.Member != null && e.Member.Name == "Ribbons" && e.NewValue is MSO.OBDELIXRibbons)
+			{
+				PropertyDescriptor controls = TypeDescriptor.GetProperties(e.Component)["Controls"];
+				if (controls != null && controls.GetValue(e.Component) is MSO.OBDELIXRibbonControlCollection)
+					UpdateRibbonsProperty((MSO.OBDELIXRibbonControlCollection)controls.GetValue(e.Component), (MSO.OBDELIXRibbons)e.NewValue);
+			}
+		}
+
+		/// <summary>
 		/// When an image list is removed, clears references to it from command bar buttons,
 		/// advanced controls and ribbon components; items using the module's own image list lose
 		/// their image index.

@@ -748,7 +748,7 @@ public class XLLModuleDesigner : ComponentDocumentDesigner
 					ISelectionService iSelection = this.GetService(typeof(ISelectionService)) as ISelectionService;
 					if (iSelection != null)
 						iSelection.SetSelectedComponents(new IComponent[] {holder});
-					((holder as OBDELIXExcelFunctionCategory).CategoryName = holder.Site.Name);
+					(holder as OBDELIXExcelFunctionCategory).CategoryName = holder.Site.Name;
 				}
 			}
 		}

@@ -1,3 +1,4 @@
+using OutlookNativeObjectClasses = ObroVik.MSO.OBDELIXAddinModule.OutlookNativeObjectClasses;
 using System;
 using System.Runtime.InteropServices;
 

@@ -293,9 +293,9 @@ namespace ObroVik.MSO {
 
 				// Handlers run before the components are collected, so they can still change the
 				// components or their Ribbons flags.
-				if (ai !=  null) {
+				if (ribbonBeforeCreateHandler !=  null) {
 					try {
-						ai(this, RibbonID);
+						ribbonBeforeCreateHandler(this, RibbonID);
 					} catch(Exception ex) {
 						DoError(this, OBDELIXExternalException.Wrap(ex));
 					}
@@ -468,12 +468,12 @@ namespace ObroVik.MSO {
 
 				// The markup is decoded as ASCII, matching the encoding given to the writer.
 				result = Encoding.ASCII.GetString((xmlData.BaseStream as MemoryStream).ToArray());
-				if (aj !=  null) {
+				if (ribbonBeforeLoadHandler !=  null) {
 					try {
 						// Handlers can replace the markup through ev.Xml. If a handler throws,
 						// result keeps the value built above.
 						OBDELIXRibbonBeforeLoadEventArgs ev = new OBDELIXRibbonBeforeLoadEventArgs(RibbonID, result);
-						aj(this, ev);
+						ribbonBeforeLoadHandler(this, ev);
 						result = ev.Xml;
 					} catch(Exception ex) {
 						DoError(this, OBDELIXExternalException.Wrap(ex));
@@ -856,9 +856,9 @@ namespace ObroVik.MSO {
 
             ribbonUI = ribbon;
             // Handlers are given the same ribbon that is now held in ribbonUI.
-            if (ak !=  null) {
+            if (ribbonLoadedHandler !=  null) {
                 try {
-                    ak(this, ribbon);
+                    ribbonLoadedHandler(this, ribbon);
                 } catch(Exception ex) {
                     DoError(this, OBDELIXExternalException.Wrap(ex));
                 }

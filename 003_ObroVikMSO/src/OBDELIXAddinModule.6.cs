@@ -60,7 +60,7 @@ namespace ObroVik.MSO {
 	    /// Values match Outlook item class numbers; the names are used as registry subkey names for
 	    /// inspector bar positions.
 	    /// </summary>
-	    private enum OutlookNativeObjectClasses { olMail = 43, olAppointment = 26, olContact = 40, olTask = 48, olUnknown = 0 }
+	    public enum OutlookNativeObjectClasses { olMail = 43, olAppointment = 26, olContact = 40, olTask = 48, olUnknown = 0 }
 
 		/// <summary>
 		/// Builds a backslash-separated path by following Parent while the object still supports
@@ -544,11 +544,11 @@ namespace ObroVik.MSO {
 				    object appObj = null;
 					bool needToStartApplication = true;
 
-					// When neither z nor aa is set, the host is started only if some component
+					// When neither beforeUninstallControlsHandler nor afterUninstallControlsHandler is set, the host is started only if some component
 					// needs it for uninstall: a shortcut manager for Outlook, or for other hosts a
 					// permanent command bar for this host or a built-in control with
 					// DisableStandardAction.
-					if (z == null && aa == null) {
+					if (beforeUninstallControlsHandler == null && afterUninstallControlsHandler == null) {
 						needToStartApplication = false;
 						if (i == (int)OBDELIXOfficeHostApp.ohaOutlook) {
 							foreach (System.ComponentModel.IComponent comp in obdelixComponents.Components) {
@@ -631,9 +631,9 @@ namespace ObroVik.MSO {
 		                if (appObj != null) {
 		                    applicationObject = appObj;
 		                    SetHostApplication();
-		                    if (z != null) {
+		                    if (beforeUninstallControlsHandler != null) {
 		                        try {
-		                            z(this, (OBDELIXOfficeHostApp)i, appObj);
+		                            beforeUninstallControlsHandler(this, (OBDELIXOfficeHostApp)i, appObj);
 		                        }
 		                        catch (Exception ex) {
 		                            DoError(this, ex);
@@ -732,11 +732,11 @@ namespace ObroVik.MSO {
 								}
 		                    }
 		                    finally {
-		                        // Runs even when uninstall fails, so aa always sees the host and a
+		                        // Runs even when uninstall fails, so afterUninstallControlsHandler always sees the host and a
 		                        // host started here is always quit and released.
-		                        if (aa != null) {
+		                        if (afterUninstallControlsHandler != null) {
 		                            try {
-		                                aa(this, (OBDELIXOfficeHostApp)i, appObj);
+		                                afterUninstallControlsHandler(this, (OBDELIXOfficeHostApp)i, appObj);
 		                            }
 		                            catch (Exception ex) {
 		                                DoError(this, ex);

@@ -337,7 +337,7 @@ namespace ObroVik.MSO
 		{
 			// Stored before AddinInitialize fires, so handlers can already read HostApplication.
 			applicationObject = application;
-			this.connectMode = connectMode;
+			this.connectMode = (OBDELIXConnectMode)connectMode;
 			if (addinInitialize != null)
 			{
 				try
@@ -355,6 +355,26 @@ namespace ObroVik.MSO
 
 		void IDTExtensibility2.OnAddInsUpdate(ref Array custom)
 		{
+		}
+
+		/// <summary>
+		/// AddinFinalize fires while HostApplication is still set; the host object is released after it.
+		/// </summary>
+		void IDTExtensibility2.OnDisconnection(Extensibility.ext_DisconnectMode removeMode, ref Array custom)
+		{
+			if (addinFinalize != null)
+			{
+				try
+				{
+					addinFinalize(this, EventArgs.Empty);
+				}
+				catch (Exception exc)
+				{
+					DoError(OBDELIXExternalException.Wrap(exc));
+				}
+			}
+			Globals.ReleaseComObject(applicationObject);
+			applicationObject = null;
 		}
 		
 		void IDTExtensibility2.OnStartupComplete(ref Array custom)

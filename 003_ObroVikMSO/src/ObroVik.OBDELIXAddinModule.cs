@@ -6,12 +6,7 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.Configuration.Install;
 using Microsoft.Win32;
-using ObroVik.LE;
 using ObroVik.MSO;
-using ObroVik.IX;
-using ObroVik.OL;
-using ObroVik.VIO;
-using ObroVik.Graph;
 
 #region restricted by compiler
     #pragma warning disable 0169,0618,0649,1591,8600,8602
@@ -66,9 +61,9 @@ namespace ObroVik.MSO
             this.nativeWindow = new InternalMessaging(this.nativeCaption, this);
             // Only host version 12 reads the Common\Theme value and registers
             // WM_MSO_BROADCASTCHANGE. Every other version keeps the default colour scheme.
-            if (ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
+            if (Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
                 this.WM_MSO_BROADCASTCHANGE =
-                    ObroVik.LE.Win32.RegisterWindowMessage("WM_MSO_BROADCASTCHANGE");
+                    Win32.RegisterWindowMessage("WM_MSO_BROADCASTCHANGE");
                 // Blue is the fallback when the theme key is absent or its value is not 1, 2 or 3.
                 this.msoColorScheme = OfficeColorScheme.Blue;
                 using (OBDELIXRegistry key = OBDELIXRegistry.CurrentUser.OpenKey("Software\\Microsoft\\Office\\12.0\\Common", false)) {
@@ -95,23 +90,23 @@ namespace ObroVik.MSO
             }
             // BeforeAddinInitialize handlers run before Install and before any host events are
             // connected. An exception from a handler is reported and startup carries on.
-            if (this.BeforeAddinInitialize != null) {
-                try { this.BeforeAddinInitialize(this, EventArgs.Empty); }
+            if (this.addinInitializeHandler != null) {
+                try { this.addinInitializeHandler(this, EventArgs.Empty); }
                 catch (Exception error) { this.DoError(this, OBDELIXExternalException.Wrap(error)); }
             }
             try {
-                ObroVik.LE.ConnectionPoint cp =
-                    this.FindSink(ObroVik.LE.Consts.OBDELIXExtensionsID);
+                ConnectionPoint cp =
+                    this.FindSink(Consts.OBDELIXExtensionsID);
                 if (cp != null) {
                     // Each extension sink gets AddinInitialize at the same point as the managed
                     // BeforeAddinInitialize event.
-                    foreach (ObroVik.LE.OBDELIXExtensionsSinkClass sink in cp) {
+                    foreach (OBDELIXExtensionsSinkClass sink in cp) {
                         sink.DoEvent("AddinInitialize", new object[]{this, EventArgs.Empty});
                     }
                 }
             }
             catch (Exception ex) {
-                this.DoError(this, ObroVik.LE.OBDELIXExtensionsException.Wrap(ex, ObroVik.LE.Consts.OBDELIXExtensionsID.ToString("D")));
+                this.DoError(this, OBDELIXExtensionsException.Wrap(ex, Consts.OBDELIXExtensionsID.ToString("D")));
             }
             // Access and MapPoint skip Install. Access starts its polling timer with the
             // current-object state reset, and MapPoint only wires up the first
@@ -135,21 +130,21 @@ namespace ObroVik.MSO
                 }
             } else this.Install();
 
-            if (this.AfterAddinInitialize != null) {
-                try { this.AfterAddinInitialize(this, EventArgs.Empty); }
+            if (this.addinStartupCompleteHandler != null) {
+                try { this.addinStartupCompleteHandler(this, EventArgs.Empty); }
                 catch (Exception error) { this.DoError(this, OBDELIXExternalException.Wrap(error)); }
             }
             try {
-                ObroVik.LE.ConnectionPoint cp =
-                    this.FindSink(ObroVik.LE.Consts.OBDELIXExtensionsID);
+                ConnectionPoint cp =
+                    this.FindSink(Consts.OBDELIXExtensionsID);
                 if (cp != null) {
-                    foreach (ObroVik.LE.OBDELIXExtensionsSinkClass sink in cp) {
+                    foreach (OBDELIXExtensionsSinkClass sink in cp) {
                         sink.DoEvent("AddinStartupComplete", new object[]{this, EventArgs.Empty});
                     }
                 }
             }
             catch (Exception ex) {
-                this.DoError(this, ObroVik.LE.OBDELIXExtensionsException.Wrap(ex, ObroVik.LE.Consts.OBDELIXExtensionsID.ToString("D")));
+                this.DoError(this, OBDELIXExtensionsException.Wrap(ex, Consts.OBDELIXExtensionsID.ToString("D")));
             }
             try {
                 using (OBDELIXRegistry key = OBDELIXRegistry.CurrentUser.OpenKey(GetRegKey(this.applicationType, this.progID), true)) {
@@ -169,11 +164,11 @@ namespace ObroVik.MSO
                     object outlookOther = evtByName["Microsoft Outlook Events"];
                     // Outlook versions 11 and 12 share the newest sink, version 10 has its own,
                     // and any other version gets the base sink.
-                    if (ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "11.") == 0 ||
-                        ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
+                    if (Globals.IndexOfOBDELIXString(this.hostVersion, "11.") == 0 ||
+                        Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
                         this.outlookEvents = new OlApplicationEvents_11_SinkHelper(this, this.hostVersion);
                     }
-                    else if (ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "10.") == 0) {
+                    else if (Globals.IndexOfOBDELIXString(this.hostVersion, "10.") == 0) {
                         this.outlookEvents = new OlApplicationEvents_10_SinkHelper(this, this.hostVersion);
                     }
                     else {
@@ -205,11 +200,11 @@ namespace ObroVik.MSO
                     }
                     break;
                 case OBDELIXOfficeHostApp.ohaWord:
-                    if (ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "11.") == 0 ||
-                        ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
+                    if (Globals.IndexOfOBDELIXString(this.hostVersion, "11.") == 0 ||
+                        Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
                         this.wordEvents = new WordApplicationEvents4_SinkHelper(this);
                     }
-                    else if (ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "10.") == 0) {
+                    else if (Globals.IndexOfOBDELIXString(this.hostVersion, "10.") == 0) {
                         this.wordEvents = new WordApplicationEvents3_SinkHelper(this);
                     }
                     else this.wordEvents = new WordApplicationEvents2_SinkHelper(this);
@@ -220,7 +215,7 @@ namespace ObroVik.MSO
                         try {
                             // ShowWindowsInTaskbar is read only on version 12, and that same
                             // version is the only one that replays WindowActivate below.
-                            if (ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
+                            if (Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
                                 this.showWindowsInTaskbar =
                                     Convert.ToBoolean(this.applicationObject.GetType().InvokeMember("ShowWindowsInTaskbar",
                                     BindingFlags.GetProperty, null, this.applicationObject, null));
@@ -240,7 +235,7 @@ namespace ObroVik.MSO
                                 if (wordsCount > 1) this.wordEvents.DoDocumentOpen(document);
                                 else this.wordEvents.DoNewDocument(document);
 
-                                if (ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
+                                if (Globals.IndexOfOBDELIXString(this.hostVersion, "12.") == 0) {
                                     object window = this.applicationObject.GetType().InvokeMember("ActiveWindow",
                                         BindingFlags.GetProperty, null, this.applicationObject, null);
                                     this.wordEvents.DoWindowActivate(document, window);
@@ -300,7 +295,7 @@ namespace ObroVik.MSO
                 case OBDELIXOfficeHostApp.ohaProject:
                     // Project version 9 uses the original event interface. Every later version
                     // uses ProjectApplicationEvents2.
-                    if (ObroVik.LE.Globals.IndexOfOBDELIXString(this.hostVersion, "9.") == 0) {
+                    if (Globals.IndexOfOBDELIXString(this.hostVersion, "9.") == 0) {
                         this.projectEvents = new ProjectApplicationEvents_SinkHelper(this);
                     } else {
                         this.projectEvents = new ProjectApplicationEvents2_SinkHelper(this);
@@ -360,21 +355,21 @@ namespace ObroVik.MSO
                 // A null first element throws here, because there is no null check before GetType.
                 if (arg1.GetType().IsEnum) this.disconnectMode = (OBDELIXDisconnectMode) arg1;
             }
-            if (this.BeforeAddinBeginShutdown != null) {
-                try { this.BeforeAddinBeginShutdown(this, EventArgs.Empty); }
+            if (this.addinBeginShutdownHandler != null) {
+                try { this.addinBeginShutdownHandler(this, EventArgs.Empty); }
                 catch (Exception error) { this.DoError(this, OBDELIXExternalException.Wrap(error)); }
             }
             try {
-                ObroVik.LE.ConnectionPoint cp =
-                    this.FindSink(ObroVik.LE.Consts.OBDELIXExtensionsID);
+                ConnectionPoint cp =
+                    this.FindSink(Consts.OBDELIXExtensionsID);
                 if (cp != null) {
-                    foreach (ObroVik.LE.OBDELIXExtensionsSinkClass sink in cp) {
+                    foreach (OBDELIXExtensionsSinkClass sink in cp) {
                         sink.DoEvent("AddinBeginShutdown", new object[]{this, EventArgs.Empty});
                     }
                 }
             }
             catch (Exception ex) {
-                this.DoError(this, ObroVik.LE.OBDELIXExtensionsException.Wrap(ex, ObroVik.LE.Consts.OBDELIXExtensionsID.ToString("D")));
+                this.DoError(this, OBDELIXExtensionsException.Wrap(ex, Consts.OBDELIXExtensionsID.ToString("D")));
             }
             if (this.applicationType == OBDELIXOfficeHostApp.ohaMapPoint) {
                 try {
@@ -459,9 +454,9 @@ namespace ObroVik.MSO
         /// </summary>
         internal void DoDisposeContentControl(object sender, OBDELIXTaskPane.OBDELIXCustomTaskPaneInstance instance) {
             try {
-                if (this.BeforeContentControlDispose != null) {
+                if (this.taskPaneBeforeDestroyHandler != null) {
                     (sender as OBDELIXTaskPane).AsCTP.LockUpdates = true;
-                    try { this.BeforeContentControlDispose(sender, instance); }
+                    try { this.taskPaneBeforeDestroyHandler(sender, instance, instance.Control); }
                     catch (Exception error) { this.DoError(this, OBDELIXExternalException.Wrap(error)); }
                 }
             }
@@ -556,10 +551,10 @@ namespace ObroVik.MSO
                         if (!pane.IsTaskPaneAdded(parent)) {
                             OBDELIXTaskPaneCreateEventArgs evtTPCreate =
                                 new OBDELIXTaskPaneCreateEventArgs(false, parent);
-                            if (this.TaskPaneCreate != null) {
+                            if (this.taskPaneBeforeCreateHandler != null) {
                                 try {
                                     pane.AsCTP.LockUpdates = true;
-                                    this.TaskPaneCreate(pane, evtTPCreate);
+                                    this.taskPaneBeforeCreateHandler(pane, evtTPCreate);
                                 }
                                 catch(Exception ex) { this.DoError(this, OBDELIXExternalException.Wrap(ex)); }
                                 finally {(pane as OBDELIXTaskPane).AsCTP.LockUpdates = false;}
@@ -571,20 +566,20 @@ namespace ObroVik.MSO
                                 pane.Connect(ctpFactory.CreateCTP(pane.ControlProgID,
                                 title, (parent == null) ? Type.Missing : parent), (parent == null) ? Type.Missing : parent);
                             if (instance != null) {
-                                if (this.TaskPaneConnect != null) {
+                                if (this.taskPaneAfterCreateHandler != null) {
                                     try {
                                         pane.AsCTP.LockUpdates = true;
-                                        this.TaskPaneConnect(pane, instance, instance.Control);
+                                        this.taskPaneAfterCreateHandler(pane, instance, instance.Control);
                                     }
                                     catch(Exception ex) { this.DoError(this, OBDELIXExternalException.Wrap(ex)); }
                                     finally {(pane as OBDELIXTaskPane).AsCTP.LockUpdates = false;}
                                 }
-                                if (this.TaskPaneShow != null) {
+                                if (this.taskPaneBeforeShowHandler != null) {
                                     try {
                                         pane.AsCTP.LockUpdates = true;
                                         OBDELIXTaskPaneShowEventArgs evtTPShow =
                                             new OBDELIXTaskPaneShowEventArgs(false, instance);
-                                        this.TaskPaneShow(pane, evtTPShow);
+                                        this.taskPaneBeforeShowHandler(pane, evtTPShow);
                                         (instance as OBDELIXTaskPane.IADXCustomTaskPaneInstanceAdapter).Visibility = !evtTPShow.Cancel;
                                     }
                                     catch(Exception ex) { this.DoError(this, OBDELIXExternalException.Wrap(ex)); }
@@ -595,8 +590,8 @@ namespace ObroVik.MSO
                                 // before visibility is checked.
                                 instance = pane[parent];
                                 if (instance != null) {
-                                    if ((instance.Visible) && (this.TaskPaneVisible != null)) {
-                                        try { this.TaskPaneVisible(pane, instance); }
+                                    if ((instance.Visible) && (this.taskPaneAfterShowHandler != null)) {
+                                        try { this.taskPaneAfterShowHandler(pane, instance); }
                                         catch(Exception ex) { this.DoError(this, OBDELIXExternalException.Wrap(ex)); }
                                     }
                                 }

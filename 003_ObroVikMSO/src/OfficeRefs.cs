@@ -6,7 +6,7 @@ namespace ObroVik.MSO
 	/// <summary>
 	/// Delegate for CommandBarButton Click event handler. 
 	/// </summary>
-	internal delegate void _CommandBarButtonEvents_ClickEventHandler([System.Runtime.InteropServices.In, System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] ICommandBarButton Ctrl, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.Out] ref bool CancelDefault);
+	public delegate void _CommandBarButtonEvents_ClickEventHandler([System.Runtime.InteropServices.In, System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] ICommandBarButton Ctrl, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.Out] ref bool CancelDefault);
 	
 	#endregion
 
@@ -15,7 +15,7 @@ namespace ObroVik.MSO
 	/// <summary>
 	/// Delegate for CommandBarComboBox Change event handler. 
 	/// </summary>
-	internal delegate void _CommandBarComboBoxEvents_ChangeEventHandler([System.Runtime.InteropServices.In, System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] ICommandBarComboBox Ctrl);
+	public delegate void _CommandBarComboBoxEvents_ChangeEventHandler([System.Runtime.InteropServices.In, System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] ICommandBarComboBox Ctrl);
 	
 	#endregion
 
@@ -24,7 +24,7 @@ namespace ObroVik.MSO
 	/// <summary>
 	/// Delegate for CommandBars OnUpdate event handler. 
 	/// </summary>
-	internal delegate void _CommandBarsEvents_OnUpdateEventHandler();
+	public delegate void _CommandBarsEvents_OnUpdateEventHandler();
 	
 	#endregion
 	/// <summary>

@@ -79,19 +79,19 @@ namespace ObroVik.OL.Design
                         // Built up from zero, so bits beyond 4096 in the old value are discarded.
                         // If nothing is ticked, the result is 0.
                         selectedValue = (OBDELIXOlExplorerAllowedDropRegions)0;
-                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.TopSubpane;
-                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.BottomSubpane;
-                        if (listBox.GetItemCheckState(2) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.RightSubpane;
-                        if (listBox.GetItemCheckState(3) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.LeftSubpane;
-                        if (listBox.GetItemCheckState(4) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.BottomOutlookBar;
-                        if (listBox.GetItemCheckState(5) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.BottomNavigationPane;
-                        if (listBox.GetItemCheckState(6) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.BottomTodoBar;
-                        if (listBox.GetItemCheckState(7) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.TopReadingPane;
-                        if (listBox.GetItemCheckState(8) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.BottomReadingPane;
-                        if (listBox.GetItemCheckState(9) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.LeftReadingPane;
-                        if (listBox.GetItemCheckState(10) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.RightReadingPane;
-                        if (listBox.GetItemCheckState(11) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.ReadingPane;
-                        if (listBox.GetItemCheckState(12) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.FolderView;
+                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInTopSubpane;
+                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInBottomSubpane;
+                        if (listBox.GetItemCheckState(2) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInRightSubpane;
+                        if (listBox.GetItemCheckState(3) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInLeftSubpane;
+                        if (listBox.GetItemCheckState(4) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInBottomOutlookBar;
+                        if (listBox.GetItemCheckState(5) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInBottomNavigationPane;
+                        if (listBox.GetItemCheckState(6) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInBottomTodoBar;
+                        if (listBox.GetItemCheckState(7) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInTopReadingPane;
+                        if (listBox.GetItemCheckState(8) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInBottomReadingPane;
+                        if (listBox.GetItemCheckState(9) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInLeftReadingPane;
+                        if (listBox.GetItemCheckState(10) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInRightReadingPane;
+                        if (listBox.GetItemCheckState(11) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInReadingPane;
+                        if (listBox.GetItemCheckState(12) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerAllowedDropRegions.OBDELIXOlAllowDropInFolderView;
                         value = selectedValue;
                     }
                 }

@@ -45,14 +45,14 @@ namespace ObroVik.OL.Design{
 				int valueType = (Int32) context.PropertyDescriptor.GetValue(context.Instance);            
 				// Each set flag adds its name and a ';', in this fixed order. For example, Mail
 				// plus Task gives "Mail;Task;" before trimming.
-				string ret = ((valueType & (int)OBDELIXOlExplorerItemTypes.OBDELIXOlMail) == (int)OBDELIXOlExplorerItemTypes.OBDELIXOlMail ? "Mail;" : "")
-					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.OBDELIXOlAppointmentItem) == (int)OBDELIXOlExplorerItemTypes.OBDELIXOlAppointmentItem ? "Appointment;" : "")
-					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.OBDELIXOlContactItem) == (int)OBDELIXOlExplorerItemTypes.OBDELIXOlContactItem ? "Contact;" : "")
-					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.OBDELIXOlTaskItem) == (int)OBDELIXOlExplorerItemTypes.OBDELIXOlTaskItem ? "Task;" : "")
-					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.OBDELIXOlJournalItem) == (int)OBDELIXOlExplorerItemTypes.OBDELIXOlJournalItem ? "Journal;" : "")
-					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.OBDELIXOlNoteItem) == (int)OBDELIXOlExplorerItemTypes.OBDELIXOlNoteItem ? "Note;" : "")
-					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.OBDELIXOlPost) == (int)OBDELIXOlExplorerItemTypes.OBDELIXOlPost ? "Post;" : "")
-					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.OBDELIXOlDistributionList) == (int)OBDELIXOlExplorerItemTypes.OBDELIXOlDistributionList ? "DistributionList;" : "");
+				string ret = ((valueType & (int)OBDELIXOlExplorerItemTypes.olMailItem) == (int)OBDELIXOlExplorerItemTypes.olMailItem ? "Mail;" : "")
+					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.olAppointmentItem) == (int)OBDELIXOlExplorerItemTypes.olAppointmentItem ? "Appointment;" : "")
+					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.olContactItem) == (int)OBDELIXOlExplorerItemTypes.olContactItem ? "Contact;" : "")
+					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.olTaskItem) == (int)OBDELIXOlExplorerItemTypes.olTaskItem ? "Task;" : "")
+					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.olJournalItem) == (int)OBDELIXOlExplorerItemTypes.olJournalItem ? "Journal;" : "")
+					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.olNoteItem) == (int)OBDELIXOlExplorerItemTypes.olNoteItem ? "Note;" : "")
+					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.olPostItem) == (int)OBDELIXOlExplorerItemTypes.olPostItem ? "Post;" : "")
+					+ ((valueType & (int)OBDELIXOlExplorerItemTypes.olDistributionListItem) == (int)OBDELIXOlExplorerItemTypes.olDistributionListItem ? "DistributionList;" : "");
 				// Only the one trailing ';' is removed. When no known flag is set, the text is
 				// "Unknown".
 				if (ret.Length > 0) 
@@ -96,28 +96,28 @@ namespace ObroVik.OL.Design{
 					for (int i = 0; i < types.Length; i++) 
 					{
 						if (types[i].Trim() == "MAIL")
-							itemType |= OBDELIXOlExplorerItemTypes.OBDELIXOlMail;
+							itemType |= OBDELIXOlExplorerItemTypes.olMailItem;
 						else
 							if (types[i].Trim() == "APPOINTMENT")
-							itemType |= OBDELIXOlExplorerItemTypes.OBDELIXOlAppointmentItem;
+							itemType |= OBDELIXOlExplorerItemTypes.olAppointmentItem;
 						else
 							if (types[i].Trim() == "CONTACT")
-							itemType |= OBDELIXOlExplorerItemTypes.OBDELIXOlContactItem;
+							itemType |= OBDELIXOlExplorerItemTypes.olContactItem;
 						else
 							if (types[i].Trim() == "TASK")
-							itemType |= OBDELIXOlExplorerItemTypes.OBDELIXOlTaskItem;
+							itemType |= OBDELIXOlExplorerItemTypes.olTaskItem;
 						else
 							if (types[i].Trim() == "JOURNAL")
-							itemType |= OBDELIXOlExplorerItemTypes.OBDELIXOlJournalItem;
+							itemType |= OBDELIXOlExplorerItemTypes.olJournalItem;
 						else
 							if (types[i].Trim() == "NOTE")
-							itemType |= OBDELIXOlExplorerItemTypes.OBDELIXOlNoteItem;
+							itemType |= OBDELIXOlExplorerItemTypes.olNoteItem;
 						else
 							if (types[i].Trim() == "POST")
-							itemType |= OBDELIXOlExplorerItemTypes.OBDELIXOlPost;
+							itemType |= OBDELIXOlExplorerItemTypes.olPostItem;
 						else
 							if (types[i].Trim() == "DISTRIBUTIONLIST")
-							itemType |= OBDELIXOlExplorerItemTypes.OBDELIXOlDistributionList;
+							itemType |= OBDELIXOlExplorerItemTypes.olDistributionListItem;
 					}
 				}
 				// A zero result round-trips: ConvertTo shows it as "Unknown", and "Unknown" parses
@@ -410,42 +410,42 @@ namespace ObroVik.OL.Design{
               
 				// Eighteen names are appended in this fixed order, each followed by ';'. For
 				// example, Contact plus Mail gives "Contact;Mail;" before trimming.
-				string ret = ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlRecipient) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlRecipient ? "Recipient;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlAppointment) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlAppointment ? "Appointment;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingRequest) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingRequest ? "MeetingRequest;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingCancellation) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingCancellation ? "MeetingCancellation;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingResponseNegative) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingResponseNegative ? "MeetingResponseNegative;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingResponsePositive) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingResponsePositive ? "MeetingResponsePositive;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingResponseTentative) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingResponseTentative ? "MeetingResponseTentative;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlContact) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlContact ? "Contact;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlJournal) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlJournal ? "Journal;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMail) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlMail ? "Mail;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlPost) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlPost ? "Post;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTask) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTask ? "Task;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequest) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequest ? "TaskRequest;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequestUpdate) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequestUpdate ? "TaskRequestUpdate;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequestAccept) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequestAccept ? "TaskRequestAccept;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequestDecline) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequestDecline ? "TaskRequestDecline;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlDistributionList) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlDistributionList ? "DistributionList;" : "")					
-					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.OBDELIXOlReport) 
-					== (int)OBDELIXOlInspectorItemTypes.OBDELIXOlReport ? "Report;" : "");
+				string ret = ((valueType & (int)OBDELIXOlInspectorItemTypes.olRecipient) 
+					== (int)OBDELIXOlInspectorItemTypes.olRecipient ? "Recipient;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olAppointment) 
+					== (int)OBDELIXOlInspectorItemTypes.olAppointment ? "Appointment;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olMeetingRequest) 
+					== (int)OBDELIXOlInspectorItemTypes.olMeetingRequest ? "MeetingRequest;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olMeetingCancellation) 
+					== (int)OBDELIXOlInspectorItemTypes.olMeetingCancellation ? "MeetingCancellation;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olMeetingResponseNegative) 
+					== (int)OBDELIXOlInspectorItemTypes.olMeetingResponseNegative ? "MeetingResponseNegative;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olMeetingResponsePositive) 
+					== (int)OBDELIXOlInspectorItemTypes.olMeetingResponsePositive ? "MeetingResponsePositive;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olMeetingResponseTentative) 
+					== (int)OBDELIXOlInspectorItemTypes.olMeetingResponseTentative ? "MeetingResponseTentative;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olContact) 
+					== (int)OBDELIXOlInspectorItemTypes.olContact ? "Contact;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olJournal) 
+					== (int)OBDELIXOlInspectorItemTypes.olJournal ? "Journal;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olMail) 
+					== (int)OBDELIXOlInspectorItemTypes.olMail ? "Mail;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olPost) 
+					== (int)OBDELIXOlInspectorItemTypes.olPost ? "Post;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olTask) 
+					== (int)OBDELIXOlInspectorItemTypes.olTask ? "Task;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olTaskRequest) 
+					== (int)OBDELIXOlInspectorItemTypes.olTaskRequest ? "TaskRequest;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olTaskRequestUpdate) 
+					== (int)OBDELIXOlInspectorItemTypes.olTaskRequestUpdate ? "TaskRequestUpdate;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olTaskRequestAccept) 
+					== (int)OBDELIXOlInspectorItemTypes.olTaskRequestAccept ? "TaskRequestAccept;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olTaskRequestDecline) 
+					== (int)OBDELIXOlInspectorItemTypes.olTaskRequestDecline ? "TaskRequestDecline;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olDistributionList) 
+					== (int)OBDELIXOlInspectorItemTypes.olDistributionList ? "DistributionList;" : "")					
+					+ ((valueType & (int)OBDELIXOlInspectorItemTypes.olReport) 
+					== (int)OBDELIXOlInspectorItemTypes.olReport ? "Report;" : "");
 				// Drops the final ';'. When no type is set, the text is "Unknown".
 				if (ret.Length > 0) 
 				{
@@ -484,58 +484,58 @@ namespace ObroVik.OL.Design{
 					for (int i = 0; i < types.Length; i++) 
 					{
 						if (Globals.CompareOBDELIXStrings(types[i].Trim(), "RECIPIENT"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlRecipient;
+							itemType |= OBDELIXOlInspectorItemTypes.olRecipient;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "APPOINTMENT"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlAppointment;
+							itemType |= OBDELIXOlInspectorItemTypes.olAppointment;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "MEETINGREQUEST"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingRequest;
+							itemType |= OBDELIXOlInspectorItemTypes.olMeetingRequest;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "MEETINGCANCELLATION"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingCancellation;
+							itemType |= OBDELIXOlInspectorItemTypes.olMeetingCancellation;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "MEETINGRESPONSENEGATIVE"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingResponseNegative;
+							itemType |= OBDELIXOlInspectorItemTypes.olMeetingResponseNegative;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "MEETINGRESPONSEPOSITIVE"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingResponsePositive;
+							itemType |= OBDELIXOlInspectorItemTypes.olMeetingResponsePositive;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "MEETINGRESPONSETENTATIVE"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlMeetingResponseTentative;
+							itemType |= OBDELIXOlInspectorItemTypes.olMeetingResponseTentative;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "CONTACT"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlContact;
+							itemType |= OBDELIXOlInspectorItemTypes.olContact;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "JOURNAL"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlJournal;
+							itemType |= OBDELIXOlInspectorItemTypes.olJournal;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "MAIL"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlMail;
+							itemType |= OBDELIXOlInspectorItemTypes.olMail;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "POST"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlPost;
+							itemType |= OBDELIXOlInspectorItemTypes.olPost;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "TASK"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlTask;
+							itemType |= OBDELIXOlInspectorItemTypes.olTask;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "TASKREQUEST"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequest;
+							itemType |= OBDELIXOlInspectorItemTypes.olTaskRequest;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "TASKREQUESTUPDATE"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequestUpdate;
+							itemType |= OBDELIXOlInspectorItemTypes.olTaskRequestUpdate;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "TASKREQUESTACCEPT"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequestAccept;
+							itemType |= OBDELIXOlInspectorItemTypes.olTaskRequestAccept;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "TASKREQUESTDECLINE"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlTaskRequestDecline;
+							itemType |= OBDELIXOlInspectorItemTypes.olTaskRequestDecline;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "DISTRIBUTIONLIST"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlDistributionList;
+							itemType |= OBDELIXOlInspectorItemTypes.olDistributionList;
 						else
 							if (Globals.CompareOBDELIXStrings(types[i].Trim(), "REPORT"))
-							itemType |= OBDELIXOlInspectorItemTypes.OBDELIXOlReport;
+							itemType |= OBDELIXOlInspectorItemTypes.olReport;
 					}
 				}
 				// A zero result displays as "Unknown" in ConvertTo.

@@ -72,14 +72,14 @@ namespace ObroVik.OL.Design
                         // The result is rebuilt from zero, so any bit of the old value that has no
                         // checkbox is dropped. Clearing every box yields 0.
                         selectedValue = (OBDELIXOlExplorerItemTypes)0;
-                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.ItemTypesMail;
-                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.ItemTypesAppointment;
-                        if (listBox.GetItemCheckState(2) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.ItemTypesContact;
-                        if (listBox.GetItemCheckState(3) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.ItemTypesTask;
-                        if (listBox.GetItemCheckState(4) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.ItemTypesJournal;
-                        if (listBox.GetItemCheckState(5) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.ItemTypesNote;
-                        if (listBox.GetItemCheckState(6) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.ItemTypesPost;
-                        if (listBox.GetItemCheckState(7) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.ItemTypesDistributionList;
+                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.olMailItem;
+                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.olAppointmentItem;
+                        if (listBox.GetItemCheckState(2) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.olContactItem;
+                        if (listBox.GetItemCheckState(3) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.olTaskItem;
+                        if (listBox.GetItemCheckState(4) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.olJournalItem;
+                        if (listBox.GetItemCheckState(5) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.olNoteItem;
+                        if (listBox.GetItemCheckState(6) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.olPostItem;
+                        if (listBox.GetItemCheckState(7) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlExplorerItemTypes.olDistributionListItem;
                         value = selectedValue;
                     }
                 }

@@ -17,7 +17,8 @@ namespace ObroVik.OL.Design{
 		/// </summary>
 		private CollectionForm collectionForm = null;
 		private Type collectionType = null;
-		private Type[] types = null;
+		// Set before the base constructor runs: Mono's CollectionEditor asks CreateNewItemTypes() from there.
+		private Type[] types = new Type[]{typeof(OBDELIXOlFormsCollectionItem)};
 		
 		/// <summary>
 		/// The collection type is kept so a nested edit can build a second editor for the same

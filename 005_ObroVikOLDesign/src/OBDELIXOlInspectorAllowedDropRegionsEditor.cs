@@ -63,11 +63,11 @@ namespace ObroVik.OL.Design
                         // trip holds only if each enum member used here equals the bit read for
                         // its position above.
                         selectedValue = (OBDELIXOlInspectorAllowedDropRegions)0;
-                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.BottomSubpane;
-                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.LeftSubpane;
-                        if (listBox.GetItemCheckState(2) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.RightSubpane;
-                        if (listBox.GetItemCheckState(3) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.TopSubpane;
-                        if (listBox.GetItemCheckState(4) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.InspectorRegion;
+                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.ach_AllowDropInBottomSubpane;
+                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.ach_AllowDropInLeftSubpane;
+                        if (listBox.GetItemCheckState(2) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.ach_AllowDropInRightSubpane;
+                        if (listBox.GetItemCheckState(3) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.ach_AllowDropInTopSubpane;
+                        if (listBox.GetItemCheckState(4) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorAllowedDropRegions.ach_AllowDropInInspectorRegion;
                         value = selectedValue;
                     }
                 }

@@ -92,24 +92,24 @@ namespace ObroVik.OL.Design
                         // Starts from zero, so bits above 131072 in the old value are not kept. No
                         // ticks gives 0.
                         selectedValue = (OBDELIXOlInspectorItemTypes)0;
-                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorRecipient;
-                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorAppointment;
-                        if (listBox.GetItemCheckState(2) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorMeetingRequest;
-                        if (listBox.GetItemCheckState(3) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorMeetingCancellation;
-                        if (listBox.GetItemCheckState(4) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorMeetingResponseNegative;
-                        if (listBox.GetItemCheckState(5) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorMeetingResponsePositive;
-                        if (listBox.GetItemCheckState(6) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorMeetingResponseTentative;
-                        if (listBox.GetItemCheckState(7) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorContact;
-                        if (listBox.GetItemCheckState(8) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorJournal;
-                        if (listBox.GetItemCheckState(9) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorMail;
-                        if (listBox.GetItemCheckState(10) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorPost;
-                        if (listBox.GetItemCheckState(11) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorTask;
-                        if (listBox.GetItemCheckState(12) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorTaskRequest;
-                        if (listBox.GetItemCheckState(13) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorTaskRequestUpdate;
-                        if (listBox.GetItemCheckState(14) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorTaskRequestAccept;
-                        if (listBox.GetItemCheckState(15) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorTaskRequestDecline;
-                        if (listBox.GetItemCheckState(16) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorDistributionList;
-                        if (listBox.GetItemCheckState(17) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.InspectorReport;
+                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olRecipient;
+                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olAppointment;
+                        if (listBox.GetItemCheckState(2) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olMeetingRequest;
+                        if (listBox.GetItemCheckState(3) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olMeetingCancellation;
+                        if (listBox.GetItemCheckState(4) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olMeetingResponseNegative;
+                        if (listBox.GetItemCheckState(5) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olMeetingResponsePositive;
+                        if (listBox.GetItemCheckState(6) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olMeetingResponseTentative;
+                        if (listBox.GetItemCheckState(7) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olContact;
+                        if (listBox.GetItemCheckState(8) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olJournal;
+                        if (listBox.GetItemCheckState(9) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olMail;
+                        if (listBox.GetItemCheckState(10) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olPost;
+                        if (listBox.GetItemCheckState(11) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olTask;
+                        if (listBox.GetItemCheckState(12) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olTaskRequest;
+                        if (listBox.GetItemCheckState(13) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olTaskRequestUpdate;
+                        if (listBox.GetItemCheckState(14) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olTaskRequestAccept;
+                        if (listBox.GetItemCheckState(15) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olTaskRequestDecline;
+                        if (listBox.GetItemCheckState(16) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olDistributionList;
+                        if (listBox.GetItemCheckState(17) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorItemTypes.olReport;
                         value = selectedValue;
                     }
                 }

@@ -54,8 +54,8 @@ namespace ObroVik.OL.Design
                         // Rebuilt from zero, so unticking both boxes yields 0 and other bits are
                         // dropped.
                         selectedValue = (OBDELIXOlInspectorMode)0;
-                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorMode.InspectorRead;
-                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorMode.InspectorCompose;
+                        if (listBox.GetItemCheckState(0) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorMode.ach_Read;
+                        if (listBox.GetItemCheckState(1) == CheckState.Checked) selectedValue = selectedValue | OBDELIXOlInspectorMode.ach_Compose;
                         value = selectedValue;
                     }
                 }

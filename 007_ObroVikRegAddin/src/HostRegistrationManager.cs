@@ -4,6 +4,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Globalization;
+using System.IO;
+using System.Xml;
+using PelteLor;
 
 namespace ObroVik.RegAddin {
 	internal class HostRegistrationManager {
@@ -68,12 +71,91 @@ namespace ObroVik.RegAddin {
 			return false;
 		}
 
+		// The switches "/name=value" (or "-name=value") by name in any case; the quotes around a
+		// value, as the setup puts them around the manifest path, are dropped.
+		private class CommandLineArguments {
+			private System.Collections.Specialized.StringDictionary parameters = new System.Collections.Specialized.StringDictionary();
+
+			public CommandLineArguments(string[] args) {
+				foreach(string arg in args) {
+					int eq = arg.IndexOf('=');
+					if(eq > 1 && (arg[0] == '/' || arg[0] == '-'))
+						parameters[arg.Substring(1, eq - 1)] = arg.Substring(eq + 1).Trim('"');
+				}
+			}
+
+			public string this[string name] {
+				get { return parameters[name]; }
+			}
+		}
+
 		#endregion CommandLineArguments class
 		#region Main section
 
 		// returns an error description
 		private string GetErrorNumber(int number) {
 			return " Error code is " + number.ToString() + ".";
+		}
+
+		[STAThread]
+		private static int Main(string[] args) {
+			return new HostRegistrationManager().Run(new CommandLineArguments(args));
+		}
+
+		// /install="<manifest>" registers (opMode "1") and /uninstall="<manifest>" unregisters
+		// (opMode "2") the add-in that the loader manifest beside it names; /displayerrors=1 shows an
+		// error in a message box. Returns 0, or the error's code: 1 command line, 2 manifest,
+		// 3 registration.
+		private int Run(CommandLineArguments arguments) {
+			string manifestPath = arguments["install"], opMode = "1", message = null;
+			if(manifestPath == null) {
+				manifestPath = arguments["uninstall"];
+				opMode = "2";
+			}
+			int errorNumber = 0;
+			if(manifestPath == null || manifestPath == string.Empty) {
+				errorNumber = 1;
+				message = "Usage: adxregaddin /install=\"<manifest>\" | /uninstall=\"<manifest>\" [/displayerrors=1].";
+			}
+			else {
+				bool vstoSupport = false;
+				string primaryOutput = null, assemblyName = null;
+				try {
+					XmlDocument manifest = new XmlDocument();
+					manifest.Load(manifestPath);
+					// The VSTO loader's manifest ("assembly") gives the add-in's file as the codebase
+					// of its dependency; the add-in loader's ("configuration") names the assembly.
+					vstoSupport = CompareOBDELIXStrings(manifest.DocumentElement.LocalName, "assembly");
+					if(vstoSupport) {
+						primaryOutput = ((XmlElement)manifest.GetElementsByTagName("installFrom", "urn:schemas-microsoft-com:asm.v2")[0]).GetAttribute("codebase");
+						assemblyName = Path.GetFileNameWithoutExtension(primaryOutput);
+					}
+					else {
+						assemblyName = ((XmlElement)manifest.GetElementsByTagName("assemblyIdentity")[0]).GetAttribute("name").Split(',')[0].Trim();
+						primaryOutput = assemblyName + ".dll";
+					}
+					primaryOutput = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(manifestPath)), primaryOutput);
+				}
+				catch(Exception ex) {
+					errorNumber = 2;
+					message = "The manifest '" + manifestPath + "' cannot be read: " + ex.Message;
+				}
+				if(errorNumber == 0) {
+					Exception error = RegisterPrimaryOutput(primaryOutput, opMode, vstoSupport, Path.GetFileName(manifestPath), assemblyName);
+					if(error != null) {
+						errorNumber = 3;
+						message = "The add-in '" + primaryOutput + "' cannot be " + (opMode == "1" ? "registered: " : "unregistered: ") + error.Message;
+					}
+				}
+			}
+			if(errorNumber != 0) {
+				// Nobody can answer a message box in a non-interactive session.
+				if(CompareOBDELIXStrings(arguments["displayerrors"], "1") && Environment.UserInteractive)
+					MessageBox.Show(mainWindow, message + GetErrorNumber(errorNumber), "adxregaddin", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				else
+					Console.Error.WriteLine(message + GetErrorNumber(errorNumber));
+			}
+			return errorNumber;
 		}
 		#endregion Main section
 		#region Reg Add-in section

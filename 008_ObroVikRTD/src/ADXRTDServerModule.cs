@@ -297,7 +297,7 @@ namespace ObroVik.RTD
 						{
 							SetFullPathForMscoree(asemblyCommon, regSevices);
 							TypelibExporter tlb = new TypelibExporter();
-							UCOMITypeLib tlbObject  = tlb.ExportAssembly(asemblyCommon);
+							System.Runtime.InteropServices.ComTypes.ITypeLib tlbObject  = tlb.ExportAssembly(asemblyCommon);
 							if(tlbObject != null)
 							{
 								Win32.RegisterTypeLib(tlbObject, tlb.TLBName, Path.GetDirectoryName(tlb.TLBName));
@@ -418,7 +418,7 @@ namespace ObroVik.RTD
 							Win32.UnRegisterTypeLib(ref libID, 
 								(ushort)asemblyCommon.GetName().Version.Major, 
 								(ushort)asemblyCommon.GetName().Version.Minor, 0,
-								SYSKIND.SYS_WIN32);
+								System.Runtime.InteropServices.ComTypes.SYSKIND.SYS_WIN32);
 						} 
 						catch {}
 

@@ -27,6 +27,15 @@ namespace ObroVik.SmartTag
 		private static Hashtable langcodes;
 
 		/// <summary>
+		/// One row per language: culture gives the caption, name the list slot.
+		/// </summary>
+		public OBDELIXGlobalizedPropertyDescriptor(CultureInfo culture, string name) : base(name, null)
+		{
+			this.culture = culture;
+			this.name = name;
+		}
+
+		/// <summary>
 		/// Reset is always offered. ResetValue writes an empty string into the slot.
 		/// </summary>
 		public override bool CanResetValue(object component)

@@ -488,7 +488,7 @@ namespace ObroVik.SmartTag
 						{
 							SetFullPathForMscoree(assembly, regService);
 							TypelibExporter exporter = new TypelibExporter();
-							UCOMITypeLib typeLib = exporter.ExportAssembly(assembly);
+							System.Runtime.InteropServices.ComTypes.ITypeLib typeLib = exporter.ExportAssembly(assembly);
 							if (typeLib != null)
 							{
 								Win32.RegisterTypeLib(typeLib, exporter.TLBName, Path.GetDirectoryName(exporter.TLBName));
@@ -613,7 +613,7 @@ namespace ObroVik.SmartTag
 						{
 							// The type library is unregistered by the assembly's major and minor
 							// version, e.g. 9.3 for version 9.3.0.0.
-							Win32.UnRegisterTypeLib(ref libID,(ushort)tmpAssembly.GetName().Version.Major,(ushort)tmpAssembly.GetName().Version.Minor,0, SYSKIND.SYS_WIN32);
+							Win32.UnRegisterTypeLib(ref libID,(ushort)tmpAssembly.GetName().Version.Major,(ushort)tmpAssembly.GetName().Version.Minor,0, System.Runtime.InteropServices.ComTypes.SYSKIND.SYS_WIN32);
 						}
 						catch{}
 

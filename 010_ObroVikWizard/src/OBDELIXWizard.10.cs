@@ -310,10 +310,10 @@ namespace ObroVik.Wizard
                      if (!(File.Exists(piaSnkPath)))
                         throw new ApplicationException("Can't create a new key pair to sign the interop assembly.");
                   }
-                  Process tlbimpProcess = null;
+                  System.Diagnostics.Process tlbimpProcess = null;
                   try
                   {
-                     tlbimpProcess = new Process();
+                     tlbimpProcess = new System.Diagnostics.Process();
                      tlbimpProcess.StartInfo.FileName = tlbimpFullPath;
                      if (allowSigh)
                         tlbimpProcess.StartInfo.Arguments = "/nologo /silent \"" + tlbFullPath + "\" /keyfile:\"" + piaSnkPath +

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Resources;
 using EnvDTE;
 using Microsoft.Win32;
-using Microsoft.Build.Utilities;
 using System.Reflection;
 
 namespace ObroVik.Wizard

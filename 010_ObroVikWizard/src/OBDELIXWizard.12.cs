@@ -5,7 +5,6 @@ using System.Xml;
 using System.Windows.Forms;
 using System.Resources;
 using EnvDTE;
-using dpplg80;
 namespace ObroVik.Wizard
 {
     public partial class OBDELIXWizard : IDTWizard, IWin32Window

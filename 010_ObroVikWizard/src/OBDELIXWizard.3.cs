@@ -8,10 +8,8 @@ namespace ObroVik.Wizard
 	using System.Reflection;
 	using System.Configuration.Install;
 
-	using Microsoft.Build.Framework;
 	using Microsoft.Win32;
 	using EnvDTE;
-	using Depp;
 	#endregion
 
 	public partial class OBDELIXWizard : IDTWizard, IWin32Window

@@ -5,7 +5,6 @@ using System.IO;
 using System.Resources;
 using System.Reflection;
 using System.Xml.Serialization;
-using ObroVik.Base;
 using EnvDTE;
 
 namespace ObroVik.Wizard
@@ -85,7 +84,7 @@ namespace ObroVik.Wizard
 					}
 				}
 
-				Process proc = new Process();
+				System.Diagnostics.Process proc = new System.Diagnostics.Process();
 				proc.StartInfo.FileName = snPath;
 				proc.StartInfo.Arguments = "-k \"" + Path.Combine(projectLocation, projectName + ".snk") + "\"";
 

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 
 namespace ObroVik.Wizard
 {
-	[ProgId("ADXNET.ADXNETWizard")]
-	[Guid("3041F2C8-958B-47cb-A4CD-4D40DA494F92")]
     public partial class OBDELIXWizard : EnvDTE.IDTWizard, IWin32Window
     {
         /// <summary>
@@ -511,7 +509,7 @@ namespace ObroVik.Wizard
                     MessageBox.Show("The wrong project type.", "ObroVik .NET", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return EnvDTE.wizardResult.wizardResultFailure;
                 }
-                strAssemblyName = ObroVik.Wizard.OBDELIXWizard.GetAssemblyNameFromManifest(Path.Combine(sLoaderDirecrory, "adxloader.dll.manifest"));
+                strAssemblyName = this.GetAssemblyNameFromManifest(Path.Combine(sLoaderDirecrory, "adxloader.dll.manifest"));
                 // An empty assembly name means the manifest could not give one. That is treated
                 // the same as a missing loader.
                 if (strAssemblyName != string.Empty)
@@ -613,7 +611,7 @@ namespace ObroVik.Wizard
                         // never names a class that does not exist. The class name is the item name
                         // without extension: "MyXll.cs" gives "MyXll".
                         if (wizRes == EnvDTE.wizardResult.wizardResultSuccess)
-                            ObroVik.Wizard.OBDELIXWizard.SetXllClassNameInManifest(Path.Combine(sLoaderDirecrory, "adxloader.dll.manifest"), Path.GetFileNameWithoutExtension(newItemName));
+                            this.SetXllClassNameInManifest(Path.Combine(sLoaderDirecrory, "adxloader.dll.manifest"), Path.GetFileNameWithoutExtension(newItemName));
                         return wizRes;
                     }
                 }

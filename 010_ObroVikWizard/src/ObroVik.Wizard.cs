@@ -7,7 +7,6 @@ using System.Globalization;
 using System.IO;
 using EnvDTE;
 using System.Windows.Forms;
-using PE;
 
 namespace ObroVik.Wizard {
 	[ProgId("ADXNET.ADXNETWizard")]
@@ -25,7 +24,7 @@ namespace ObroVik.Wizard {
 		private DTE application;
 		private ProjectItems projectItems;
 		private object[] activeContext;
-		private int owner;
+		private IntPtr owner;
 		private bool wizard_UI;
 		private ResourceManager resources;
 		private string obdelixLogFullName;
@@ -67,12 +66,12 @@ namespace ObroVik.Wizard {
 			get 
 			{
 				// The IDE main window serves as the owner handle for dialogs shown by the wizard.
-				return new IntPtr(((_DTE)application).MainWindow.HWnd);
+				return ((_DTE)application).MainWindow.HWnd;
 			}
 		}
 
 		// IDTWizard implementation
-		public void Execute( object Application, int hwndOwner, ref object[] contextParams, 
+		public void Execute( object Application, IntPtr hwndOwner, ref object[] contextParams, 
 			ref object[] customParams, ref wizardResult retval)
 		{
 			application = (DTE)Application;

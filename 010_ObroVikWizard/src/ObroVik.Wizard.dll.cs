@@ -150,7 +150,7 @@ namespace ObroVik.Wizard {
 			while (!vsRunning);
 			//
 			try {
-				OBDELIXUninstaller.AssemblyUninstall(assembliesDir + @"\ObroVik.Design.2005.dll");
+				OBDELIXUninstaller.AssemblyUninstall(assembliesDir + @"\ObroVik.Design.2005.dll", true);
 			}
 			catch (Exception ex1) {
 				MessageBox.Show(ex1.Message, ex1.Source, MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -158,19 +158,19 @@ namespace ObroVik.Wizard {
 
 			//
 			try {
-				OBDELIXUninstaller.AssemblyUninstall(assembliesDir + @"\ObroVik.MSO.2005.dll");
+				OBDELIXUninstaller.AssemblyUninstall(assembliesDir + @"\ObroVik.MSO.2005.dll", true);
 			}
 			catch (Exception ex1) {
 				MessageBox.Show(ex1.Message, ex1.Source, MessageBoxButtons.OK, MessageBoxIcon.Stop);
 			}
 			try {
-				OBDELIXUninstaller.AssemblyUninstall(assembliesDir + @"\ObroVik.RTD.2005.dll");
+				OBDELIXUninstaller.AssemblyUninstall(assembliesDir + @"\ObroVik.RTD.2005.dll", true);
 			}
 			catch (Exception ex1) {
 				MessageBox.Show(ex1.Message, ex1.Source, MessageBoxButtons.OK, MessageBoxIcon.Stop);
 			}
 			try {
-				OBDELIXUninstaller.AssemblyUninstall(assembliesDir + @"\ObroVik.SmartTag.2005.dll");
+				OBDELIXUninstaller.AssemblyUninstall(assembliesDir + @"\ObroVik.SmartTag.2005.dll", true);
 			}
 			catch (Exception ex1) {
 				MessageBox.Show(ex1.Message, ex1.Source, MessageBoxButtons.OK, MessageBoxIcon.Stop);

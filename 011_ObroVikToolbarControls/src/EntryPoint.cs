@@ -1,4 +1,6 @@
 using System;
+using ObroVik.OL;
+using PelteLor;
 using System.Windows.Forms;
 
 namespace ObroVik.ToolbarControls

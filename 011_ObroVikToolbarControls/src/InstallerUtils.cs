@@ -1,4 +1,5 @@
 using System;
+using PelteLor;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -406,7 +407,7 @@ namespace ObroVik.ToolbarControls
 					for(int i=0; i<subIisKeys.Length; i++)
 					{
 						// The trailing comma keeps "ObroVik.MSO.2005," names out of this lookup.
-						if(subIisKeys[i].IndexOf("ObroVik.MSO,") > -1)
+						if(Globals.IndexOfOBDELIXString(subIisKeys[i], "ObroVik.MSO,") > -1)
 						{
 							ExtractVersion(subIisKeys[i], out verMajor, out verMinor, out verRevision, out verBuildNumber);
 							// Because of >=, a later name with an equal version replaces an
@@ -458,7 +459,7 @@ namespace ObroVik.ToolbarControls
 
 					for(int i=0; i<subIisKeys.Length; i++)
 					{
-						if(subIisKeys[i].IndexOf("ObroVik.MSO,") > -1)
+						if(Globals.IndexOfOBDELIXString(subIisKeys[i], "ObroVik.MSO,") > -1)
 						{
 							ExtractVersion(subIisKeys[i], out verMajor, out verMinor, out verRevision, out verBuildNumber);
 							if((verMajor > maxVerMajor) ||
@@ -508,7 +509,7 @@ namespace ObroVik.ToolbarControls
 
 					for(int i=0; i<subIisKeys.Length; i++)
 					{
-						if(subIisKeys[i].IndexOf("ObroVik.MSO.2005,") > -1)
+						if(Globals.IndexOfOBDELIXString(subIisKeys[i], "ObroVik.MSO.2005,") > -1)
 						{
 							ExtractVersion(subIisKeys[i], out verMajor, out verMinor, out verRevision, out verBuildNumber);
 							if((verMajor > maxVerMajor) ||
@@ -557,7 +558,7 @@ namespace ObroVik.ToolbarControls
 
 					for(int i=0; i<subIisKeys.Length; i++)
 					{
-						if(subIisKeys[i].IndexOf("ObroVik.MSO.2005,") > -1)
+						if(Globals.IndexOfOBDELIXString(subIisKeys[i], "ObroVik.MSO.2005,") > -1)
 						{
 							ExtractVersion(subIisKeys[i], out verMajor, out verMinor, out verRevision, out verBuildNumber);
 							if((verMajor > maxVerMajor) ||

@@ -1,4 +1,6 @@
 using System;
+using ObroVik.OL;
+using PelteLor;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -66,8 +68,6 @@ namespace ObroVik.ToolbarControls
             rk = Registry.CurrentUser.OpenSubKey(@"Software\Borland\BDS\3.0\AssemblyFolders", true);
             if (rk != null)
             {
-              // Deletes the subkey named by Consts.ADXXName, while RegisterDelphi9Wizards creates
-              // one with a different literal name.
               rk.DeleteSubKeyTree(Consts.ADXXName);
               rk.Close();
             }
@@ -102,7 +102,7 @@ namespace ObroVik.ToolbarControls
             {
               rk.SetValue(wizardfile, Consts.ADXXName);
               rk.Close();
-              rk = Registry.CurrentUser.CreateSubKey(@"Software\Borland\BDS\3.0\AssemblyFolders\OBDELIX Extensions for Outlook");
+              rk = Registry.CurrentUser.CreateSubKey(@"Software\Borland\BDS\3.0\AssemblyFolders\" + Consts.ADXXName);
               if (rk != null)
               {
                 // string.Empty writes the key's default value, the folder holding the wizard

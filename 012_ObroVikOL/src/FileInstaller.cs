@@ -46,7 +46,7 @@ namespace ObroVik.OL {
 				throw ex;
 			}
 		}
-		private static void ExtractFileFromResource(String resource, String resourceID, String targetFile) {
+		internal static void ExtractFileFromResource(String resource, String resourceID, String targetFile) {
 			try {
 				FileStream stream = null;
 
@@ -94,6 +94,24 @@ namespace ObroVik.OL {
 			}
 			catch(Exception ex) {
 				Trace.WriteLine(ex.Message, "EncryptFile");
+				throw ex;
+			}
+		}
+		/// <summary>
+		/// Runs a program with the given command line in a hidden window and waits until it exits.
+		/// </summary>
+		internal static void Execute(string fileName, string arguments) {
+			try {
+				System.Diagnostics.Process proc = new System.Diagnostics.Process();
+				proc.StartInfo.FileName = fileName;
+				proc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+				proc.StartInfo.Arguments = arguments;
+				proc.Start();
+				proc.WaitForExit();
+				proc.Close();
+			}
+			catch(Exception ex) {
+				Trace.WriteLine(ex.Message, "Execute");
 				throw ex;
 			}
 		}

@@ -11,6 +11,7 @@ namespace ObroVik.OL
 	using System.DirectoryServices;
 	using System.Globalization;
 	using System.Security.Principal;
+	using PelteLor;
 
 	/// <summary>
 	/// COM-visible wizard that the development environment creates through this ProgId; it also
@@ -59,7 +60,7 @@ namespace ObroVik.OL
 
 		public IntPtr Handle
 		{
-			get { return new IntPtr(((_DTE)application).MainWindow.HWnd); }
+			get { return ((_DTE)application).MainWindow.HWnd; }
 		}
 
 		/// <summary>
@@ -102,7 +103,7 @@ namespace ObroVik.OL
 
 		// IDTWizard member
 	
-		public void Execute(System.Object Application, int hwndOwner, 
+		public void Execute(System.Object Application, IntPtr hwndOwner, 
 							ref object[] ContextParams, ref object[] CustomParams,
 							ref wizardResult retval)
 		{

@@ -1,4 +1,6 @@
 using ObroVik.WaitDialog;
+using PelteLor;
+using OBDELIXRegistry = ObroVik.WaitDialog.OBDELIXRegistry;
 using System;
 using System.IO;
 using System.Reflection;
@@ -138,7 +140,7 @@ namespace ObroVik.OL
 
             try {
                 if (!string.IsNullOrEmpty(assemblyName) && vsVersion != 0) {
-                    string[] dirs = WizardInstaller.GetVSInstallDir(vsVersion);
+                    string[] dirs = WizardInstaller.GetVSInstallDir(vsVersion).ToArray();
                     string dir, path, name;
                     foreach (string d in dirs) {
                         dir = Path.Combine(d, "Common7\\IDE");

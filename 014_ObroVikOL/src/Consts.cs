@@ -445,5 +445,36 @@ namespace ObroVik.OL
 		/// assembly.
 		/// </summary>
 		public static string OBDELIXAssemblyFileWithoutExt = "ObroVik.MSO.2005";
+
+        /// <summary>
+        /// The install layout: folders under the product root and the files in them.
+        /// </summary>
+        internal static string BinDir = "Bin";
+        internal static string UI1033Dir = "1033";
+        internal static string SourcesDir = "Sources";
+        internal static string QDemoDir = "QDemo";
+        internal static string ImagesDir = "Images";
+        internal static string ADXOLFormsManagerDir = ADXXOLProductName;
+        internal static string ADXXLFormsManagerDir = ADXXXLProductName;
+        internal static string ADXWDFormsManagerDir = ADXXWDProductName;
+        internal static string ADXPPFormsManagerDir = ADXXPPProductName;
+        internal static string UtilsFileName = "ADXOLUtils.dll";
+        internal static string EncryptExeFileName = "Encrypt.exe";
+        internal static string VelbeNiaUIFileName = "VelbeNiaUI.dll";
+        internal static string CommonVersion = index_2005;
+        internal static string AssemblyFileOlFormsManagerCommon = "ObroVik.OL.2005.dll";
+        internal static string AssemblyFileXlFormsManagerCommon = "ObroVik.XL.2005.dll";
+        internal static string AssemblyFileWdFormsManagerCommon = "ObroVik.WD.2005.dll";
+        internal static string AssemblyFilePpFormsManagerCommon = "ObroVik.PP.2005.dll";
+        internal static string AssemblyFileOlFormsManagerDesignCommon = "ObroVik.OL.Design.dll";
+        internal static string AssemblyFileXlFormsManagerDesignCommon = "ObroVik.XL.Design.dll";
+        internal static string AssemblyFileWdFormsManagerDesignCommon = "ObroVik.WD.Design.dll";
+        internal static string AssemblyFilePpFormsManagerDesignCommon = "ObroVik.PP.Design.dll";
+        internal static string AssemblyFileExWizards2005 = "ObroVik.ExWizards.2005.dll";
+        /// <summary>
+        /// The wizard UI packages' GUIDs, written into the .vsdir files and the package keys.
+        /// </summary>
+        internal static string CommonPackageGuid = "{ADE6F0D5-1005-406d-B0BF-F9879F000005}";
+        internal static string VSTOPackageGuid = "{ADE6F0D5-1005-406d-B0BF-F9879F000006}";
     }
 }

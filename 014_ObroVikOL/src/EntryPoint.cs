@@ -1,4 +1,5 @@
 using System;
+using PelteLor;
 using System.IO;
 using System.Windows.Forms;
 using System.Reflection;

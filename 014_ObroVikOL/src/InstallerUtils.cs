@@ -1,4 +1,5 @@
 using System;
+using PelteLor;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
@@ -1664,7 +1665,7 @@ namespace ObroVik.OL
                         // This is a substring match, so the prefix should include the trailing
                         // comma. With the comma, "ObroVik.MSO," does not also match
                         // "ObroVik.MSO.2005, ...".
-                        if (subKeys[xm].IndexOf(AssemblyPrefix) > -1)
+                        if (Globals.IndexOfOBDELIXString(subKeys[xm], AssemblyPrefix) > -1)
                         {
                             ExtractVersion(subKeys[xm], out InstMajorVersion, out InstMinorVersion, out InstRevision, out InstBuildNumber);
                             // Same ordering as CompareVersions, on three parts only. Because of

@@ -1,4 +1,5 @@
 using System;
+using PelteLor;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Security;

@@ -32,6 +32,12 @@ namespace PelteLor
 			GC.SuppressFinalize(this);
 		}
 
+		/// <summary>Closes the keys, as IDisposable.Dispose does, for callers that close a key without a using block.</summary>
+		public void Dispose()
+		{
+			((IDisposable)this).Dispose();
+		}
+
 		private void Dispose(bool disposing)
 		{
 			if (disposing)

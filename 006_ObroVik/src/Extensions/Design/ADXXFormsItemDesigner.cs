@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.Design;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using PelteLor;
 
 namespace ObroVik.Extensions.Design
 {

@@ -23,7 +23,8 @@ namespace ObroVik.PP.Design
 
 		private CollectionEditor.CollectionForm collectionForm = null;
 		private Type collectionType = null;
-		private Type[] types = null;
+		// Set before the base constructor runs: Mono's CollectionEditor asks CreateNewItemTypes() from there.
+		private Type[] types = new Type[] {typeof(OBDELIXPowerPointTaskPanesCollectionItem)};
 
 		protected override Type[] CreateNewItemTypes()
 		{

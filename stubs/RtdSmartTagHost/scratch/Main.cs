@@ -1,0 +1,1 @@
+namespace RtdSmartTagHost { static class ScratchMain { static void Main2() {} } }

@@ -1,0 +1,112 @@
+// Stand-in for the Visual Studio automation model the wizards read: the DTE, its main window, the
+// solution and its projects, project items and references (see StandIn.cs for how they are played).
+using System;
+using System.Collections;
+using System.IO;
+
+namespace WizardHost
+{
+	[Plays(typeof(EnvDTE.DTE), typeof(EnvDTE._DTE))]
+	public class Dte
+	{
+		public string RegistryRoot = @"Software\Microsoft\VisualStudio\8.0";
+		public bool SuppressUI;
+		public Window MainWindow;
+		public Solution Solution = new Solution();
+		public Items SelectedItems = new Items(null);
+		public Dte(IntPtr mainWindow) { MainWindow = new Window { HWnd = mainWindow }; }
+	}
+
+	[Plays(typeof(EnvDTE.Window))]
+	public class Window
+	{
+		public IntPtr HWnd;
+		public bool Visible;
+		public void Activate() { }
+	}
+
+	[Plays(typeof(EnvDTE.Solution), typeof(EnvDTE._Solution))]
+	public class Solution
+	{
+		public string FullName = string.Empty;
+		public Items Projects = new Items(null);
+	}
+
+	/// <summary>A 1-based automation collection (Projects, ProjectItems, References, SelectedItems).</summary>
+	[Plays(typeof(EnvDTE.Projects), typeof(EnvDTE.ProjectItems), typeof(EnvDTE.SelectedItems))]
+	public class Items
+	{
+		public readonly ArrayList List = new ArrayList();
+		public Project ContainingProject;
+		public object Parent;
+		public Items(Project project) { ContainingProject = project; Parent = project; }
+		public int Count { get { return List.Count; } }
+		public object Item(object index) { return List[Convert.ToInt32(index) - 1]; }
+		public IEnumerator GetEnumerator() { return List.GetEnumerator(); }
+		/// <summary>Adds an existing file to the project, as the IDE does; a missing file is an error.</summary>
+		public object AddFromFile(string fileName)
+		{
+			if (!File.Exists(fileName)) throw new FileNotFoundException("The file '" + fileName + "' does not exist.", fileName);
+			ProjectItem item = new ProjectItem { Name = Path.GetFileName(fileName), FileName = fileName, ContainingProject = ContainingProject };
+			List.Add(item);
+			return item;
+		}
+		public object AddFromFileCopy(string fileName) { return AddFromFile(fileName); }
+	}
+
+	[Plays(typeof(EnvDTE.Project))]
+	public class Project
+	{
+		public string Name, FullName, FileName;
+		public string Kind = "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}";
+		public Items ProjectItems;
+		public VsProject Object;
+		public Project(string name, string directory, params string[] references)
+		{
+			Name = name;
+			FullName = FileName = Path.Combine(directory, name + ".csproj");
+			ProjectItems = new Items(this);
+			Object = new VsProject(this);
+			foreach (string reference in references) Object.References.Add(reference);
+		}
+		public void Save(string fileName) { }
+	}
+
+	[Plays(typeof(EnvDTE.ProjectItem))]
+	public class ProjectItem
+	{
+		public string Name, FileName, Kind = "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}";
+		public Project ContainingProject;
+		public short FileCount { get { return 1; } }
+		public string get_FileNames(short index) { return FileName; }
+		public Window Open(string viewKind) { return new Window(); }
+	}
+
+	[Plays(typeof(VSLangProj.VSProject))]
+	public class VsProject
+	{
+		public References References;
+		public VsProject(Project project) { References = new References(project); }
+	}
+
+	[Plays(typeof(VSLangProj.References))]
+	public class References : Items
+	{
+		public References(Project project) : base(project) { }
+		public object Find(string identity) { foreach (Reference r in List) if (string.Equals(r.Name, identity, StringComparison.OrdinalIgnoreCase)) return r; return null; }
+		/// <summary>A reference by file name or path; its name is the file name without the extension.</summary>
+		public object Add(string bstrPath)
+		{
+			Reference reference = new Reference { Name = Path.GetFileNameWithoutExtension(bstrPath), Path = bstrPath };
+			List.Add(reference);
+			return reference;
+		}
+	}
+
+	[Plays(typeof(VSLangProj.Reference))]
+	public class Reference
+	{
+		public string Name, Path;
+		public bool CopyLocal = true, SpecificVersion = true;
+	}
+}
