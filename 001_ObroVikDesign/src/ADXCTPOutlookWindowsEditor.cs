@@ -47,9 +47,9 @@ namespace ObroVik.Design {
 						// the message, and the original value is returned unchanged.
 						ADXCTPOutlookWindow vm = ( ADXCTPOutlookWindow )value;	
 						
-						listBox.SetItemCheckState( 0, ( vm & ADXCTPOutlookWindow.obdelixExplorers ) == ADXCTPOutlookWindow.obdelixExplorers ? 
+						listBox.SetItemCheckState( 0, ( vm & ADXCTPOutlookWindow.olExplorers ) == ADXCTPOutlookWindow.olExplorers ? 
 							CheckState.Checked : CheckState.Unchecked );
-						listBox.SetItemCheckState( 1, ( vm & ADXCTPOutlookWindow.obdelixInspectors ) == ADXCTPOutlookWindow.obdelixInspectors ?
+						listBox.SetItemCheckState( 1, ( vm & ADXCTPOutlookWindow.olInspectors ) == ADXCTPOutlookWindow.olInspectors ?
 							CheckState.Checked : CheckState.Unchecked );
 						
 						// Blocks until the drop-down closes, so the check states read below are
@@ -60,10 +60,10 @@ namespace ObroVik.Design {
 						// set in the incoming value are dropped.
 						vm = 0;
 						if( listBox.GetItemCheckState( 0 ) == CheckState.Checked )
-							vm |= ADXCTPOutlookWindow.obdelixExplorers;
+							vm |= ADXCTPOutlookWindow.olExplorers;
 						
 						if( listBox.GetItemCheckState( 1 ) == CheckState.Checked )
-							vm |= ADXCTPOutlookWindow.obdelixInspectors;
+							vm |= ADXCTPOutlookWindow.olInspectors;
 						
 						value = vm;
 					}

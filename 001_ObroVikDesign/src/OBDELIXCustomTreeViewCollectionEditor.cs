@@ -1127,7 +1127,7 @@ namespace ObroVik.Design
                 {
                     // Bounds are kept per user, under a value named after DesignerID, so each
                     // designer kind remembers its own size.
-                    using (ObroVik.MSO.OBDELIXRegistry reg = ObroVik.MSO.OBDELIXRegistry.CurrentUser.CreateKey("SOFTWARE\\ObroVik\\User Settings\\ObroVik 2009 for .NET\\"))
+                    using (OBDELIXRegistry reg = OBDELIXRegistry.CurrentUser.CreateKey("SOFTWARE\\ObroVik\\User Settings\\ObroVik 2009 for .NET\\"))
                     {
                         if (reg.CurrentKey != null)
                         {
@@ -1186,7 +1186,7 @@ namespace ObroVik.Design
 
             private void Form_FormClosed(object sender, EventArgs e)
             {
-                using (ObroVik.MSO.OBDELIXRegistry reg = ObroVik.MSO.OBDELIXRegistry.CurrentUser.CreateKey("SOFTWARE\\ObroVik\\User Settings\\ObroVik 2009 for .NET\\"))
+                using (OBDELIXRegistry reg = OBDELIXRegistry.CurrentUser.CreateKey("SOFTWARE\\ObroVik\\User Settings\\ObroVik 2009 for .NET\\"))
                 {
                     if (reg.CurrentKey != null)
                     {

@@ -72,11 +72,11 @@ namespace ObroVik.Design
 						edSvc.DropDownControl(listBox);
 
 						// Generate the calculated value
-						lb = OBDELIXLoadBehavior.None;
-						if (listBox.GetItemCheckState(0) == CheckState.Checked) lb |= OBDELIXLoadBehavior.Connected;
-						if (listBox.GetItemCheckState(1) == CheckState.Checked) lb |= OBDELIXLoadBehavior.LoadAtStartup;
-						if (listBox.GetItemCheckState(2) == CheckState.Checked) lb |= OBDELIXLoadBehavior.LoadOnDemand;
-						if (listBox.GetItemCheckState(3) == CheckState.Checked) lb |= OBDELIXLoadBehavior.ConnectFirstTime;
+						lb = OBDELIXLoadBehavior.lbDisconnected;
+						if (listBox.GetItemCheckState(0) == CheckState.Checked) lb |= OBDELIXLoadBehavior.lbConnected;
+						if (listBox.GetItemCheckState(1) == CheckState.Checked) lb |= OBDELIXLoadBehavior.lbLoadAtStartup;
+						if (listBox.GetItemCheckState(2) == CheckState.Checked) lb |= OBDELIXLoadBehavior.lbLoadOnDemand;
+						if (listBox.GetItemCheckState(3) == CheckState.Checked) lb |= OBDELIXLoadBehavior.lbConnectFirstTime;
 
 						// calculated new value
 						value = lb;

@@ -29,7 +29,7 @@ namespace ObroVik.Design
             {
                 try
                 {
-                    OBDELIXOfficeHostApp supApp = OBDELIXOfficeHostApp.ohaNone;
+                    OBDELIXOfficeHostApp supApp = OBDELIXOfficeHostApp.ohaUnknown;
                     // The property is looked up by name. If the instance has none, supApp stays
                     // ohaNone and the list is not refilled.
                     PropertyDescriptor desc = TypeDescriptor.GetProperties(context.Instance).Find("SupportedApp", false);
@@ -49,7 +49,7 @@ namespace ObroVik.Design
                     // The list is refilled on every edit because SupportedApp can change between
                     // edits. With ohaNone, the items from the previous edit remain, or the list is
                     // empty on first use.
-                    if (supApp != OBDELIXOfficeHostApp.ohaNone && listBox != null)
+                    if (supApp != OBDELIXOfficeHostApp.ohaUnknown && listBox != null)
                     {
                         listBox.BeginUpdate();
                         listBox.Items.Clear();

@@ -68,15 +68,15 @@ namespace ObroVik.Design
                         OBDELIXOlExplorerItemTypes a = (OBDELIXOlExplorerItemTypes)value;
                         // A box is checked only when all bits of its flag are present in the
                         // current value.
-                        listBox.SetItemCheckState(0, (a & OBDELIXOlExplorerItemTypes.ohkbarMail) == OBDELIXOlExplorerItemTypes.ohkbarMail ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(1, (a & OBDELIXOlExplorerItemTypes.ohkbarAppointment) == OBDELIXOlExplorerItemTypes.ohkbarAppointment ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(2, (a & OBDELIXOlExplorerItemTypes.ohkbarContact) == OBDELIXOlExplorerItemTypes.ohkbarContact ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(3, (a & OBDELIXOlExplorerItemTypes.ohkbarTask) == OBDELIXOlExplorerItemTypes.ohkbarTask ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(4, (a & OBDELIXOlExplorerItemTypes.ohkbarJournal) == OBDELIXOlExplorerItemTypes.ohkbarJournal ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(5, (a & OBDELIXOlExplorerItemTypes.ohkbarNote) == OBDELIXOlExplorerItemTypes.ohkbarNote ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(6, (a & OBDELIXOlExplorerItemTypes.ohkbarPost) == OBDELIXOlExplorerItemTypes.ohkbarPost ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(0, (a & OBDELIXOlExplorerItemTypes.olMailItem) == OBDELIXOlExplorerItemTypes.olMailItem ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(1, (a & OBDELIXOlExplorerItemTypes.olAppointmentItem) == OBDELIXOlExplorerItemTypes.olAppointmentItem ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(2, (a & OBDELIXOlExplorerItemTypes.olContactItem) == OBDELIXOlExplorerItemTypes.olContactItem ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(3, (a & OBDELIXOlExplorerItemTypes.olTaskItem) == OBDELIXOlExplorerItemTypes.olTaskItem ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(4, (a & OBDELIXOlExplorerItemTypes.olJournalItem) == OBDELIXOlExplorerItemTypes.olJournalItem ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(5, (a & OBDELIXOlExplorerItemTypes.olNoteItem) == OBDELIXOlExplorerItemTypes.olNoteItem ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(6, (a & OBDELIXOlExplorerItemTypes.olPostItem) == OBDELIXOlExplorerItemTypes.olPostItem ? CheckState.Checked : CheckState.Unchecked);
                         // Index 7 is the "DistributionList" item, which maps to ohkbarDLists.
-                        listBox.SetItemCheckState(7, (a & OBDELIXOlExplorerItemTypes.ohkbarDLists) == OBDELIXOlExplorerItemTypes.ohkbarDLists ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(7, (a & OBDELIXOlExplorerItemTypes.olDistributionListItem) == OBDELIXOlExplorerItemTypes.olDistributionListItem ? CheckState.Checked : CheckState.Unchecked);
 
                         // Returns when the user closes the drop-down.
                         edSvc.DropDownControl(listBox);
@@ -84,14 +84,14 @@ namespace ObroVik.Design
                         // Rebuilt only from the eight boxes, so any other bits in the old value
                         // are dropped.
                         a = 0;
-                        if (listBox.GetItemCheckState(0) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.ohkbarMail;
-                        if (listBox.GetItemCheckState(1) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.ohkbarAppointment;
-                        if (listBox.GetItemCheckState(2) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.ohkbarContact;
-                        if (listBox.GetItemCheckState(3) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.ohkbarTask;
-                        if (listBox.GetItemCheckState(4) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.ohkbarJournal;
-                        if (listBox.GetItemCheckState(5) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.ohkbarNote;
-                        if (listBox.GetItemCheckState(6) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.ohkbarPost;
-                        if (listBox.GetItemCheckState(7) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.ohkbarDLists;
+                        if (listBox.GetItemCheckState(0) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.olMailItem;
+                        if (listBox.GetItemCheckState(1) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.olAppointmentItem;
+                        if (listBox.GetItemCheckState(2) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.olContactItem;
+                        if (listBox.GetItemCheckState(3) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.olTaskItem;
+                        if (listBox.GetItemCheckState(4) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.olJournalItem;
+                        if (listBox.GetItemCheckState(5) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.olNoteItem;
+                        if (listBox.GetItemCheckState(6) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.olPostItem;
+                        if (listBox.GetItemCheckState(7) == CheckState.Checked) a = a | OBDELIXOlExplorerItemTypes.olDistributionListItem;
 
                         // An edit with nothing checked yields 0.
                         value = a;

@@ -81,24 +81,24 @@ namespace ObroVik.Design
                         OBDELIXOlInspectorItemTypes a = (OBDELIXOlInspectorItemTypes)value;
                         // Each index here must name the same flag as the matching line after the
                         // drop-down closes. A mismatch silently swaps item types.
-                        listBox.SetItemCheckState(0, (a & OBDELIXOlInspectorItemTypes.ohmRecipient) == OBDELIXOlInspectorItemTypes.ohmRecipient ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(1, (a & OBDELIXOlInspectorItemTypes.ohmAppointment) == OBDELIXOlInspectorItemTypes.ohmAppointment ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(2, (a & OBDELIXOlInspectorItemTypes.ohmMeetingRequest) == OBDELIXOlInspectorItemTypes.ohmMeetingRequest ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(3, (a & OBDELIXOlInspectorItemTypes.ohmMeetingCancellation) == OBDELIXOlInspectorItemTypes.ohmMeetingCancellation ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(4, (a & OBDELIXOlInspectorItemTypes.ohmMeetingResponseNegative) == OBDELIXOlInspectorItemTypes.ohmMeetingResponseNegative ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(5, (a & OBDELIXOlInspectorItemTypes.ohmMeetingResponsePositive) == OBDELIXOlInspectorItemTypes.ohmMeetingResponsePositive ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(6, (a & OBDELIXOlInspectorItemTypes.ohmMeetingResponseTentative) == OBDELIXOlInspectorItemTypes.ohmMeetingResponseTentative ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(7, (a & OBDELIXOlInspectorItemTypes.ohmContact) == OBDELIXOlInspectorItemTypes.ohmContact ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(8, (a & OBDELIXOlInspectorItemTypes.ohmJournal) == OBDELIXOlInspectorItemTypes.ohmJournal ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(9, (a & OBDELIXOlInspectorItemTypes.ohmMail) == OBDELIXOlInspectorItemTypes.ohmMail ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(10, (a & OBDELIXOlInspectorItemTypes.ohmPost) == OBDELIXOlInspectorItemTypes.ohmPost ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(11, (a & OBDELIXOlInspectorItemTypes.ohmTask) == OBDELIXOlInspectorItemTypes.ohmTask ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(12, (a & OBDELIXOlInspectorItemTypes.ohmTaskRequest) == OBDELIXOlInspectorItemTypes.ohmTaskRequest ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(13, (a & OBDELIXOlInspectorItemTypes.ohmTaskRequestUpdate) == OBDELIXOlInspectorItemTypes.ohmTaskRequestUpdate ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(14, (a & OBDELIXOlInspectorItemTypes.ohmTaskRequestAccept) == OBDELIXOlInspectorItemTypes.ohmTaskRequestAccept ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(15, (a & OBDELIXOlInspectorItemTypes.ohmTaskRequestDecline) == OBDELIXOlInspectorItemTypes.ohmTaskRequestDecline ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(16, (a & OBDELIXOlInspectorItemTypes.ohmDLists) == OBDELIXOlInspectorItemTypes.ohmDLists ? CheckState.Checked : CheckState.Unchecked);
-                        listBox.SetItemCheckState(17, (a & OBDELIXOlInspectorItemTypes.ohmReport) == OBDELIXOlInspectorItemTypes.ohmReport ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(0, (a & OBDELIXOlInspectorItemTypes.olRecipient) == OBDELIXOlInspectorItemTypes.olRecipient ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(1, (a & OBDELIXOlInspectorItemTypes.olAppointment) == OBDELIXOlInspectorItemTypes.olAppointment ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(2, (a & OBDELIXOlInspectorItemTypes.olMeetingRequest) == OBDELIXOlInspectorItemTypes.olMeetingRequest ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(3, (a & OBDELIXOlInspectorItemTypes.olMeetingCancellation) == OBDELIXOlInspectorItemTypes.olMeetingCancellation ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(4, (a & OBDELIXOlInspectorItemTypes.olMeetingResponseNegative) == OBDELIXOlInspectorItemTypes.olMeetingResponseNegative ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(5, (a & OBDELIXOlInspectorItemTypes.olMeetingResponsePositive) == OBDELIXOlInspectorItemTypes.olMeetingResponsePositive ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(6, (a & OBDELIXOlInspectorItemTypes.olMeetingResponseTentative) == OBDELIXOlInspectorItemTypes.olMeetingResponseTentative ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(7, (a & OBDELIXOlInspectorItemTypes.olContact) == OBDELIXOlInspectorItemTypes.olContact ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(8, (a & OBDELIXOlInspectorItemTypes.olJournal) == OBDELIXOlInspectorItemTypes.olJournal ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(9, (a & OBDELIXOlInspectorItemTypes.olMail) == OBDELIXOlInspectorItemTypes.olMail ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(10, (a & OBDELIXOlInspectorItemTypes.olPost) == OBDELIXOlInspectorItemTypes.olPost ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(11, (a & OBDELIXOlInspectorItemTypes.olTask) == OBDELIXOlInspectorItemTypes.olTask ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(12, (a & OBDELIXOlInspectorItemTypes.olTaskRequest) == OBDELIXOlInspectorItemTypes.olTaskRequest ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(13, (a & OBDELIXOlInspectorItemTypes.olTaskRequestUpdate) == OBDELIXOlInspectorItemTypes.olTaskRequestUpdate ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(14, (a & OBDELIXOlInspectorItemTypes.olTaskRequestAccept) == OBDELIXOlInspectorItemTypes.olTaskRequestAccept ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(15, (a & OBDELIXOlInspectorItemTypes.olTaskRequestDecline) == OBDELIXOlInspectorItemTypes.olTaskRequestDecline ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(16, (a & OBDELIXOlInspectorItemTypes.olDistributionList) == OBDELIXOlInspectorItemTypes.olDistributionList ? CheckState.Checked : CheckState.Unchecked);
+                        listBox.SetItemCheckState(17, (a & OBDELIXOlInspectorItemTypes.olReport) == OBDELIXOlInspectorItemTypes.olReport ? CheckState.Checked : CheckState.Unchecked);
 
                         // Blocks until the user closes the list.
                         edSvc.DropDownControl(listBox);
@@ -106,24 +106,24 @@ namespace ObroVik.Design
                         // Starting from 0 discards any bits that no box represents. With nothing
                         // checked the result is 0.
                         a = 0;
-                        if (listBox.GetItemCheckState(0) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmRecipient;
-                        if (listBox.GetItemCheckState(1) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmAppointment;
-                        if (listBox.GetItemCheckState(2) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmMeetingRequest;
-                        if (listBox.GetItemCheckState(3) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmMeetingCancellation;
-                        if (listBox.GetItemCheckState(4) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmMeetingResponseNegative;
-                        if (listBox.GetItemCheckState(5) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmMeetingResponsePositive;
-                        if (listBox.GetItemCheckState(6) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmMeetingResponseTentative;
-                        if (listBox.GetItemCheckState(7) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmContact;
-                        if (listBox.GetItemCheckState(8) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmJournal;
-                        if (listBox.GetItemCheckState(9) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmMail;
-                        if (listBox.GetItemCheckState(10) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmPost;
-                        if (listBox.GetItemCheckState(11) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmTask;
-                        if (listBox.GetItemCheckState(12) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmTaskRequest;
-                        if (listBox.GetItemCheckState(13) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmTaskRequestUpdate;
-                        if (listBox.GetItemCheckState(14) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmTaskRequestAccept;
-                        if (listBox.GetItemCheckState(15) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmTaskRequestDecline;
-                        if (listBox.GetItemCheckState(16) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmDLists;
-                        if (listBox.GetItemCheckState(17) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.ohmReport;
+                        if (listBox.GetItemCheckState(0) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olRecipient;
+                        if (listBox.GetItemCheckState(1) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olAppointment;
+                        if (listBox.GetItemCheckState(2) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olMeetingRequest;
+                        if (listBox.GetItemCheckState(3) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olMeetingCancellation;
+                        if (listBox.GetItemCheckState(4) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olMeetingResponseNegative;
+                        if (listBox.GetItemCheckState(5) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olMeetingResponsePositive;
+                        if (listBox.GetItemCheckState(6) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olMeetingResponseTentative;
+                        if (listBox.GetItemCheckState(7) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olContact;
+                        if (listBox.GetItemCheckState(8) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olJournal;
+                        if (listBox.GetItemCheckState(9) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olMail;
+                        if (listBox.GetItemCheckState(10) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olPost;
+                        if (listBox.GetItemCheckState(11) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olTask;
+                        if (listBox.GetItemCheckState(12) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olTaskRequest;
+                        if (listBox.GetItemCheckState(13) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olTaskRequestUpdate;
+                        if (listBox.GetItemCheckState(14) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olTaskRequestAccept;
+                        if (listBox.GetItemCheckState(15) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olTaskRequestDecline;
+                        if (listBox.GetItemCheckState(16) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olDistributionList;
+                        if (listBox.GetItemCheckState(17) == CheckState.Checked) a = a | OBDELIXOlInspectorItemTypes.olReport;
 
                         // The assembled flags become the new property value.
                         value = a;

@@ -85,83 +85,83 @@ namespace ObroVik.Design{
 						// Each item is checked only when all the bits of its flag are set, so a
 						// flag made of several bits does not show as checked when only some of
 						// them are set.
-						listBox.SetItemCheckState(0, ((OBDELIXRibbons.OutlookMailRead & ribbons) == OBDELIXRibbons.OutlookMailRead) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(1, ((OBDELIXRibbons.OutlookMailCompose & ribbons) == OBDELIXRibbons.OutlookMailCompose) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(2, ((OBDELIXRibbons.OutlookMeetingRequestRead & ribbons) == OBDELIXRibbons.OutlookMeetingRequestRead) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(3, ((OBDELIXRibbons.OutlookMeetingRequestSend & ribbons) == OBDELIXRibbons.OutlookMeetingRequestSend) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(4, ((OBDELIXRibbons.OutlookAppointment & ribbons) == OBDELIXRibbons.OutlookAppointment) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(5, ((OBDELIXRibbons.OutlookContact & ribbons) == OBDELIXRibbons.OutlookContact) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(6, ((OBDELIXRibbons.OutlookJournal & ribbons) == OBDELIXRibbons.OutlookJournal) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(7, ((OBDELIXRibbons.OutlookTask & ribbons) == OBDELIXRibbons.OutlookTask) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(8, ((OBDELIXRibbons.OutlookDistributionList & ribbons) == OBDELIXRibbons.OutlookDistributionList) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(9, ((OBDELIXRibbons.OutlookReport & ribbons) == OBDELIXRibbons.OutlookReport) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(10, ((OBDELIXRibbons.OutlookResend & ribbons) == OBDELIXRibbons.OutlookResend) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(11, ((OBDELIXRibbons.OutlookResponseRead & ribbons) == OBDELIXRibbons.OutlookResponseRead) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(12, ((OBDELIXRibbons.OutlookResponseCompose & ribbons) == OBDELIXRibbons.OutlookResponseCompose) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(13, ((OBDELIXRibbons.OutlookResponseCounterPropose & ribbons) == OBDELIXRibbons.OutlookResponseCounterPropose) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(14, ((OBDELIXRibbons.OutlookRSS & ribbons) == OBDELIXRibbons.OutlookRSS) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(15, ((OBDELIXRibbons.OutlookPostRead & ribbons) == OBDELIXRibbons.OutlookPostRead) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(16, ((OBDELIXRibbons.OutlookPostCompose & ribbons) == OBDELIXRibbons.OutlookPostCompose) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(17, ((OBDELIXRibbons.OutlookSharingRead & ribbons) == OBDELIXRibbons.OutlookSharingRead) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(18, ((OBDELIXRibbons.OutlookSharingCompose & ribbons) == OBDELIXRibbons.OutlookSharingCompose) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(19, ((OBDELIXRibbons.OutlookExplorer & ribbons) == OBDELIXRibbons.OutlookExplorer) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(20, ((OBDELIXRibbons.ExcelWorkbook & ribbons) == OBDELIXRibbons.ExcelWorkbook) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(21, ((OBDELIXRibbons.WordDocument & ribbons) == OBDELIXRibbons.WordDocument) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(22, ((OBDELIXRibbons.AccessDatabase & ribbons) == OBDELIXRibbons.AccessDatabase) ? CheckState.Checked : CheckState.Unchecked);
-						listBox.SetItemCheckState(23, ((OBDELIXRibbons.PowerPointPresentation & ribbons) == OBDELIXRibbons.PowerPointPresentation) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(0, ((OBDELIXRibbons.msrOutlookMailRead & ribbons) == OBDELIXRibbons.msrOutlookMailRead) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(1, ((OBDELIXRibbons.msrOutlookMailCompose & ribbons) == OBDELIXRibbons.msrOutlookMailCompose) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(2, ((OBDELIXRibbons.msrOutlookMeetingRequestRead & ribbons) == OBDELIXRibbons.msrOutlookMeetingRequestRead) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(3, ((OBDELIXRibbons.msrOutlookMeetingRequestSend & ribbons) == OBDELIXRibbons.msrOutlookMeetingRequestSend) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(4, ((OBDELIXRibbons.msrOutlookAppointment & ribbons) == OBDELIXRibbons.msrOutlookAppointment) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(5, ((OBDELIXRibbons.msrOutlookContact & ribbons) == OBDELIXRibbons.msrOutlookContact) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(6, ((OBDELIXRibbons.msrOutlookJournal & ribbons) == OBDELIXRibbons.msrOutlookJournal) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(7, ((OBDELIXRibbons.msrOutlookTask & ribbons) == OBDELIXRibbons.msrOutlookTask) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(8, ((OBDELIXRibbons.msrOutlookDistributionList & ribbons) == OBDELIXRibbons.msrOutlookDistributionList) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(9, ((OBDELIXRibbons.msrOutlookReport & ribbons) == OBDELIXRibbons.msrOutlookReport) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(10, ((OBDELIXRibbons.msrOutlookResend & ribbons) == OBDELIXRibbons.msrOutlookResend) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(11, ((OBDELIXRibbons.msrOutlookResponseRead & ribbons) == OBDELIXRibbons.msrOutlookResponseRead) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(12, ((OBDELIXRibbons.msrOutlookResponseCompose & ribbons) == OBDELIXRibbons.msrOutlookResponseCompose) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(13, ((OBDELIXRibbons.msrOutlookResponseCounterPropose & ribbons) == OBDELIXRibbons.msrOutlookResponseCounterPropose) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(14, ((OBDELIXRibbons.msrOutlookRSS & ribbons) == OBDELIXRibbons.msrOutlookRSS) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(15, ((OBDELIXRibbons.msrOutlookPostRead & ribbons) == OBDELIXRibbons.msrOutlookPostRead) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(16, ((OBDELIXRibbons.msrOutlookPostCompose & ribbons) == OBDELIXRibbons.msrOutlookPostCompose) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(17, ((OBDELIXRibbons.msrOutlookSharingRead & ribbons) == OBDELIXRibbons.msrOutlookSharingRead) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(18, ((OBDELIXRibbons.msrOutlookSharingCompose & ribbons) == OBDELIXRibbons.msrOutlookSharingCompose) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(19, ((OBDELIXRibbons.msrOutlookExplorer & ribbons) == OBDELIXRibbons.msrOutlookExplorer) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(20, ((OBDELIXRibbons.msrExcelWorkbook & ribbons) == OBDELIXRibbons.msrExcelWorkbook) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(21, ((OBDELIXRibbons.msrWordDocument & ribbons) == OBDELIXRibbons.msrWordDocument) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(22, ((OBDELIXRibbons.msrAccessDatabase & ribbons) == OBDELIXRibbons.msrAccessDatabase) ? CheckState.Checked : CheckState.Unchecked);
+						listBox.SetItemCheckState(23, ((OBDELIXRibbons.msrPowerPointPresentation & ribbons) == OBDELIXRibbons.msrPowerPointPresentation) ? CheckState.Checked : CheckState.Unchecked);
 						edSvc.DropDownControl(listBox);
 						// The result is rebuilt only from the checked items, so any bits in the
 						// original value that have no list entry are dropped when the value is
 						// returned.
 						ribbons = 0;
 						if (listBox.GetItemCheckState(0) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookMailRead;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookMailRead;
 						if (listBox.GetItemCheckState(1) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookMailCompose;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookMailCompose;
 						if (listBox.GetItemCheckState(2) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookMeetingRequestRead;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookMeetingRequestRead;
 						if (listBox.GetItemCheckState(3) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookMeetingRequestSend;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookMeetingRequestSend;
 						if (listBox.GetItemCheckState(4) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookAppointment;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookAppointment;
 						if (listBox.GetItemCheckState(5) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookContact;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookContact;
 						if (listBox.GetItemCheckState(6) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookJournal;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookJournal;
 						if (listBox.GetItemCheckState(7) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookTask;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookTask;
 						if (listBox.GetItemCheckState(8) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookDistributionList;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookDistributionList;
 						if (listBox.GetItemCheckState(9) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookReport;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookReport;
 						if (listBox.GetItemCheckState(10) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookResend;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookResend;
 						if (listBox.GetItemCheckState(11) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookResponseRead;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookResponseRead;
 						if (listBox.GetItemCheckState(12) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookResponseCompose;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookResponseCompose;
 						if (listBox.GetItemCheckState(13) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookResponseCounterPropose;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookResponseCounterPropose;
 						if (listBox.GetItemCheckState(14) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookRSS;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookRSS;
 						if (listBox.GetItemCheckState(15) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookPostRead;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookPostRead;
 						if (listBox.GetItemCheckState(16) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookPostCompose;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookPostCompose;
 						if (listBox.GetItemCheckState(17) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookSharingRead;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookSharingRead;
 						if (listBox.GetItemCheckState(18) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookSharingCompose;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookSharingCompose;
 						if (listBox.GetItemCheckState(19) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.OutlookExplorer;
+							ribbons = ribbons | OBDELIXRibbons.msrOutlookExplorer;
 						if (listBox.GetItemCheckState(20) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.ExcelWorkbook;
+							ribbons = ribbons | OBDELIXRibbons.msrExcelWorkbook;
 						if (listBox.GetItemCheckState(21) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.WordDocument;
+							ribbons = ribbons | OBDELIXRibbons.msrWordDocument;
 						if (listBox.GetItemCheckState(22) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.AccessDatabase;
+							ribbons = ribbons | OBDELIXRibbons.msrAccessDatabase;
 						if (listBox.GetItemCheckState(23) == CheckState.Checked)
-							ribbons = ribbons | OBDELIXRibbons.PowerPointPresentation;
+							ribbons = ribbons | OBDELIXRibbons.msrPowerPointPresentation;
 						value = ribbons;
 					}
 				}

@@ -599,18 +599,18 @@ namespace ObroVik.Design
 						try
 						{
 							strAssembly = "SOFTWARE\\ObroVik\\InstalledProducts\\ObroVik 2009 for .NET\\Plugins";
-							using (MSO.OBDELIXRegistry plgKey = MSO.OBDELIXRegistry.LocalMachine.OpenKey(strAssembly, false))
+							using (OBDELIXRegistry plgKey = OBDELIXRegistry.LocalMachine.OpenKey(strAssembly, false))
 							{
 								if (plgKey.CurrentKey != null)
 								{
 									string[] clsidKeys = plgKey.CurrentKey.GetSubKeyNames();
 									for (int i = 0; i < clsidKeys.Length; i++)
 									{
-										using (MSO.OBDELIXRegistry clsidKey = MSO.OBDELIXRegistry.OpenSubKey(plgKey, clsidKeys[i], false))
+										using (OBDELIXRegistry clsidKey = OBDELIXRegistry.OpenSubKey(plgKey, clsidKeys[i], false))
 										{
 											if (clsidKey.CurrentKey != null)
 											{
-												using (MSO.OBDELIXRegistry subKey = MSO.OBDELIXRegistry.OpenSubKey(clsidKey, "VS2005 Commands", false))
+												using (OBDELIXRegistry subKey = OBDELIXRegistry.OpenSubKey(clsidKey, "VS2005 Commands", false))
 												{
 													if (subKey.CurrentKey != null)
 													{
@@ -623,7 +623,7 @@ namespace ObroVik.Design
 														string[] progIdKeys = subKey.CurrentKey.GetSubKeyNames();
 														for (int m = 0; m < progIdKeys.Length; m++)
 														{
-															using (MSO.OBDELIXRegistry progIdKey = MSO.OBDELIXRegistry.OpenSubKey(subKey, progIdKeys[m], false))
+															using (OBDELIXRegistry progIdKey = OBDELIXRegistry.OpenSubKey(subKey, progIdKeys[m], false))
 															{
 																if (progIdKey.CurrentKey != null)
 																{
@@ -998,7 +998,7 @@ namespace ObroVik.Design
 			if (propDesc != null)
 			{
 				if (hostApp == MSO.OBDELIXOfficeHostApp.ohaUnknown)
-					propDesc.SetValue(ribbonControl, MSO.OBDELIXRibbons.ribbonDefault);
+					propDesc.SetValue(ribbonControl, MSO.OBDELIXRibbons.msrOutlookMailRead | MSO.OBDELIXRibbons.msrOutlookMailCompose | MSO.OBDELIXRibbons.msrExcelWorkbook | MSO.OBDELIXRibbons.msrWordDocument | MSO.OBDELIXRibbons.msrAccessDatabase | MSO.OBDELIXRibbons.msrPowerPointPresentation);
 				else
 				{
 					// Starts from the component's current ribbons and clears the flag of every
@@ -1007,19 +1007,19 @@ namespace ObroVik.Design
 					// flags listed here.
 					MSO.OBDELIXRibbons ribbonSet = ribbonControl.Ribbons;
 					if ((hostApp & MSO.OBDELIXOfficeHostApp.ohaOutlook) == 0)
-						ribbonSet &= ~MSO.OBDELIXRibbons.ribbonOutlookOlder;
+						ribbonSet &= ~MSO.OBDELIXRibbons.msrOutlookExplorer;
 
-					if ((hostApp & MSO.OBDELIXOfficeHostApp.ohaOutlookInspector) == 0)
-						ribbonSet &= ~MSO.OBDELIXRibbons.ribbonOutlookInspector;
+					if ((hostApp & MSO.OBDELIXOfficeHostApp.ohaOutlook) == 0)
+						ribbonSet &= ~MSO.OBDELIXRibbons.msrOutlookMailCompose;
 
-					if ((hostApp & MSO.OBDELIXOfficeHostApp.ohaOutlookReadingMail) == 0)
-						ribbonSet &= ~MSO.OBDELIXRibbons.ribbonOutlookReadingMail;
+					if ((hostApp & MSO.OBDELIXOfficeHostApp.ohaOutlook) == 0)
+						ribbonSet &= ~MSO.OBDELIXRibbons.msrOutlookMailRead;
 
 					if ((hostApp & MSO.OBDELIXOfficeHostApp.ohaWord) == 0)
-						ribbonSet &= ~MSO.OBDELIXRibbons.ribbonWord;
+						ribbonSet &= ~MSO.OBDELIXRibbons.msrWordDocument;
 
 					if ((hostApp & MSO.OBDELIXOfficeHostApp.ohaExcel) == 0)
-						ribbonSet &= ~MSO.OBDELIXRibbons.ribbonExcel;
+						ribbonSet &= ~MSO.OBDELIXRibbons.msrExcelWorkbook;
 
 					propDesc.SetValue(ribbonControl, ribbonSet);
 				}
@@ -2612,7 +2612,7 @@ namespace ObroVik.Design
 
 			try
 			{
-				using (MSO.OBDELIXRegistry key = MSO.OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\.NETFramework", false))
+				using (OBDELIXRegistry key = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\.NETFramework", false))
 				{
 					if (key.CurrentKey != null)
 					{

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Runtime.InteropServices;
+using System.Windows.Forms.Design;
 using System.Windows.Forms;
 using ObroVik.MSO;
 

@@ -32,30 +32,30 @@ namespace ObroVik.Design
 			{
 				int val = (int)context.PropertyDescriptor.GetValue(context.Instance);
 				string svalue = 
-                    ((val & (int)OBDELIXRibbons.OutlookMailRead) == (int)OBDELIXRibbons.OutlookMailRead ? "OutlookMailRead;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookMailCompose) == (int)OBDELIXRibbons.OutlookMailCompose ? "OutlookMailCompose;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookMeetingRequestRead) == (int)OBDELIXRibbons.OutlookMeetingRequestRead ? "OutlookMeetingRequestRead;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookMeetingRequestSend) == (int)OBDELIXRibbons.OutlookMeetingRequestSend ? "OutlookMeetingRequestSend;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookAppointment) == (int)OBDELIXRibbons.OutlookAppointment ? "OutlookAppointment;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookContact) == (int)OBDELIXRibbons.OutlookContact ? "OutlookContact;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookJournal) == (int)OBDELIXRibbons.OutlookJournal ? "OutlookJournal;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookTask) == (int)OBDELIXRibbons.OutlookTask ? "OutlookTask;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookDistributionList) == (int)OBDELIXRibbons.OutlookDistributionList ? "OutlookDistributionList;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookReport) == (int)OBDELIXRibbons.OutlookReport ? "OutlookReport;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookResend) == (int)OBDELIXRibbons.OutlookResend ? "OutlookResend;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookResponseRead) == (int)OBDELIXRibbons.OutlookResponseRead ? "OutlookResponseRead;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookResponseCompose) == (int)OBDELIXRibbons.OutlookResponseCompose ? "OutlookResponseCompose;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookResponseCounterPropose) == (int)OBDELIXRibbons.OutlookResponseCounterPropose ? "OutlookResponseCounterPropose;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookRSS) == (int)OBDELIXRibbons.OutlookRSS ? "OutlookRSS;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookPostRead) == (int)OBDELIXRibbons.OutlookPostRead ? "OutlookPostRead;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookPostCompose) == (int)OBDELIXRibbons.OutlookPostCompose ? "OutlookPostCompose;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookSharingRead) == (int)OBDELIXRibbons.OutlookSharingRead ? "OutlookSharingRead;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookSharingCompose) == (int)OBDELIXRibbons.OutlookSharingCompose ? "OutlookSharingCompose;" : "") +
-                    ((val & (int)OBDELIXRibbons.OutlookExplorer) == (int)OBDELIXRibbons.OutlookExplorer ? "OutlookExplorer;" : "") +
-                    ((val & (int)OBDELIXRibbons.ExcelWorkbook) == (int)OBDELIXRibbons.ExcelWorkbook ? "ExcelWorkbook;" : "") +
-                    ((val & (int)OBDELIXRibbons.WordDocument) == (int)OBDELIXRibbons.WordDocument ? "WordDocument;" : "") +
-                    ((val & (int)OBDELIXRibbons.AccessDatabase) == (int)OBDELIXRibbons.AccessDatabase ? "AccessDatabase;" : "") +
-                    ((val & (int)OBDELIXRibbons.PowerPointPresentation) == (int)OBDELIXRibbons.PowerPointPresentation ? "PowerPointPresentation;" : "");
+                    ((val & (int)OBDELIXRibbons.msrOutlookMailRead) == (int)OBDELIXRibbons.msrOutlookMailRead ? "OutlookMailRead;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookMailCompose) == (int)OBDELIXRibbons.msrOutlookMailCompose ? "OutlookMailCompose;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookMeetingRequestRead) == (int)OBDELIXRibbons.msrOutlookMeetingRequestRead ? "OutlookMeetingRequestRead;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookMeetingRequestSend) == (int)OBDELIXRibbons.msrOutlookMeetingRequestSend ? "OutlookMeetingRequestSend;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookAppointment) == (int)OBDELIXRibbons.msrOutlookAppointment ? "OutlookAppointment;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookContact) == (int)OBDELIXRibbons.msrOutlookContact ? "OutlookContact;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookJournal) == (int)OBDELIXRibbons.msrOutlookJournal ? "OutlookJournal;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookTask) == (int)OBDELIXRibbons.msrOutlookTask ? "OutlookTask;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookDistributionList) == (int)OBDELIXRibbons.msrOutlookDistributionList ? "OutlookDistributionList;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookReport) == (int)OBDELIXRibbons.msrOutlookReport ? "OutlookReport;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookResend) == (int)OBDELIXRibbons.msrOutlookResend ? "OutlookResend;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookResponseRead) == (int)OBDELIXRibbons.msrOutlookResponseRead ? "OutlookResponseRead;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookResponseCompose) == (int)OBDELIXRibbons.msrOutlookResponseCompose ? "OutlookResponseCompose;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookResponseCounterPropose) == (int)OBDELIXRibbons.msrOutlookResponseCounterPropose ? "OutlookResponseCounterPropose;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookRSS) == (int)OBDELIXRibbons.msrOutlookRSS ? "OutlookRSS;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookPostRead) == (int)OBDELIXRibbons.msrOutlookPostRead ? "OutlookPostRead;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookPostCompose) == (int)OBDELIXRibbons.msrOutlookPostCompose ? "OutlookPostCompose;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookSharingRead) == (int)OBDELIXRibbons.msrOutlookSharingRead ? "OutlookSharingRead;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookSharingCompose) == (int)OBDELIXRibbons.msrOutlookSharingCompose ? "OutlookSharingCompose;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrOutlookExplorer) == (int)OBDELIXRibbons.msrOutlookExplorer ? "OutlookExplorer;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrExcelWorkbook) == (int)OBDELIXRibbons.msrExcelWorkbook ? "ExcelWorkbook;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrWordDocument) == (int)OBDELIXRibbons.msrWordDocument ? "WordDocument;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrAccessDatabase) == (int)OBDELIXRibbons.msrAccessDatabase ? "AccessDatabase;" : "") +
+                    ((val & (int)OBDELIXRibbons.msrPowerPointPresentation) == (int)OBDELIXRibbons.msrPowerPointPresentation ? "PowerPointPresentation;" : "");
 				if(!string.IsNullOrEmpty(svalue))
 				{
 					int last = svalue.Length;
@@ -88,7 +88,7 @@ namespace ObroVik.Design
 		{
 			if(value is string)
 			{
-				var val = OBDELIXRibbons.None;
+				var val = OBDELIXRibbons.msrNone;
 				string value1 = (string)value;
 				string[] ss = value1.Split(';');
 			    if (ss.Length > 0)
@@ -97,53 +97,53 @@ namespace ObroVik.Design
 			        {
 			            var s1 = ss[i].Trim();
 			            if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKMAILREAD"))
-			                val |= OBDELIXRibbons.OutlookMailRead;
+			                val |= OBDELIXRibbons.msrOutlookMailRead;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKMAILCOMPOSE"))
-						    val |= OBDELIXRibbons.OutlookMailCompose;
+						    val |= OBDELIXRibbons.msrOutlookMailCompose;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKMEETINGREQUESTREAD"))
-						    val |= OBDELIXRibbons.OutlookMeetingRequestRead;
+						    val |= OBDELIXRibbons.msrOutlookMeetingRequestRead;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKMEETINGREQUESTSEND"))
-						    val |= OBDELIXRibbons.OutlookMeetingRequestSend;
+						    val |= OBDELIXRibbons.msrOutlookMeetingRequestSend;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKAPPOINTMENT"))
-						    val |= OBDELIXRibbons.OutlookAppointment;
+						    val |= OBDELIXRibbons.msrOutlookAppointment;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKCONTACT"))
-						    val |= OBDELIXRibbons.OutlookContact;
+						    val |= OBDELIXRibbons.msrOutlookContact;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKJOURNAL"))
-						    val |= OBDELIXRibbons.OutlookJournal;
+						    val |= OBDELIXRibbons.msrOutlookJournal;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKTASK"))
-						    val |= OBDELIXRibbons.OutlookTask;
+						    val |= OBDELIXRibbons.msrOutlookTask;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKDISTRIBUTIONLIST"))
-						    val |= OBDELIXRibbons.OutlookDistributionList;
+						    val |= OBDELIXRibbons.msrOutlookDistributionList;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKREPORT"))
-						    val |= OBDELIXRibbons.OutlookReport;
+						    val |= OBDELIXRibbons.msrOutlookReport;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKRESEND"))
-						    val |= OBDELIXRibbons.OutlookResend;
+						    val |= OBDELIXRibbons.msrOutlookResend;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKRESPONSEREAD"))
-						    val |= OBDELIXRibbons.OutlookResponseRead;
+						    val |= OBDELIXRibbons.msrOutlookResponseRead;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKRESPONSECOMPOSE"))
-						    val |= OBDELIXRibbons.OutlookResponseCompose;
+						    val |= OBDELIXRibbons.msrOutlookResponseCompose;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKRESPONSECOUNTERPROPOSE"))
-						    val |= OBDELIXRibbons.OutlookResponseCounterPropose;
+						    val |= OBDELIXRibbons.msrOutlookResponseCounterPropose;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKRSS"))
-						    val |= OBDELIXRibbons.OutlookRSS;
+						    val |= OBDELIXRibbons.msrOutlookRSS;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKPOSTREAD"))
-						    val |= OBDELIXRibbons.OutlookPostRead;
+						    val |= OBDELIXRibbons.msrOutlookPostRead;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKPOSTCOMPOSE"))
-						    val |= OBDELIXRibbons.OutlookPostCompose;
+						    val |= OBDELIXRibbons.msrOutlookPostCompose;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKSHARINGREAD"))
-						    val |= OBDELIXRibbons.OutlookSharingRead;
+						    val |= OBDELIXRibbons.msrOutlookSharingRead;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKSHARINGCOMPOSE"))
-						    val |= OBDELIXRibbons.OutlookSharingCompose;
+						    val |= OBDELIXRibbons.msrOutlookSharingCompose;
 					    else if (Globals.CompareOBDELIXStrings(s1, "OUTLOOKEXPLORER"))
-						    val |= OBDELIXRibbons.OutlookExplorer;
+						    val |= OBDELIXRibbons.msrOutlookExplorer;
 					    else if (Globals.CompareOBDELIXStrings(s1, "EXCELWORKBOOK"))
-						    val |= OBDELIXRibbons.ExcelWorkbook;
+						    val |= OBDELIXRibbons.msrExcelWorkbook;
 					    else if (Globals.CompareOBDELIXStrings(s1, "WORDDOCUMENT"))
-						    val |= OBDELIXRibbons.WordDocument;
+						    val |= OBDELIXRibbons.msrWordDocument;
 					    else if (Globals.CompareOBDELIXStrings(s1, "ACCESSDATABASE"))
-						    val |= OBDELIXRibbons.AccessDatabase;
+						    val |= OBDELIXRibbons.msrAccessDatabase;
 					    else if (Globals.CompareOBDELIXStrings(s1, "POWERPOINTPRESENTATION"))
-						    val |= OBDELIXRibbons.PowerPointPresentation;
+						    val |= OBDELIXRibbons.msrPowerPointPresentation;
 			        }
 			    }
 				return val;
@@ -349,8 +349,8 @@ namespace ObroVik.Design
             {
                 string svalue = string.Empty;
                 int val = (int)context.PropertyDescriptor.GetValue(context.Instance);
-                svalue = (((val & (int)ObroVik.MSO.ADXCTPOutlookWindow.ExplorerWillUse) == (int)ObroVik.MSO.ADXCTPOutlookWindow.ExplorerWillUse) ?
-                    "Explorers;" : "") + (((val & (int)ObroVik.MSO.ADXCTPOutlookWindow.InspectorWillUse) == (int)ObroVik.MSO.ADXCTPOutlookWindow.InspectorWillUse) ?
+                svalue = (((val & (int)ObroVik.MSO.ADXCTPOutlookWindow.olExplorers) == (int)ObroVik.MSO.ADXCTPOutlookWindow.olExplorers) ?
+                    "Explorers;" : "") + (((val & (int)ObroVik.MSO.ADXCTPOutlookWindow.olInspectors) == (int)ObroVik.MSO.ADXCTPOutlookWindow.olInspectors) ?
                     "Inspectors;" : "");
 
                 if (!string.IsNullOrEmpty(svalue))
@@ -385,13 +385,13 @@ namespace ObroVik.Design
         {
             if (value is string)
             {
-                ObroVik.MSO.ADXCTPOutlookWindow texport = ObroVik.MSO.ADXCTPOutlookWindow.None;
+                ObroVik.MSO.ADXCTPOutlookWindow texport = (ObroVik.MSO.ADXCTPOutlookWindow)0;
                 string value1 = (string)value;
                 if (Globals.IndexOfOBDELIXString(value1, "EXPLORERS") >= 0)
-                    texport |= ObroVik.MSO.ADXCTPOutlookWindow.ExplorerWillUse;
+                    texport |= ObroVik.MSO.ADXCTPOutlookWindow.olExplorers;
 
                 if (Globals.IndexOfOBDELIXString(value1, "INSPECTORS") >= 0)
-                    texport |= ObroVik.MSO.ADXCTPOutlookWindow.InspectorWillUse;
+                    texport |= ObroVik.MSO.ADXCTPOutlookWindow.olInspectors;
 
                 return texport;
             }
@@ -491,29 +491,29 @@ namespace ObroVik.Design
 				if(svalue!=string.Empty)
 				{
 					if(Globals.CompareOBDELIXStrings(svalue, "Unknown"))
-						return OBDELIXOfficeHostApp.Unknown;
+						return OBDELIXOfficeHostApp.ohaUnknown;
 					else if(Globals.CompareOBDELIXStrings(svalue, "Excel"))
-						return OBDELIXOfficeHostApp.Excel;
+						return OBDELIXOfficeHostApp.ohaExcel;
 					else if(Globals.CompareOBDELIXStrings(svalue, "Access"))
-						return OBDELIXOfficeHostApp.Access;
+						return OBDELIXOfficeHostApp.ohaAccess;
 					else if(Globals.CompareOBDELIXStrings(svalue, "FrontPage"))
-						return OBDELIXOfficeHostApp.FrontPage;
+						return OBDELIXOfficeHostApp.ohaFrontPage;
 					else if(Globals.CompareOBDELIXStrings(svalue, "InfoPath"))
-						return OBDELIXOfficeHostApp.InfoPath;
+						return OBDELIXOfficeHostApp.ohaInfoPath;
 					else if(Globals.CompareOBDELIXStrings(svalue, "Outlook"))
-						return OBDELIXOfficeHostApp.Outlook;
+						return OBDELIXOfficeHostApp.ohaOutlook;
 					else if(Globals.CompareOBDELIXStrings(svalue, "PowerPoint"))
-						return OBDELIXOfficeHostApp.PowerPoint;
+						return OBDELIXOfficeHostApp.ohaPowerPoint;
 					else if(Globals.CompareOBDELIXStrings(svalue, "Project"))
-						return OBDELIXOfficeHostApp.Project;
+						return OBDELIXOfficeHostApp.ohaProject;
 					else if(Globals.CompareOBDELIXStrings(svalue, "Publisher"))
-						return OBDELIXOfficeHostApp.Publisher;
+						return OBDELIXOfficeHostApp.ohaPublisher;
 					else if(Globals.CompareOBDELIXStrings(svalue, "Visio"))
-						return OBDELIXOfficeHostApp.Visio;
+						return OBDELIXOfficeHostApp.ohaVisio;
 					else if(Globals.CompareOBDELIXStrings(svalue, "Word"))
-						return OBDELIXOfficeHostApp.Word;
+						return OBDELIXOfficeHostApp.ohaWord;
 				}
-				return OBDELIXOfficeHostApp.Unknown;
+				return OBDELIXOfficeHostApp.ohaUnknown;
 			}
 			return base.ConvertFrom(context, culture, value);
 		}
@@ -528,25 +528,25 @@ namespace ObroVik.Design
 				OBDELIXOfficeHostApp hostApp = (OBDELIXOfficeHostApp)value;
 				switch(hostApp)
 				{
-					case OBDELIXOfficeHostApp.Access:
+					case OBDELIXOfficeHostApp.ohaAccess:
 						return "Access";
-					case OBDELIXOfficeHostApp.Excel:
+					case OBDELIXOfficeHostApp.ohaExcel:
 						return "Excel";
-					case OBDELIXOfficeHostApp.FrontPage:
+					case OBDELIXOfficeHostApp.ohaFrontPage:
 						return "FrontPage";
-					case OBDELIXOfficeHostApp.InfoPath:
+					case OBDELIXOfficeHostApp.ohaInfoPath:
 						return "InfoPath";
-					case OBDELIXOfficeHostApp.Outlook:
+					case OBDELIXOfficeHostApp.ohaOutlook:
 						return "Outlook";
-					case OBDELIXOfficeHostApp.PowerPoint:
+					case OBDELIXOfficeHostApp.ohaPowerPoint:
 						return "PowerPoint";
-					case OBDELIXOfficeHostApp.Project:
+					case OBDELIXOfficeHostApp.ohaProject:
 						return "Project";
-					case OBDELIXOfficeHostApp.Publisher:
+					case OBDELIXOfficeHostApp.ohaPublisher:
 						return "Publisher";
-					case OBDELIXOfficeHostApp.Visio:
+					case OBDELIXOfficeHostApp.ohaVisio:
 						return "Visio";
-					case OBDELIXOfficeHostApp.Word:
+					case OBDELIXOfficeHostApp.ohaWord:
 						return "Word";
 					default:
 						return "Unknown";
@@ -562,16 +562,16 @@ namespace ObroVik.Design
 		{
 			var values = new ArrayList
 			             	{
-			             		OBDELIXOfficeHostApp.Access,
-			             		OBDELIXOfficeHostApp.Excel,
-			             		OBDELIXOfficeHostApp.FrontPage,
-			             		OBDELIXOfficeHostApp.InfoPath,
-			             		OBDELIXOfficeHostApp.Outlook,
-			             		OBDELIXOfficeHostApp.PowerPoint,
-			             		OBDELIXOfficeHostApp.Project,
-			             		OBDELIXOfficeHostApp.Publisher,
-			             		OBDELIXOfficeHostApp.Visio,
-			             		OBDELIXOfficeHostApp.Word
+			             		OBDELIXOfficeHostApp.ohaAccess,
+			             		OBDELIXOfficeHostApp.ohaExcel,
+			             		OBDELIXOfficeHostApp.ohaFrontPage,
+			             		OBDELIXOfficeHostApp.ohaInfoPath,
+			             		OBDELIXOfficeHostApp.ohaOutlook,
+			             		OBDELIXOfficeHostApp.ohaPowerPoint,
+			             		OBDELIXOfficeHostApp.ohaProject,
+			             		OBDELIXOfficeHostApp.ohaPublisher,
+			             		OBDELIXOfficeHostApp.ohaVisio,
+			             		OBDELIXOfficeHostApp.ohaWord
 			             	};
 			return new StandardValuesCollection(values);
 		}

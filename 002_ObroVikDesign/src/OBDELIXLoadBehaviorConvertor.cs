@@ -23,10 +23,10 @@ namespace ObroVik.Design
 				// The value argument is ignored. The text comes from the property's current value
 				// on context.Instance, so a usable context and PropertyDescriptor are required.
 				int loadBehavior = (int)context.PropertyDescriptor.GetValue(context.Instance);
-				bool Connected = (loadBehavior & (int)OBDELIXLoadBehavior.dispLoadBehaviorConnected) == (int)OBDELIXLoadBehavior.dispLoadBehaviorConnected;
-				bool LoadAtStartUp = (loadBehavior & (int)OBDELIXLoadBehavior.dispLoadBehaviorLoadAtStartUp) == (int)OBDELIXLoadBehavior.dispLoadBehaviorLoadAtStartUp;
-				bool LoadOnDemand = (loadBehavior & (int)OBDELIXLoadBehavior.dispLoadBehaviorLoadOnDemand) == (int)OBDELIXLoadBehavior.dispLoadBehaviorLoadOnDemand;
-				bool ConnectFirstTime = (loadBehavior & (int)OBDELIXLoadBehavior.dispLoadBehaviorConnectFirstTime) == (int)OBDELIXLoadBehavior.dispLoadBehaviorConnectFirstTime;
+				bool Connected = (loadBehavior & (int)OBDELIXLoadBehavior.lbConnected) == (int)OBDELIXLoadBehavior.lbConnected;
+				bool LoadAtStartUp = (loadBehavior & (int)OBDELIXLoadBehavior.lbLoadAtStartup) == (int)OBDELIXLoadBehavior.lbLoadAtStartup;
+				bool LoadOnDemand = (loadBehavior & (int)OBDELIXLoadBehavior.lbLoadOnDemand) == (int)OBDELIXLoadBehavior.lbLoadOnDemand;
+				bool ConnectFirstTime = (loadBehavior & (int)OBDELIXLoadBehavior.lbConnectFirstTime) == (int)OBDELIXLoadBehavior.lbConnectFirstTime;
 				// Flags appear in this fixed order. For example, Connected plus LoadAtStartUp
 				// gives "Connected;LoadAtStartup" once the trailing ';' is removed.
 				string strLoadBehavior = (Connected ? "Connected;" : "") + (LoadAtStartUp ? "LoadAtStartup;" : "") + (LoadOnDemand ? "LoadOnDemand;" : "") + (ConnectFirstTime ? "ConnectFirstTime;" : "");
@@ -66,13 +66,13 @@ namespace ObroVik.Design
 					for (int i = 0; i < subStrings.Length; i++)
 					{
 						if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "CONNECTED"))
-							resValue |= OBDELIXLoadBehavior.dispLoadBehaviorConnected;
+							resValue |= OBDELIXLoadBehavior.lbConnected;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "LOADATSTARTUP"))
-							resValue |= OBDELIXLoadBehavior.dispLoadBehaviorLoadAtStartUp;
+							resValue |= OBDELIXLoadBehavior.lbLoadAtStartup;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "LOADONDEMAND"))
-							resValue |= OBDELIXLoadBehavior.dispLoadBehaviorLoadOnDemand;
+							resValue |= OBDELIXLoadBehavior.lbLoadOnDemand;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "CONNECTFIRSTTIME"))
-							resValue |= OBDELIXLoadBehavior.dispLoadBehaviorConnectFirstTime;
+							resValue |= OBDELIXLoadBehavior.lbConnectFirstTime;
 					}
 				}
 				return resValue;

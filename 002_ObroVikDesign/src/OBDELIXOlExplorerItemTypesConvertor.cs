@@ -24,14 +24,14 @@ namespace ObroVik.Design
 				// on context.Instance, which must unbox as an int.
 				int explorerItemType = (int)context.PropertyDescriptor.GetValue(context.Instance);
 				// An item type counts only when all of its bits are set.
-				bool Mail = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.dispExplorerItemMail) == (int)OBDELIXOlExplorerItemTypes.dispExplorerItemMail;
-				bool Appointment = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.dispExplorerItemAppointment) == (int)OBDELIXOlExplorerItemTypes.dispExplorerItemAppointment;
-				bool Contact = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.dispExplorerItemContact) == (int)OBDELIXOlExplorerItemTypes.dispExplorerItemContact;
-				bool Task = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.dispExplorerItemTask) == (int)OBDELIXOlExplorerItemTypes.dispExplorerItemTask;
-				bool Journal = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.dispExplorerItemJournal) == (int)OBDELIXOlExplorerItemTypes.dispExplorerItemJournal;
-				bool Note = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.dispExplorerItemNote) == (int)OBDELIXOlExplorerItemTypes.dispExplorerItemNote;
-				bool Post = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.dispExplorerItemPost) == (int)OBDELIXOlExplorerItemTypes.dispExplorerItemPost;
-				bool DistributionList = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.dispExplorerItemDistributionList) == (int)OBDELIXOlExplorerItemTypes.dispExplorerItemDistributionList;
+				bool Mail = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olMailItem) == (int)OBDELIXOlExplorerItemTypes.olMailItem;
+				bool Appointment = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olAppointmentItem) == (int)OBDELIXOlExplorerItemTypes.olAppointmentItem;
+				bool Contact = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olContactItem) == (int)OBDELIXOlExplorerItemTypes.olContactItem;
+				bool Task = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olTaskItem) == (int)OBDELIXOlExplorerItemTypes.olTaskItem;
+				bool Journal = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olJournalItem) == (int)OBDELIXOlExplorerItemTypes.olJournalItem;
+				bool Note = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olNoteItem) == (int)OBDELIXOlExplorerItemTypes.olNoteItem;
+				bool Post = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olPostItem) == (int)OBDELIXOlExplorerItemTypes.olPostItem;
+				bool DistributionList = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olDistributionListItem) == (int)OBDELIXOlExplorerItemTypes.olDistributionListItem;
 
 				// Names follow this fixed order regardless of bit values. For example, Contact
 				// plus Mail gives "Mail;Contact" once the trailing ';' is removed.
@@ -73,21 +73,21 @@ namespace ObroVik.Design
 					for (int i = 0; i < subStrings.Length; i++)
 					{
 						if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "MAIL"))
-							resValue |= OBDELIXOlExplorerItemTypes.dispExplorerItemMail;
+							resValue |= OBDELIXOlExplorerItemTypes.olMailItem;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "APPOINTMENT"))
-							resValue |= OBDELIXOlExplorerItemTypes.dispExplorerItemAppointment;
+							resValue |= OBDELIXOlExplorerItemTypes.olAppointmentItem;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "CONTACT"))
-							resValue |= OBDELIXOlExplorerItemTypes.dispExplorerItemContact;
+							resValue |= OBDELIXOlExplorerItemTypes.olContactItem;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "TASK"))
-							resValue |= OBDELIXOlExplorerItemTypes.dispExplorerItemTask;
+							resValue |= OBDELIXOlExplorerItemTypes.olTaskItem;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "JOURNAL"))
-							resValue |= OBDELIXOlExplorerItemTypes.dispExplorerItemJournal;
+							resValue |= OBDELIXOlExplorerItemTypes.olJournalItem;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "NOTE"))
-							resValue |= OBDELIXOlExplorerItemTypes.dispExplorerItemNote;
+							resValue |= OBDELIXOlExplorerItemTypes.olNoteItem;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "POST"))
-							resValue |= OBDELIXOlExplorerItemTypes.dispExplorerItemPost;
+							resValue |= OBDELIXOlExplorerItemTypes.olPostItem;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "DISTRIBUTIONLIST"))
-							resValue |= OBDELIXOlExplorerItemTypes.dispExplorerItemDistributionList;
+							resValue |= OBDELIXOlExplorerItemTypes.olDistributionListItem;
 					}
 				}
 				return resValue;

@@ -24,24 +24,24 @@ namespace ObroVik.Design
 				// on context.Instance, so a usable context and PropertyDescriptor are required.
 				int inspectorItemType = (int)context.PropertyDescriptor.GetValue(context.Instance);
 				// An item type counts only when all of its bits are set in inspectorItemType.
-				bool Recipient = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemRecipient) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemRecipient;
-				bool Appointment = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemAppointment) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemAppointment;
-				bool MeetingRequest = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingRequest) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingRequest;
-				bool MeetingCancellation = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingCancellation) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingCancellation;
-				bool MeetingResponseNegative = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingResponseNegative) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingResponseNegative;
-				bool MeetingResponsePositive = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingResponsePositive) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingResponsePositive;
-				bool MeetingResponseTentative = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingResponseTentative) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingResponseTentative;
-				bool Contact = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemContact) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemContact;
-				bool Journal = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemJournal) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemJournal;
-				bool Mail = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMail) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemMail;
-				bool Post = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemPost) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemPost;
-				bool Task = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTask) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTask;
-				bool TaskRequest = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequest) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequest;
-				bool TaskRequestUpdate = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequestUpdate) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequestUpdate;
-				bool TaskRequestAccept = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequestAccept) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequestAccept;
-				bool TaskRequestDecline = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequestDecline) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequestDecline;
-				bool DistributionList = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemDistributionList) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemDistributionList;
-				bool Report = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.dispInspectorItemReport) == (int)OBDELIXOlInspectorItemTypes.dispInspectorItemReport;
+				bool Recipient = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olRecipient) == (int)OBDELIXOlInspectorItemTypes.olRecipient;
+				bool Appointment = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olAppointment) == (int)OBDELIXOlInspectorItemTypes.olAppointment;
+				bool MeetingRequest = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olMeetingRequest) == (int)OBDELIXOlInspectorItemTypes.olMeetingRequest;
+				bool MeetingCancellation = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olMeetingCancellation) == (int)OBDELIXOlInspectorItemTypes.olMeetingCancellation;
+				bool MeetingResponseNegative = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olMeetingResponseNegative) == (int)OBDELIXOlInspectorItemTypes.olMeetingResponseNegative;
+				bool MeetingResponsePositive = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olMeetingResponsePositive) == (int)OBDELIXOlInspectorItemTypes.olMeetingResponsePositive;
+				bool MeetingResponseTentative = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olMeetingResponseTentative) == (int)OBDELIXOlInspectorItemTypes.olMeetingResponseTentative;
+				bool Contact = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olContact) == (int)OBDELIXOlInspectorItemTypes.olContact;
+				bool Journal = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olJournal) == (int)OBDELIXOlInspectorItemTypes.olJournal;
+				bool Mail = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olMail) == (int)OBDELIXOlInspectorItemTypes.olMail;
+				bool Post = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olPost) == (int)OBDELIXOlInspectorItemTypes.olPost;
+				bool Task = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olTask) == (int)OBDELIXOlInspectorItemTypes.olTask;
+				bool TaskRequest = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olTaskRequest) == (int)OBDELIXOlInspectorItemTypes.olTaskRequest;
+				bool TaskRequestUpdate = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olTaskRequestUpdate) == (int)OBDELIXOlInspectorItemTypes.olTaskRequestUpdate;
+				bool TaskRequestAccept = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olTaskRequestAccept) == (int)OBDELIXOlInspectorItemTypes.olTaskRequestAccept;
+				bool TaskRequestDecline = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olTaskRequestDecline) == (int)OBDELIXOlInspectorItemTypes.olTaskRequestDecline;
+				bool DistributionList = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olDistributionList) == (int)OBDELIXOlInspectorItemTypes.olDistributionList;
+				bool Report = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olReport) == (int)OBDELIXOlInspectorItemTypes.olReport;
 
 				// Names follow this fixed order regardless of bit values. For example, Task plus
 				// Mail gives "Mail;Task" once the trailing ';' is removed. The order matters only
@@ -104,41 +104,41 @@ namespace ObroVik.Design
 					for (int i = 0; i < subStrings.Length; i++)
 					{
 						if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "RECIPIENT"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemRecipient;
+							resValue |= OBDELIXOlInspectorItemTypes.olRecipient;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "APPOINTMENT"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemAppointment;
+							resValue |= OBDELIXOlInspectorItemTypes.olAppointment;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "MEETINGREQUEST"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingRequest;
+							resValue |= OBDELIXOlInspectorItemTypes.olMeetingRequest;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "MEETINGCANCELLATION"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingCancellation;
+							resValue |= OBDELIXOlInspectorItemTypes.olMeetingCancellation;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "MEETINGRESPONSENEGATIVE"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingResponseNegative;
+							resValue |= OBDELIXOlInspectorItemTypes.olMeetingResponseNegative;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "MEETINGRESPONSEPOSITIVE"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingResponsePositive;
+							resValue |= OBDELIXOlInspectorItemTypes.olMeetingResponsePositive;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "MEETINGRESPONSETENTATIVE"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemMeetingResponseTentative;
+							resValue |= OBDELIXOlInspectorItemTypes.olMeetingResponseTentative;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "CONTACT"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemContact;
+							resValue |= OBDELIXOlInspectorItemTypes.olContact;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "JOURNAL"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemJournal;
+							resValue |= OBDELIXOlInspectorItemTypes.olJournal;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "MAIL"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemMail;
+							resValue |= OBDELIXOlInspectorItemTypes.olMail;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "POST"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemPost;
+							resValue |= OBDELIXOlInspectorItemTypes.olPost;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "TASK"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemTask;
+							resValue |= OBDELIXOlInspectorItemTypes.olTask;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "TASKREQUEST"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequest;
+							resValue |= OBDELIXOlInspectorItemTypes.olTaskRequest;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "TASKREQUESTUPDATE"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequestUpdate;
+							resValue |= OBDELIXOlInspectorItemTypes.olTaskRequestUpdate;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "TASKREQUESTACCEPT"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequestAccept;
+							resValue |= OBDELIXOlInspectorItemTypes.olTaskRequestAccept;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "TASKREQUESTDECLINE"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemTaskRequestDecline;
+							resValue |= OBDELIXOlInspectorItemTypes.olTaskRequestDecline;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "DISTRIBUTIONLIST"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemDistributionList;
+							resValue |= OBDELIXOlInspectorItemTypes.olDistributionList;
 						else if (Globals.CompareOBDELIXStrings(subStrings[i].Trim(), "REPORT"))
-							resValue |= OBDELIXOlInspectorItemTypes.dispInspectorItemReport;
+							resValue |= OBDELIXOlInspectorItemTypes.olReport;
 					}
 				}
 				return resValue;

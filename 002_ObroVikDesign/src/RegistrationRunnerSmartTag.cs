@@ -10,6 +10,8 @@ using System.Security.Permissions;
 using ObroVik.MSO;
 using ObroVik.RTD;
 using ObroVik.SmartTag;
+// ObroVik.SmartTag declares an enum of the same name; the registration keys here follow the runtime's.
+using OBDELIXOfficeHostApp = ObroVik.MSO.OBDELIXOfficeHostApp;
 
 namespace ObroVik.Design
 {
@@ -468,7 +470,7 @@ namespace ObroVik.Design
 				else
 				{
 					// To clear the registry from incorrect values
-					for (int i = (int)OBDELIXOfficeHostApp.ohaAccess; i <= (int)OBDELIXOfficeHostApp.ohaWord; i *= 2)
+					for (int i = (int)OBDELIXOfficeHostApp.ohaExcel; i <= (int)OBDELIXOfficeHostApp.ohaPublisher; i *= 2)
 					{
 						if (Globals.IsHostAppInstalled((OBDELIXOfficeHostApp)i))
 						{
@@ -525,7 +527,7 @@ namespace ObroVik.Design
 							string description = Convert.ToString(addin.GetType().InvokeMember("Description", BindingFlags.GetProperty, null, addin, null));
 							int loadBehavior = Convert.ToInt32(addin.GetType().InvokeMember("LoadBehavior", BindingFlags.GetProperty, null, addin, null));
 
-							for (int i = (int)OBDELIXOfficeHostApp.ohaAccess; i <= (int)OBDELIXOfficeHostApp.ohaWord; i *= 2)
+							for (int i = (int)OBDELIXOfficeHostApp.ohaExcel; i <= (int)OBDELIXOfficeHostApp.ohaPublisher; i *= 2)
 							{
 								// Keys go only to hosts both flagged in SupportedApps and
 								// installed; with the Excel and Word bits set, exactly those two

@@ -90,7 +90,7 @@ namespace ObroVik.MSO {
               regService.RegisterAssembly(dll, AssemblyRegistrationFlags.None);
               this.SetFullPathForMscoree(dll, regService, string.Empty);
               TypelibExporter exporter = new TypelibExporter();
-              UCOMITypeLib typeLib = exporter.ExportAssembly(dll);
+              System.Runtime.InteropServices.ComTypes.ITypeLib typeLib = exporter.ExportAssembly(dll);
               if (typeLib != null)
                 Win32.RegisterTypeLib(typeLib, exporter.TLBName, Path.GetDirectoryName(exporter.TLBName));
             }
@@ -191,7 +191,7 @@ namespace ObroVik.MSO {
             try
             {
               Guid guid = Marshal.GetTypeLibGuidForAssembly(DotNetDll);
-              try {Win32.UnRegisterTypeLib(ref guid, (ushort)DotNetDll.GetName().Version.Major, (ushort)DotNetDll.GetName().Version.Minor, 0, SYSKIND.SYS_WIN32);}
+              try {Win32.UnRegisterTypeLib(ref guid, (ushort)DotNetDll.GetName().Version.Major, (ushort)DotNetDll.GetName().Version.Minor, 0, System.Runtime.InteropServices.ComTypes.SYSKIND.SYS_WIN32);}
               catch {}
 
               string fd = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);

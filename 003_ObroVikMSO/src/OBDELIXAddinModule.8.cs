@@ -1,3 +1,4 @@
+using IOLEWindow = ObroVik.MSO.OutlookWindowHandle.IOLEWindow;
 namespace ObroVik.MSO
 {
   using System;

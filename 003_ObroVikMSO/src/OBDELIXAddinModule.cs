@@ -631,7 +631,7 @@ namespace ObroVik.MSO
 				// The command bars object is released but the field is left as it is; it must not
 				// be used again after this point.
 				if (this.icmdBars != null)
-					Marshal.ReleaseComObject(this.icmdBars);
+					Globals.ReleaseComObject(this.icmdBars);
 
 				// The lookup tables are emptied before the task panes and ribbon objects are
 				// released, so nothing can look up a control by index, tag or shortcut during the
@@ -665,7 +665,7 @@ namespace ObroVik.MSO
 					Marshal.ReleaseComObject(this.ctpFactory);
 
 				if (this.ribbonUI != null)
-					Marshal.ReleaseComObject(this.ribbonUI);
+					Globals.ReleaseComObject(this.ribbonUI);
 
 				if (this.GetContainer() != null)
 				{

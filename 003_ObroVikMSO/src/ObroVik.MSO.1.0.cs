@@ -466,6 +466,10 @@ public enum OBDELIXOfficeHostApp
   ohaVisio = 256,
   ohaPublisher = 512,
   ohaInfoPath = 1024,
+  /// <summary>Hosts the designer's main-menu editor also names (one "Menu Bar" each).</summary>
+  ohaOneNote = 2048,
+  ohaWordPad = 4096,
+  ohaSmartTag = 8192,
 }
 
 [ComVisible(false)]

@@ -65,7 +65,8 @@ namespace ObroVik.MSO
 		[DllImport("user32.dll")] public static extern int SetWindowsHookEx(int idHook, KeyboardHookProc lpfn, IntPtr hMod, int dwThreadId);
 		[DllImport("user32.dll")] public static extern bool UnhookWindowsHookEx(int hhk);
 		[DllImport("user32.dll")] public static extern int CallNextHookEx(int hhk, int nCode, IntPtr wParam, IntPtr lParam);
-		[DllImport("user32.dll", CharSet = CharSet.Auto)] public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+		[DllImport("user32.dll")] public static extern bool PostMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
+		[DllImport("user32.dll")] public static extern IntPtr SendMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
 		[DllImport("user32.dll")] public static extern bool SendMessageCallback(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam, SendAsyncProc lpCallBack, UIntPtr dwData);
 	}
 

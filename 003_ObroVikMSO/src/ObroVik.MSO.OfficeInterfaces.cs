@@ -288,6 +288,25 @@ namespace ObroVik.MSO
 
 	#endregion
 
+	/// <summary>
+	/// A document's custom properties (Word's CustomDocumentProperties), indexed by name or number.
+	/// </summary>
+	[ComImport, Guid("2DF8D04D-5BFA-101B-BDE5-00AA0044DE52"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+	public interface IDocumentProperties
+	{
+		[DispId(0)] IDocumentProperty this[[In] object Index] { get; }
+	}
+
+	/// <summary>
+	/// One document property: its name and value.
+	/// </summary>
+	[ComImport, Guid("2DF8D04E-5BFA-101B-BDE5-00AA0044DE52"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+	public interface IDocumentProperty
+	{
+		[DispId(3)] string Name { get; set; }
+		[DispId(0)] object Value { get; set; }
+	}
+
 	#region Word and Visio application events
 
 	/// <summary>

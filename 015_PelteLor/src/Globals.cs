@@ -26,6 +26,14 @@ namespace PelteLor
 			return ((0 == result) ? true : false);
 		}
 
+		/// <summary>
+		/// As above, but ignoreCase false compares case-sensitively (names of code members).
+		/// </summary>
+		public static bool CompareOBDELIXStrings(string str1, string str2, bool ignoreCase)
+		{
+			return string.Compare(str1, str2, ignoreCase, OBDELIXCultureInfo) == 0;
+		}
+
 		public static int IndexOfOBDELIXString(string source, string str)
 		{
             // Returns -1 when the text is not found, and 0 for an empty search string.

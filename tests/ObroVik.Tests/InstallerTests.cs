@@ -211,6 +211,7 @@ namespace ObroVik.Tests
 			Seed(Registry.LocalMachine, @"Software\Microsoft\VisualStudio\8.0\Packages");
 			Seed(Registry.LocalMachine, @"Software\Borland\BDS\3.0", "RootDir", dir);
 			Seed(Registry.CurrentUser, @"Software\Pelnonia\OBDELIXExtNETFull");
+			Seed(Registry.CurrentUser, @"Software\Borland");
 			string wizard = Path.Combine(dir, "Bin/ObroVik.ToolbarControls.Wizard.dll");
 			string folder = @"Software\Borland\BDS\3.0\AssemblyFolders\Toolbar Controls for Microsoft Office";
 
@@ -233,7 +234,6 @@ namespace ObroVik.Tests
 			Assert.Null(Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\VisualStudio\8.0\Packages\" + Guid));
 			Assert.Null(Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\.NETFramework\AssemblyFolders\ObroVikInstallerTests"));
 			Assert.Null(Registry.CurrentUser.OpenSubKey(folder));
-			Registry.CurrentUser.DeleteSubKeyTree(@"Software\Borland", false);
 		}
 
 		[Fact]
