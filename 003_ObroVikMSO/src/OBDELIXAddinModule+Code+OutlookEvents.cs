@@ -248,9 +248,9 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					if (explorersObj != null)
-						Marshal.ReleaseComObject(explorersObj);
+						Globals.ReleaseComObject(explorersObj);
 					if (m_oConnectionPoint != null)
-						Marshal.ReleaseComObject(m_oConnectionPoint);				
+						Globals.ReleaseComObject(m_oConnectionPoint);				
 				}
 				GC.SuppressFinalize(this);
 			}
@@ -306,10 +306,10 @@ namespace ObroVik.MSO
 								item.Dispose();
 							}
 							m_oConnectionPoint.Unadvise(m_Cookie);
-							Marshal.ReleaseComObject(m_oConnectionPoint);
+							Globals.ReleaseComObject(m_oConnectionPoint);
 						}
 						if (explorersObj != null)
-							Marshal.ReleaseComObject(explorersObj);
+							Globals.ReleaseComObject(explorersObj);
 					}
 					catch {}
 					finally
@@ -423,9 +423,9 @@ namespace ObroVik.MSO
 					commandBarsUpdate.Dispose();
 
 					if (explorerObj != null)
-						Marshal.ReleaseComObject(explorerObj);
+						Globals.ReleaseComObject(explorerObj);
 					if (m_oConnectionPoint != null)
-						Marshal.ReleaseComObject(m_oConnectionPoint);				
+						Globals.ReleaseComObject(m_oConnectionPoint);				
 				}
 				GC.SuppressFinalize(this);
 			}
@@ -468,7 +468,7 @@ namespace ObroVik.MSO
 										}
 										catch{}
 									}
-									finally{ if (CommandBarsObj != null) Marshal.ReleaseComObject(CommandBarsObj);}
+									finally{ if (CommandBarsObj != null) Globals.ReleaseComObject(CommandBarsObj);}
 									firstStart = true;
 								}
 							}
@@ -499,10 +499,10 @@ namespace ObroVik.MSO
 						if ((m_Cookie != 0) && (m_oConnectionPoint != null))
 						{
 							m_oConnectionPoint.Unadvise(m_Cookie);
-							Marshal.ReleaseComObject(m_oConnectionPoint);
+							Globals.ReleaseComObject(m_oConnectionPoint);
 						}
 						if (explorerObj != null)
-							Marshal.ReleaseComObject(explorerObj);
+							Globals.ReleaseComObject(explorerObj);
 					}
 					catch {}
 					finally
@@ -633,9 +633,9 @@ namespace ObroVik.MSO
 					finally
 					{
 						if (folder != null)
-							Marshal.ReleaseComObject(folder);
+							Globals.ReleaseComObject(folder);
 						if (ExplObj != null)
-							Marshal.ReleaseComObject(ExplObj);
+							Globals.ReleaseComObject(ExplObj);
 					}
 					bool prevEnabled;
 					foreach (IComponent item_iterator in (IEnumerable)module.GetCommandBarList().GetValueList())
@@ -942,9 +942,9 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					if (inspectorsObj != null)
-						Marshal.ReleaseComObject(inspectorsObj);
+						Globals.ReleaseComObject(inspectorsObj);
 					if (m_oConnectionPoint != null)
-						Marshal.ReleaseComObject(m_oConnectionPoint);				
+						Globals.ReleaseComObject(m_oConnectionPoint);				
 				}
 				GC.SuppressFinalize(this);
 			}

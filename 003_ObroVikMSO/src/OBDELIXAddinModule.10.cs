@@ -213,7 +213,7 @@ namespace ObroVik.MSO
                // what stops delivery. After RemoveConnection the field is null, so Dispose does
                // not release it a second time.
                this.disposed = true;
-               if (m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+               if (m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
          }
@@ -271,7 +271,7 @@ namespace ObroVik.MSO
                     if (m_Cookie != 0 && m_oConnectionPoint != null)
                     {
                         m_oConnectionPoint.Unadvise(m_Cookie);
-                        Marshal.ReleaseComObject(m_oConnectionPoint);
+                        Globals.ReleaseComObject(m_oConnectionPoint);
                     }
                 }
                 catch {}
@@ -333,7 +333,7 @@ namespace ObroVik.MSO
          {
             if (events != null)
                 events.DoPresentationOpen(presentation);
-            Marshal.ReleaseComObject(presentation);
+            Globals.ReleaseComObject(presentation);
             return 0;
          }
 
@@ -514,7 +514,7 @@ namespace ObroVik.MSO
                this.disposed = true;
                // The connection point is released here without Unadvise. After RemoveConnection
                // the field is null and this is skipped.
-               if (m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+               if (m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
          }
@@ -564,7 +564,7 @@ namespace ObroVik.MSO
                     if (m_Cookie != 0 && m_oConnectionPoint != null)
                     {
                         m_oConnectionPoint.Unadvise(m_Cookie);
-                        Marshal.ReleaseComObject(m_oConnectionPoint);
+                        Globals.ReleaseComObject(m_oConnectionPoint);
                     }
                 }
                 catch {}

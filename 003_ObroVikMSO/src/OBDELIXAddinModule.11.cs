@@ -289,7 +289,7 @@ namespace ObroVik.MSO
                     // Dispose, releases the connection point only once.
                     disposed = true;
                     if (m_oConnectionPoint != null)
-                        Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                        Globals.ReleaseComObject(this.m_oConnectionPoint);
                 }
                 // The finalizer is suppressed on every call, not only the first one.
                 GC.SuppressFinalize(this);
@@ -349,7 +349,7 @@ namespace ObroVik.MSO
                             // The connection point is released right after Unadvise. The field is
                             // cleared in the finally block, so Dispose does not release it a
                             // second time.
-                            Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                            Globals.ReleaseComObject(this.m_oConnectionPoint);
                         }
                     }
                     catch { }
@@ -468,7 +468,7 @@ namespace ObroVik.MSO
                 {
                     disposed = true;
                     if (m_oConnectionPoint != null)
-                        Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                        Globals.ReleaseComObject(this.m_oConnectionPoint);
                 }
                 GC.SuppressFinalize(this);
             }
@@ -515,7 +515,7 @@ namespace ObroVik.MSO
                         if ((this.m_Cookie != 0) && (this.m_oConnectionPoint != null))
                         {
                             this.m_oConnectionPoint.Unadvise(this.m_Cookie);
-                            Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                            Globals.ReleaseComObject(this.m_oConnectionPoint);
                         }
                     }
                     catch { }
@@ -795,7 +795,7 @@ namespace ObroVik.MSO
                 {
                     disposed = true;
                     if (m_oConnectionPoint != null)
-                        Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                        Globals.ReleaseComObject(this.m_oConnectionPoint);
                 }
                 GC.SuppressFinalize(this);
             }
@@ -839,7 +839,7 @@ namespace ObroVik.MSO
                         if ((this.m_Cookie != 0) && (this.m_oConnectionPoint != null))
                         {
                             this.m_oConnectionPoint.Unadvise(this.m_Cookie);
-                            Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                            Globals.ReleaseComObject(this.m_oConnectionPoint);
                         }
                     }
                     catch { }
@@ -1008,10 +1008,10 @@ namespace ObroVik.MSO
                 {
                     disposed = true;
                     if (m_oConnectionPoint != null)
-                        Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                        Globals.ReleaseComObject(this.m_oConnectionPoint);
                     // Besides the connection point, the stored handler is released here as well.
                     if (events != null)
-                        Marshal.ReleaseComObject(this.events);
+                        Globals.ReleaseComObject(this.events);
                 }
                 GC.SuppressFinalize(this);
             }
@@ -1056,8 +1056,8 @@ namespace ObroVik.MSO
                         if ((this.m_Cookie != 0) && (this.m_oConnectionPoint != null))
                         {
                             this.m_oConnectionPoint.Unadvise(this.m_Cookie);
-                            Marshal.ReleaseComObject(this.m_oConnectionPoint);
-                            Marshal.ReleaseComObject(this.events);
+                            Globals.ReleaseComObject(this.m_oConnectionPoint);
+                            Globals.ReleaseComObject(this.events);
                         }
                     }
                     catch { }

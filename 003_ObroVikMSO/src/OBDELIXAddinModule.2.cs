@@ -64,7 +64,7 @@ namespace ObroVik.MSO {
 								// Each Item call returns a new runtime wrapper, so it is released
 								// every iteration rather than once at the end.
 								if (item != null) {
-									Marshal.ReleaseComObject(item);
+									Globals.ReleaseComObject(item);
 								}
 							}
 						}
@@ -77,7 +77,7 @@ namespace ObroVik.MSO {
 			} catch {
 			} finally {
 				if (oWindows != null) {
-					Marshal.ReleaseComObject(oWindows);
+					Globals.ReleaseComObject(oWindows);
 				}
 			}
 		}
@@ -167,7 +167,7 @@ namespace ObroVik.MSO {
 				// The explorer was obtained here, so it is released here after the panes are
 				// added.
 				if (activeWindow != null) {
-					Marshal.ReleaseComObject(activeWindow);
+					Globals.ReleaseComObject(activeWindow);
 				}
 			}
 		}
@@ -193,7 +193,7 @@ namespace ObroVik.MSO {
                 // The item is released after the handler returns, so a handler must not keep a
                 // reference to it.
                 if (item != null) {
-                    Marshal.ReleaseComObject(item);
+                    Globals.ReleaseComObject(item);
                 }
             }
             return null;
@@ -209,7 +209,7 @@ namespace ObroVik.MSO {
                 // The form region is released once the handler returns, so handlers must not hold
                 // on to it.
                 if (formRegion != null) {
-                    Marshal.ReleaseComObject(formRegion);
+                    Globals.ReleaseComObject(formRegion);
                 }
             }
         }
@@ -584,139 +584,139 @@ namespace ObroVik.MSO {
                 return true;
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Mail.Read") > 0) {
-                if ((((int)OBDELIXRibbons.adxrMailRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrMailRead))
+                if ((((int)OBDELIXRibbons.msrOutlookMailRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookMailRead))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Mail.Compose") > 0) {
-                if ((((int)OBDELIXRibbons.adxrMailCompose) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrMailCompose))
+                if ((((int)OBDELIXRibbons.msrOutlookMailCompose) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookMailCompose))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "MeetingRequest.Read") > 0) {
-                if ((((int)OBDELIXRibbons.adxrMeetingRequestRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrMeetingRequestRead))
+                if ((((int)OBDELIXRibbons.msrOutlookMeetingRequestRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookMeetingRequestRead))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "MeetingRequest.Send") > 0) {
-                if ((((int)OBDELIXRibbons.adxrMeetingRequestSend) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrMeetingRequestSend))
+                if ((((int)OBDELIXRibbons.msrOutlookMeetingRequestSend) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookMeetingRequestSend))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Appointment") > 0) {
-                if ((((int)OBDELIXRibbons.adxrAppointment) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrAppointment))
+                if ((((int)OBDELIXRibbons.msrOutlookAppointment) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookAppointment))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Contact") > 0) {
-                if ((((int)OBDELIXRibbons.adxrContact) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrContact))
+                if ((((int)OBDELIXRibbons.msrOutlookContact) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookContact))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Journal") > 0) {
-                if ((((int)OBDELIXRibbons.adxrJournal) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrJournal))
+                if ((((int)OBDELIXRibbons.msrOutlookJournal) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookJournal))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Task") > 0) {
-                if ((((int)OBDELIXRibbons.adxrTask) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrTask))
+                if ((((int)OBDELIXRibbons.msrOutlookTask) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookTask))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "DistributionList") > 0) {
-                if ((((int)OBDELIXRibbons.adxrDistributionList) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrDistributionList))
+                if ((((int)OBDELIXRibbons.msrOutlookDistributionList) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookDistributionList))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Report") > 0) {
-                if ((((int)OBDELIXRibbons.adxrReport) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrReport))
+                if ((((int)OBDELIXRibbons.msrOutlookReport) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookReport))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Resend") > 0) {
-                if ((((int)OBDELIXRibbons.adxrResend) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrResend))
+                if ((((int)OBDELIXRibbons.msrOutlookResend) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookResend))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Response.Read") > 0) {
-                if ((((int)OBDELIXRibbons.adxrResponseRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrResponseRead))
+                if ((((int)OBDELIXRibbons.msrOutlookResponseRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookResponseRead))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Response.Compose") > 0) {
-                if ((((int)OBDELIXRibbons.adxrResponseCompose) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrResponseCompose))
+                if ((((int)OBDELIXRibbons.msrOutlookResponseCompose) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookResponseCompose))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Response.CounterPropose") > 0) {
-                if ((((int)OBDELIXRibbons.adxrResponseCounterPropose) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrResponseCounterPropose))
+                if ((((int)OBDELIXRibbons.msrOutlookResponseCounterPropose) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookResponseCounterPropose))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "RSS") > 0) {
-                if ((((int)OBDELIXRibbons.adxrRSS) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrRSS))
+                if ((((int)OBDELIXRibbons.msrOutlookRSS) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookRSS))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Post.Read") > 0) {
-                if ((((int)OBDELIXRibbons.adxrPostRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrPostRead))
+                if ((((int)OBDELIXRibbons.msrOutlookPostRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookPostRead))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Post.Compose") > 0) {
-                if ((((int)OBDELIXRibbons.adxrPostCompose) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrPostCompose))
+                if ((((int)OBDELIXRibbons.msrOutlookPostCompose) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookPostCompose))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Sharing.Read") > 0) {
-                if ((((int)OBDELIXRibbons.adxrSharingRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrSharingRead))
+                if ((((int)OBDELIXRibbons.msrOutlookSharingRead) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookSharingRead))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Sharing.Compose") > 0) {
-                if ((((int)OBDELIXRibbons.adxrSharingCompose) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrSharingCompose))
+                if ((((int)OBDELIXRibbons.msrOutlookSharingCompose) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrOutlookSharingCompose))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Access.Database") > 0) {
-                if ((((int)OBDELIXRibbons.adxrAccessDatabase) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrAccessDatabase))
+                if ((((int)OBDELIXRibbons.msrAccessDatabase) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrAccessDatabase))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Excel.Workbook") > 0) {
-                if ((((int)OBDELIXRibbons.adxrExcelWorkbook) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrExcelWorkbook))
+                if ((((int)OBDELIXRibbons.msrExcelWorkbook) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrExcelWorkbook))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "PowerPoint.Presentation") > 0) {
-                if ((((int)OBDELIXRibbons.adxrPowerPointPresentation) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrPowerPointPresentation))
+                if ((((int)OBDELIXRibbons.msrPowerPointPresentation) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrPowerPointPresentation))
                     return false;
                 return true;
             }
 
             if (Globals.IndexOfOBDELIXString(ribbonID, "Word.Document") > 0) {
-                if ((((int)OBDELIXRibbons.adxrWordDocument) & ((int)ribbons)) != ((int)OBDELIXRibbons.adxrWordDocument))
+                if ((((int)OBDELIXRibbons.msrWordDocument) & ((int)ribbons)) != ((int)OBDELIXRibbons.msrWordDocument))
                     return false;
                 return true;
             }
@@ -852,7 +852,7 @@ namespace ObroVik.MSO {
         /// </summary>
         public void ribbonLoaded_Callback(IRibbonUI ribbon) {
             if (ribbonUI != null)
-                Marshal.ReleaseComObject(ribbonUI);
+                Globals.ReleaseComObject(ribbonUI);
 
             ribbonUI = ribbon;
             // Handlers are given the same ribbon that is now held in ribbonUI.

@@ -82,7 +82,7 @@ namespace ObroVik.MSO
                         // released right after MessageClass is read, so Outlook does not keep the
                         // item alive.
                         if (currentItem != null)
-                            Marshal.ReleaseComObject(currentItem);
+                            Globals.ReleaseComObject(currentItem);
                     }
 
                     // Scans every registered control, but returns as soon as one matches both the
@@ -230,7 +230,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -239,7 +239,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             // When no control matches, an empty string tells Office there is no key tip.
             return String.Empty;
@@ -263,7 +263,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -272,7 +272,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -294,7 +294,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -303,7 +303,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             // An unknown control stays visible rather than disappearing.
             return true;
@@ -326,7 +326,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -335,7 +335,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             // An unknown control is reported enabled, so built-in controls keep working when no
             // handler is registered.
@@ -359,7 +359,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -368,7 +368,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             // An unknown toggle is reported as not pressed.
             return false;
@@ -391,7 +391,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 // A negative Image index means no custom image, so null is returned and Office
@@ -437,7 +437,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return null;
         }
@@ -459,7 +459,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -468,7 +468,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -490,7 +490,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -499,7 +499,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -521,7 +521,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -530,7 +530,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
         }
 
@@ -556,7 +556,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -571,7 +571,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
         }
 
@@ -596,7 +596,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -605,7 +605,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
         }
 
@@ -630,7 +630,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -643,7 +643,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
         }
 
@@ -664,7 +664,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -673,7 +673,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
         }
 
@@ -694,7 +694,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -703,7 +703,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
         }
 
@@ -724,7 +724,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -733,7 +733,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             // By default the label is shown.
             return true;
@@ -757,7 +757,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -766,7 +766,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             // An unknown control gets the regular size.
             return OBDELIXRibbonXControlSize.Regular;
@@ -789,7 +789,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -798,7 +798,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -820,7 +820,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -829,7 +829,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -858,7 +858,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -867,7 +867,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return 0;
         }
@@ -889,7 +889,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -898,7 +898,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -920,7 +920,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null && ctrl.Items[index].AsRibbon.Image > -1)
@@ -952,7 +952,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return null;
         }
@@ -974,7 +974,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -983,7 +983,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -1005,7 +1005,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -1014,7 +1014,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -1036,7 +1036,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -1045,7 +1045,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -1067,7 +1067,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -1076,7 +1076,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -1098,7 +1098,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -1107,7 +1107,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             // -1 means no selection when the control is unknown.
             return -1;
@@ -1130,7 +1130,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -1139,7 +1139,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -1161,7 +1161,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -1175,7 +1175,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return 0;
         }
@@ -1197,7 +1197,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -1210,7 +1210,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return 0;
         }
@@ -1239,7 +1239,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -1252,7 +1252,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return String.Empty;
         }
@@ -1280,7 +1280,7 @@ namespace ObroVik.MSO
                     finally
                     {
                         if (ctx != null)
-                            Marshal.ReleaseComObject(ctx);
+                            Globals.ReleaseComObject(ctx);
                     }
                 }
                 if (ctrl != null)
@@ -1290,7 +1290,7 @@ namespace ObroVik.MSO
             finally
             {
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
             return string.Empty;
         }

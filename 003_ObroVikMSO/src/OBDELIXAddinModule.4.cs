@@ -554,9 +554,9 @@ namespace ObroVik.MSO
           // The explorer and folder are released on every path, so Outlook is not held open by
           // lingering references.
           if (mapiFolder != null)
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(mapiFolder);
+            Globals.ReleaseComObject(mapiFolder);
           if (explorer != null)
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(explorer);
+            Globals.ReleaseComObject(explorer);
         }
       }
     }
@@ -614,16 +614,16 @@ namespace ObroVik.MSO
             break;
           }
           else
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(templateObj);
+            Globals.ReleaseComObject(templateObj);
         }
-        System.Runtime.InteropServices.Marshal.ReleaseComObject(templatesObj);
+        Globals.ReleaseComObject(templatesObj);
       }
       catch
       {
         if (templateObj != null)
-          System.Runtime.InteropServices.Marshal.ReleaseComObject(templateObj);
+          Globals.ReleaseComObject(templateObj);
         if (templatesObj != null)
-          System.Runtime.InteropServices.Marshal.ReleaseComObject(templatesObj);
+          Globals.ReleaseComObject(templatesObj);
       }
       return result;
     }
@@ -747,7 +747,7 @@ namespace ObroVik.MSO
                       {
                         templateObj.GetType().InvokeMember("Saved", BindingFlags.SetProperty,
                           null, templateObj, new object[] { true });
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(templateObj);
+                        Globals.ReleaseComObject(templateObj);
                       }
                     }
                     catch

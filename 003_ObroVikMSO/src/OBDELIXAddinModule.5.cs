@@ -1026,7 +1026,7 @@ namespace ObroVik.MSO
             {
                 // The collection from FindControls is released here even when hooking fails.
                 if (cbControls != null)
-                    Marshal.ReleaseComObject(cbControls);
+                    Globals.ReleaseComObject(cbControls);
             }
         }
     }

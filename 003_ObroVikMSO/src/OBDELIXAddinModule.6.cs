@@ -112,7 +112,7 @@ namespace ObroVik.MSO {
 					finally {
 						// Each level is released once its Name and Parent have been read, so only
 						// the next parent stays referenced.
-						Marshal.ReleaseComObject(current);
+						Globals.ReleaseComObject(current);
 						current = null;
 					}
 
@@ -130,7 +130,7 @@ namespace ObroVik.MSO {
 			}
 			finally {
 				if (current != null)
-					Marshal.ReleaseComObject(current);
+					Globals.ReleaseComObject(current);
 			}
 
 			return rs;
@@ -206,7 +206,7 @@ namespace ObroVik.MSO {
 						}
 						finally {
 							if (toolBar != null)
-								Marshal.ReleaseComObject(toolBar);
+								Globals.ReleaseComObject(toolBar);
 						}
 					}
 				}
@@ -597,7 +597,7 @@ namespace ObroVik.MSO {
 								catch {}
 								if (appObj != null) {
 									repeat = false;
-									Marshal.ReleaseComObject(appObj);
+									Globals.ReleaseComObject(appObj);
 									MessageBox.Show("You have " + Consts.obdelixOfficeAppNames[Globals.IndexOfApp((OBDELIXOfficeHostApp)i)] + " running at the moment. Please close the application.", AddinName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 								}
 							}
@@ -660,9 +660,9 @@ namespace ObroVik.MSO {
 										catch {}
 										finally {
 											if (olOlikNameSpace != null)
-												Marshal.ReleaseComObject(olOlikNameSpace);
+												Globals.ReleaseComObject(olOlikNameSpace);
 											if (defFolders != null)
-												Marshal.ReleaseComObject(defFolders);
+												Globals.ReleaseComObject(defFolders);
 										}
 
 										if (explorer != null) {
@@ -679,7 +679,7 @@ namespace ObroVik.MSO {
 									finally {
 										if (explorer != null) {
 											explorer.GetType().InvokeMember("Close", BindingFlags.InvokeMethod, null, explorer, null);
-											Marshal.ReleaseComObject(explorer);
+											Globals.ReleaseComObject(explorer);
 										}
 									}
 								}
@@ -745,7 +745,7 @@ namespace ObroVik.MSO {
 		                        CommandBarsObj = null;
 								if (deleteApplicationObject)
 									applicationObject.GetType().InvokeMember("Quit", BindingFlags.InvokeMethod, null, applicationObject, null);
-								Marshal.ReleaseComObject(appObj);
+								Globals.ReleaseComObject(appObj);
 		                        applicationObject = null;
 		                        appObj = null;
 							}
@@ -811,8 +811,8 @@ namespace ObroVik.MSO {
                 CommandBarsObj = null;
             }
             explorer.GetType().InvokeMember("Close", BindingFlags.InvokeMethod, null, explorer, null);
-			Marshal.ReleaseComObject(explorer);
-			Marshal.ReleaseComObject(folder);
+			Globals.ReleaseComObject(explorer);
+			Globals.ReleaseComObject(folder);
 		}
 		#endregion
 	}

@@ -247,7 +247,10 @@ namespace ObroVik.MSO {
         if (!disposed) {
           // The window handle is destroyed only once; later calls just set the flag again.
           if (!this.Handle.Equals(IntPtr.Zero))
-            DestroyHandle();
+            try { DestroyHandle(); }
+            // Mono's X11 driver takes every window it destroys for a control's window and throws
+            // for a plain NativeWindow; the handle is then only released.
+            catch (InvalidCastException) { ReleaseHandle(); }
         }
         disposed = true;
       }
@@ -392,7 +395,7 @@ namespace ObroVik.MSO {
           disposed = true;
 
           if (m_oConnectionPoint != null)
-            Marshal.ReleaseComObject(m_oConnectionPoint);
+            Globals.ReleaseComObject(m_oConnectionPoint);
         }
         GC.SuppressFinalize(this);
       }
@@ -441,7 +444,7 @@ namespace ObroVik.MSO {
           try {
             if (m_Cookie != 0 && m_oConnectionPoint != null) {
               m_oConnectionPoint.Unadvise(m_Cookie);
-              Marshal.ReleaseComObject(m_oConnectionPoint);
+              Globals.ReleaseComObject(m_oConnectionPoint);
             }
           }
           catch {
@@ -594,9 +597,9 @@ namespace ObroVik.MSO {
                   }
                   finally {
                     if (wdProperty != null)
-                      Marshal.ReleaseComObject(wdProperty);
+                      Globals.ReleaseComObject(wdProperty);
                     if (wdProperties != null)
-                      Marshal.ReleaseComObject(wdProperties);
+                      Globals.ReleaseComObject(wdProperties);
                   }
                   if (docName == string.Empty)
                     continue;

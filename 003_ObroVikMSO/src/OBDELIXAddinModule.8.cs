@@ -41,11 +41,11 @@ namespace ObroVik.MSO
                   oInspectorEventHandler.Dispose();
                 }
                 this.m_oConnectionPoint.Unadvise(this.m_Cookie);
-                Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                Globals.ReleaseComObject(this.m_oConnectionPoint);
               }
               if (this.inspectorsObj != null)
               {
-                Marshal.ReleaseComObject(this.inspectorsObj);
+                Globals.ReleaseComObject(this.inspectorsObj);
               }
             }
             catch {}
@@ -90,7 +90,7 @@ namespace ObroVik.MSO
             {
               // Only the item's Class value is needed, so the item reference is released at once
               // rather than kept for the inspector's lifetime.
-              Marshal.ReleaseComObject(currentItem);
+              Globals.ReleaseComObject(currentItem);
             }
           }
           if (itemClass == -1)
@@ -128,7 +128,7 @@ namespace ObroVik.MSO
             catch {}
             if (cmdbars != null)
             {
-              Marshal.ReleaseComObject(cmdbars);
+              Globals.ReleaseComObject(cmdbars);
               OlInspectorEvents_BaseLogic oInspectorEventHandler;
               // Host versions starting with 10., 11. or 12. get the handler that sinks the
               // extended inspector event interface; every other version gets the basic one.
@@ -238,11 +238,11 @@ namespace ObroVik.MSO
           installedCommandBars.Clear();
           if (inspectorObj != null)
           {
-            Marshal.ReleaseComObject(inspectorObj);
+            Globals.ReleaseComObject(inspectorObj);
           }
           if (m_oConnectionPoint != null)
           {
-            Marshal.ReleaseComObject(m_oConnectionPoint);
+            Globals.ReleaseComObject(m_oConnectionPoint);
           }
         }
         GC.SuppressFinalize(this);
@@ -298,7 +298,7 @@ namespace ObroVik.MSO
                 {
                    if (olAppObj != null)
                   {
-                    Marshal.ReleaseComObject(olAppObj);
+                    Globals.ReleaseComObject(olAppObj);
                   }
                 }
               }
@@ -325,11 +325,11 @@ namespace ObroVik.MSO
               if ( this.m_Cookie != 0 & this.m_oConnectionPoint != null )
               {
                 this.m_oConnectionPoint.Unadvise(this.m_Cookie);
-                Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                Globals.ReleaseComObject(this.m_oConnectionPoint);
               }
               if (this.inspectorObj != null)
               {
-                Marshal.ReleaseComObject(this.inspectorObj);
+                Globals.ReleaseComObject(this.inspectorObj);
               }
             }
             catch {}
@@ -542,7 +542,7 @@ namespace ObroVik.MSO
         {
           if (olObject != null)
           {
-            Marshal.ReleaseComObject(olObject);
+            Globals.ReleaseComObject(olObject);
           }
         }
         // A handler not in the list has already been closed, so a repeated Close event does
@@ -711,11 +711,11 @@ namespace ObroVik.MSO
         {
           disposed = true;
           if ( this.m_oConnectionPoint != null ) {
-            Marshal.ReleaseComObject(this.m_oConnectionPoint);
+            Globals.ReleaseComObject(this.m_oConnectionPoint);
           }
           if (this.syncObject != null)
           {
-            Marshal.ReleaseComObject(this.syncObject);
+            Globals.ReleaseComObject(this.syncObject);
           }
         }
         GC.SuppressFinalize(this);
@@ -767,11 +767,11 @@ namespace ObroVik.MSO
               if ( this.m_Cookie != 0 & this.m_oConnectionPoint != null )
               {
                 this.m_oConnectionPoint.Unadvise(this.m_Cookie);
-                Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                Globals.ReleaseComObject(this.m_oConnectionPoint);
               }
               if (this.syncObject != null)
               {
-                Marshal.ReleaseComObject(this.syncObject);
+                Globals.ReleaseComObject(this.syncObject);
               }
             }
             catch {}
@@ -865,11 +865,11 @@ namespace ObroVik.MSO
           }
           if (_namespace != null)
           {
-            Marshal.ReleaseComObject(_namespace);
+            Globals.ReleaseComObject(_namespace);
           }
           if (m_oConnectionPoint != null)
           {
-            Marshal.ReleaseComObject(m_oConnectionPoint);
+            Globals.ReleaseComObject(m_oConnectionPoint);
           }
         }
         GC.SuppressFinalize(this);
@@ -935,7 +935,7 @@ namespace ObroVik.MSO
                   {
                     if (syncObjsColl != null)
                     {
-                      Marshal.ReleaseComObject(syncObjsColl);
+                      Globals.ReleaseComObject(syncObjsColl);
                     }
                   }
                 }
@@ -976,11 +976,11 @@ namespace ObroVik.MSO
               if ( this.m_Cookie != 0 & this.m_oConnectionPoint != null )
               {
                 this.m_oConnectionPoint.Unadvise(this.m_Cookie);
-                Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                Globals.ReleaseComObject(this.m_oConnectionPoint);
               }
               if (this._namespace != null)
               {
-                Marshal.ReleaseComObject(this._namespace);
+                Globals.ReleaseComObject(this._namespace);
               }
             }
             catch {}

@@ -29,7 +29,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					if (m_oConnectionPoint != null)
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+						Globals.ReleaseComObject(m_oConnectionPoint);
 				}
 				// Called outside the guard, so a second Dispose still suppresses finalisation.
 				GC.SuppressFinalize(this);
@@ -87,7 +87,7 @@ namespace ObroVik.MSO
 						if ((m_Cookie != 0) && (m_oConnectionPoint != null))
 						{
 							m_oConnectionPoint.Unadvise(m_Cookie);
-							System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+							Globals.ReleaseComObject(m_oConnectionPoint);
 						}
 					}
 					catch
@@ -174,7 +174,7 @@ namespace ObroVik.MSO
 				if (events != null)
 					events.DoSheetChange(sheet, range);
 				Globals.ReleaseComObject(sheet);
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(range);
+				Globals.ReleaseComObject(range);
 			}
 
 			/// <summary>
@@ -361,7 +361,7 @@ namespace ObroVik.MSO
 						if (shunk != null)
 						{
 							sh_name = Convert.ToString(shunk.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, shunk, null));
-							System.Runtime.InteropServices.Marshal.ReleaseComObject(shunk);
+							Globals.ReleaseComObject(shunk);
 						}
 						foreach (OBDELIXAddinAdditionalModuleItem am in owner.Modules)
 						{
@@ -396,9 +396,9 @@ namespace ObroVik.MSO
 									finally
 									{
 										if (prop != null)
-											System.Runtime.InteropServices.Marshal.ReleaseComObject(prop);
+											Globals.ReleaseComObject(prop);
 										if (workbookCustomProperties != null)
-											System.Runtime.InteropServices.Marshal.ReleaseComObject(workbookCustomProperties);
+											Globals.ReleaseComObject(workbookCustomProperties);
 									}
 									// No property found for this module yet, so the next module
 									// gets a chance to supply its own PropertyId.
@@ -454,7 +454,7 @@ namespace ObroVik.MSO
 					// an exception escapes the try. A queued sheet module therefore always gets
 					// DoSheetActivate once it was connected.
 					if (shcoll != null)
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(shcoll);
+						Globals.ReleaseComObject(shcoll);
 					if (isheetToActivate != null)
 						isheetToActivate.DoSheetActivate();
 				}
@@ -601,7 +601,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					if (m_oConnectionPoint != null)
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+						Globals.ReleaseComObject(m_oConnectionPoint);
 				}
 				GC.SuppressFinalize(this);
 			}
@@ -660,7 +660,7 @@ namespace ObroVik.MSO
 						if ((m_Cookie != 0) && (m_oConnectionPoint != null))
 						{
 							m_oConnectionPoint.Unadvise(m_Cookie);
-							System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+							Globals.ReleaseComObject(m_oConnectionPoint);
 						}
 					}
 					catch

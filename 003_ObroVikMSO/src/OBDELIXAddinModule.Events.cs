@@ -485,7 +485,7 @@ namespace ObroVik.MSO
                     disposed = true;
                     if (m_oConnectionPoint != null)
                     {
-                        Marshal.ReleaseComObject(m_oConnectionPoint);
+                        Globals.ReleaseComObject(m_oConnectionPoint);
                     }
                 }
                 GC.SuppressFinalize(this);
@@ -569,7 +569,7 @@ namespace ObroVik.MSO
                         if ((m_Cookie != 0) && (m_oConnectionPoint != null))
                         {
                             m_oConnectionPoint.Unadvise(m_Cookie);
-                            Marshal.ReleaseComObject(m_oConnectionPoint);
+                            Globals.ReleaseComObject(m_oConnectionPoint);
                         }
                     }
                     catch
@@ -711,9 +711,9 @@ namespace ObroVik.MSO
                     // The reminders object and the connection point are released once only; the
                     // disposed flag guards against the finalizer running Dispose a second time.
                     if (remindersObj != null)
-                        Marshal.ReleaseComObject(remindersObj);
+                        Globals.ReleaseComObject(remindersObj);
                     if (m_oConnectionPoint != null)
-                        Marshal.ReleaseComObject(m_oConnectionPoint);
+                        Globals.ReleaseComObject(m_oConnectionPoint);
                 }
                 GC.SuppressFinalize(this);
             }
@@ -783,12 +783,12 @@ namespace ObroVik.MSO
                         if ((m_Cookie != 0) && (m_oConnectionPoint != null))
                         {
                             m_oConnectionPoint.Unadvise(m_Cookie);
-                            Marshal.ReleaseComObject(m_oConnectionPoint);
+                            Globals.ReleaseComObject(m_oConnectionPoint);
                         }
                         // The reminders object was handed over by DoConnectToReminders, so this
                         // sink releases it along with the connection point.
                         if (remindersObj != null)
-                            Marshal.ReleaseComObject(remindersObj);
+                            Globals.ReleaseComObject(remindersObj);
                     }
                     catch
                     {
@@ -910,7 +910,7 @@ namespace ObroVik.MSO
                     disposed = true;
                     this.remindersCollection.Dispose();
                     if (m_oConnectionPoint != null)
-                        Marshal.ReleaseComObject(m_oConnectionPoint);
+                        Globals.ReleaseComObject(m_oConnectionPoint);
                 }
                 GC.SuppressFinalize(this);
             }
@@ -973,7 +973,7 @@ namespace ObroVik.MSO
                         if ((m_Cookie != 0) && (m_oConnectionPoint != null))
                         {
                             m_oConnectionPoint.Unadvise(m_Cookie);
-                            Marshal.ReleaseComObject(m_oConnectionPoint);
+                            Globals.ReleaseComObject(m_oConnectionPoint);
                         }
                     }
                     catch

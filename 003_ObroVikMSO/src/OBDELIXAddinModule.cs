@@ -662,7 +662,7 @@ namespace ObroVik.MSO
 				// The task pane factory is released only when it really is a COM object;
 				// ReleaseComObject throws an ArgumentException for a managed object.
 				if (this.ctpFactory != null && Marshal.IsComObject(this.ctpFactory))
-					Marshal.ReleaseComObject(this.ctpFactory);
+					Globals.ReleaseComObject(this.ctpFactory);
 
 				if (this.ribbonUI != null)
 					Globals.ReleaseComObject(this.ribbonUI);

@@ -45,7 +45,7 @@ namespace ObroVik.MSO
 				// Only the COM object is released here; event handlers are not unhooked in this
 				// method.
 				if (control != null)
-					Marshal.ReleaseComObject(control);
+					Globals.ReleaseComObject(control);
 				commandBar = null;
 			}
 			base.Dispose(disposing);
@@ -224,7 +224,7 @@ namespace ObroVik.MSO
 				}
 			// The button argument is released on every call, whether or not a handler ran. The
 			// wrapper held in the control field is a separate reference.
-			Marshal.ReleaseComObject(button);
+			Globals.ReleaseComObject(button);
 		}
 		/// <summary>
 		/// Combo changes raise only Action. ActionEx and DisableStandardAction play no part here,
@@ -241,7 +241,7 @@ namespace ObroVik.MSO
 				{
 					this.AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
 				}
-			Marshal.ReleaseComObject(combo);
+			Globals.ReleaseComObject(combo);
 		}
 		/// <summary>
 		/// Setting ControlObj to a new value first unhooks and releases the previous object.
@@ -253,7 +253,7 @@ namespace ObroVik.MSO
 			if (this.control != null)
 			{
 				Disconnect();
-				Marshal.ReleaseComObject(this.control);
+				Globals.ReleaseComObject(this.control);
 			}
 			this.control = control as ICommandBarControl;
 			

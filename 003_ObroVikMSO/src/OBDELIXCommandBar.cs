@@ -662,7 +662,7 @@ namespace ObroVik.MSO
 			if(this.commandBar != null)
 			{
 				Disconnect();
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(this.commandBar);
+				Globals.ReleaseComObject(this.commandBar);
 			}
 
 			this.commandBar = commandBar as ICommandBar;

@@ -386,7 +386,7 @@ namespace ObroVik.MSO
 			}
 			// The event argument is a fresh RCW, so it is released here whether or not the click
 			// was handled.
-			Marshal.ReleaseComObject(button);
+			Globals.ReleaseComObject(button);
 		}
 
 		protected override void Connect(object button)
@@ -486,7 +486,7 @@ namespace ObroVik.MSO
 				finally
 				{
 					if (pict != null)
-						Marshal.ReleaseComObject(pict);
+						Globals.ReleaseComObject(pict);
 				}
 				int barProtection = -1;
 				try

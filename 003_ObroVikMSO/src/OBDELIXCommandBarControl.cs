@@ -71,7 +71,7 @@ namespace ObroVik.MSO
 					this.collection.Remove(this);
 
                 if (this.control != null)
-				    Marshal.ReleaseComObject(this.control);
+				    Globals.ReleaseComObject(this.control);
 			}
 			base.Dispose(disposing);
 		}
@@ -1297,7 +1297,7 @@ namespace ObroVik.MSO
 			if(this.control != null)
 			{
 				this.Disconnect();
-				Marshal.ReleaseComObject(this.control);
+				Globals.ReleaseComObject(this.control);
 			}
 
 			// An object that is not an ICommandBarControl leaves control null. isConnectedControl

@@ -437,7 +437,7 @@ public class OBDELIXCustomCommandBarComboBox: OBDELIXCommandBarControl
 		}
 		// The event hands over a COM reference that is released here whether or not the tag
 		// matched.
-		Marshal.ReleaseComObject(combo);
+		Globals.ReleaseComObject(combo);
 	}
 
 	#endregion

@@ -95,7 +95,7 @@ namespace ObroVik.MSO
 				{
 					// The Shortcuts object is released even on failure; the returned shortcut is
 					// kept by the wrapper and not released here.
-					if(shortcuts != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(shortcuts);
+					if(shortcuts != null) Globals.ReleaseComObject(shortcuts);
 				}
 			}
 			return null;

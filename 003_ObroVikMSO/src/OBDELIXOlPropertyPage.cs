@@ -235,7 +235,7 @@ namespace ObroVik.MSO
                 {
                     try
                     {
-                        Marshal.ReleaseComObject(this.clientSite);
+                        Globals.ReleaseComObject(this.clientSite);
                     }
                     catch { }
                 }

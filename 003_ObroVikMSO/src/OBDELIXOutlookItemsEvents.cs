@@ -144,7 +144,7 @@ namespace ObroVik.MSO {
       {
         if (foldersObj != null)
         {
-          Marshal.ReleaseComObject(foldersObj);
+          Globals.ReleaseComObject(foldersObj);
         }
       }
     }
@@ -189,7 +189,7 @@ namespace ObroVik.MSO {
           {
             if (subFoldersObj != null)
             {
-              Marshal.ReleaseComObject(subFoldersObj);
+              Globals.ReleaseComObject(subFoldersObj);
             }
           }
 
@@ -220,7 +220,7 @@ namespace ObroVik.MSO {
               {
                 if (subFoldersObj != null)
                 {
-                  Marshal.ReleaseComObject(subFoldersObj);
+                  Globals.ReleaseComObject(subFoldersObj);
                 }
               }
             }
@@ -454,8 +454,8 @@ namespace ObroVik.MSO {
           if (pIUnknownFolder12Ptr != IntPtr.Zero) Marshal.Release(pIUnknownFolder12Ptr);
           // Session and namespace are released at once, while the folder and its Items stay
           // referenced for the connection.
-          if (objSession != null) Marshal.ReleaseComObject(objSession);
-					if (objNS != null) Marshal.ReleaseComObject(objNS);
+          if (objSession != null) Globals.ReleaseComObject(objSession);
+					if (objNS != null) Globals.ReleaseComObject(objNS);
 				}
 			}
 
@@ -473,16 +473,16 @@ namespace ObroVik.MSO {
 					if((m_Cookie != 0)&&(m_oConnectionPoint != null))
 					{
 						m_oConnectionPoint.Unadvise(m_Cookie);
-						Marshal.ReleaseComObject(m_oConnectionPoint);
-						Marshal.ReleaseComObject(olItems);
+						Globals.ReleaseComObject(m_oConnectionPoint);
+						Globals.ReleaseComObject(olItems);
             if (m_Cookie12 != 0)
             {
               m_oConnectionPoint12.Unadvise(m_Cookie12);
-              Marshal.ReleaseComObject(m_oConnectionPoint12);
+              Globals.ReleaseComObject(m_oConnectionPoint12);
             }
 						// The folder is released only when this helper owns it, so a folder passed
 						// in by the caller without ownership stays usable.
-						if (owner4Folder) Marshal.ReleaseComObject(olFolderObj);
+						if (owner4Folder) Globals.ReleaseComObject(olFolderObj);
 					}
 				}
 				catch

@@ -403,7 +403,7 @@ namespace ObroVik.MSO
 				{
 					if (pane != null)
 					{
-						Marshal.ReleaseComObject(pane);
+						Globals.ReleaseComObject(pane);
 						pane = null;
 					}
 				}
@@ -425,7 +425,7 @@ namespace ObroVik.MSO
 					}
 					finally
 					{
-						Marshal.ReleaseComObject(pane);
+						Globals.ReleaseComObject(pane);
 						pane = null;
 					}
 				}
@@ -690,7 +690,7 @@ namespace ObroVik.MSO
 					lockUpdates = false;
 					if (activeWindow != null)
 					{
-						Marshal.ReleaseComObject(activeWindow);
+						Globals.ReleaseComObject(activeWindow);
 					}
 				}
 			}
@@ -1014,7 +1014,7 @@ namespace ObroVik.MSO
 								hwnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt32();
 								// Only the wrapper obtained from pane.Window is released here; a
 								// window passed in by the caller stays owned by the caller.
-								Marshal.ReleaseComObject(window);
+								Globals.ReleaseComObject(window);
 							}
 						}
 						try
@@ -1106,7 +1106,7 @@ namespace ObroVik.MSO
 								{
 									Marshal.Release(instancePtr);
 								}
-								Marshal.ReleaseComObject(instancePane);
+								Globals.ReleaseComObject(instancePane);
 							}
 						}
 						catch
@@ -1453,7 +1453,7 @@ namespace ObroVik.MSO
 
 				if (paneWindow != null)
 				{
-					Marshal.ReleaseComObject(paneWindow);
+					Globals.ReleaseComObject(paneWindow);
 				}
 			}
 			// inUse keeps a handler that changes the pane from re-entering this event while it is

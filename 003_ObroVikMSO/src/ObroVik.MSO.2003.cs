@@ -67,7 +67,7 @@ namespace ObroVik.MSO
 
 				if (outlookGroup != null)
 				{
-					Marshal.ReleaseComObject(outlookGroup);
+					Globals.ReleaseComObject(outlookGroup);
 				}
 			}
 			base.Dispose( disposing );
@@ -274,7 +274,7 @@ namespace ObroVik.MSO
 			if (this.outlookGroup != null)
 			{
 				isConnectedGroup = false;
-				Marshal.ReleaseComObject(this.outlookGroup);
+				Globals.ReleaseComObject(this.outlookGroup);
 			}
 
 			this.outlookGroup = outlookGroup;
@@ -381,7 +381,7 @@ namespace ObroVik.MSO
 										{
 											// The folder is released once descent is done, since
 											// only a deeper folder can be the result now.
-											Marshal.ReleaseComObject(folder);
+											Globals.ReleaseComObject(folder);
 											folder = null;
 										}
 									}
@@ -399,7 +399,7 @@ namespace ObroVik.MSO
 								// Every folder that did not become the result is released, so only
 								// the returned folder is left for the caller to release.
 								if (result == null && folder != null)
-									Marshal.ReleaseComObject(folder);
+									Globals.ReleaseComObject(folder);
 							}
 						}
 					}
@@ -408,7 +408,7 @@ namespace ObroVik.MSO
 			finally
 			{
 				if (subFolders != null)
-					Marshal.ReleaseComObject(subFolders);
+					Globals.ReleaseComObject(subFolders);
 			}
 			return null;
 		}
@@ -496,7 +496,7 @@ namespace ObroVik.MSO
 											}
 											finally
 											{
-												Marshal.ReleaseComObject(folder);
+												Globals.ReleaseComObject(folder);
 												folder = null;
 											}
 										}
@@ -510,7 +510,7 @@ namespace ObroVik.MSO
 									// A matched folder is kept for Add and released after it;
 									// unmatched ones are released here.
 									if (shortcut == null && folder != null)
-										Marshal.ReleaseComObject(folder);
+										Globals.ReleaseComObject(folder);
 								}
 							}
 						}
@@ -525,7 +525,7 @@ namespace ObroVik.MSO
 							{
 								// Add has already taken its own reference to the folder, so the
 								// local one is released whether or not Add succeeds.
-								Marshal.ReleaseComObject(shortcut);
+								Globals.ReleaseComObject(shortcut);
 							}
 						}
 						else
@@ -543,9 +543,9 @@ namespace ObroVik.MSO
 				finally
 				{
 					if(nsRoot != null)
-						Marshal.ReleaseComObject(nsRoot);
+						Globals.ReleaseComObject(nsRoot);
 					if(myNameSpace != null)
-						Marshal.ReleaseComObject(myNameSpace);
+						Globals.ReleaseComObject(myNameSpace);
 				}
 			}	
 			return result;
@@ -575,7 +575,7 @@ namespace ObroVik.MSO
 			finally
 			{
 				if (shortcuts != null)
-					Marshal.ReleaseComObject(shortcuts);
+					Globals.ReleaseComObject(shortcuts);
 			}
 		}
 		#endregion
@@ -631,7 +631,7 @@ namespace ObroVik.MSO
 
 				if (shortcut != null)
 				{
-					Marshal.ReleaseComObject(shortcut);
+					Globals.ReleaseComObject(shortcut);
 				}
 			}
 			base.Dispose( disposing );
@@ -837,7 +837,7 @@ namespace ObroVik.MSO
 			if (this.shortcut != null)
 			{
 				isConnectedShortcut = false;
-				Marshal.ReleaseComObject(this.shortcut);				
+				Globals.ReleaseComObject(this.shortcut);				
 			}
 
 			this.shortcut = shortcut;
@@ -928,7 +928,7 @@ namespace ObroVik.MSO
 				this.groups.Dispose();
 				if (this.outlookGroups != null)
 				{
-					Marshal.ReleaseComObject(this.outlookGroups);
+					Globals.ReleaseComObject(this.outlookGroups);
 				}
 			}
 			base.Dispose( disposing );
@@ -1054,10 +1054,10 @@ namespace ObroVik.MSO
 						}
 						finally
 						{
-							Marshal.ReleaseComObject(pane);
+							Globals.ReleaseComObject(pane);
 
 							if (activePane != null)
-								Marshal.ReleaseComObject(activePane);
+								Globals.ReleaseComObject(activePane);
 						}
 					}
 				}
@@ -1065,7 +1065,7 @@ namespace ObroVik.MSO
 			finally
 			{
 				if (contents != null)
-					Marshal.ReleaseComObject(contents);
+					Globals.ReleaseComObject(contents);
 			}
 			return null;
 		}
@@ -1082,7 +1082,7 @@ namespace ObroVik.MSO
 			{
 				if (outlookGroups != null)
 				{
-					Marshal.ReleaseComObject(outlookGroups);
+					Globals.ReleaseComObject(outlookGroups);
 					outlookGroups = null;
 				}
 				
@@ -1187,7 +1187,7 @@ namespace ObroVik.MSO
 					finally
 					{
 						if (shortcut != null && result == null)
-							Marshal.ReleaseComObject(shortcut);
+							Globals.ReleaseComObject(shortcut);
 					}
 				}
 			}
@@ -1195,7 +1195,7 @@ namespace ObroVik.MSO
 			{
 				if (shortcuts != null)
 				{
-					Marshal.ReleaseComObject(shortcuts);
+					Globals.ReleaseComObject(shortcuts);
 				}
 			}
 			return result;
@@ -1240,7 +1240,7 @@ namespace ObroVik.MSO
 							shortcut.ShortcutObj = null;
 							if (shortcuts != null)
 							{
-								Marshal.ReleaseComObject(shortcuts);
+								Globals.ReleaseComObject(shortcuts);
 							}
 						}
 					}
@@ -1279,7 +1279,7 @@ namespace ObroVik.MSO
 				finally
 				{
 					if (outlookGroup != null && result == null)
-						Marshal.ReleaseComObject(outlookGroup);
+						Globals.ReleaseComObject(outlookGroup);
 				}
 			}
 			return result;
@@ -1348,7 +1348,7 @@ namespace ObroVik.MSO
 						{
 							// The Groups collection is released even if removal fails, so the
 							// manager must call Connect again before installing.
-							Marshal.ReleaseComObject(outlookGroups);
+							Globals.ReleaseComObject(outlookGroups);
 							outlookGroups = null;
 						}
 					}

@@ -27,7 +27,6 @@ namespace ObroVik.MSO
 	[ComImport, Guid("000C0302-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface _ICommandBars
 	{
-		[DispId(0x60030001)] ICommandBar ActiveMenuBar { get; }
 		[DispId(0x60030002)] ICommandBar Add([In, Optional] object Name, [In, Optional] object Position, [In, Optional] object MenuBar, [In, Optional] object Temporary);
 		[DispId(0x60030003)] int Count { get; }
 		[DispId(0x60030007)] ICommandBarControl FindControl([In, Optional] object Type, [In, Optional] object Id, [In, Optional] object Tag, [In, Optional] object Visible);
@@ -225,13 +224,13 @@ namespace ObroVik.MSO
 	#region Add-in object, task panes, Outlook inspector
 
 	/// <summary>
-	/// The host's COMAddIn object for this add-in; Object is what other add-ins get through
-	/// COMAddIns(progID).Object.
+	/// The host's COMAddIn object for this add-in, handed to OnConnection; the module keeps it
+	/// while connected.
 	/// </summary>
 	[ComImport, Guid("000C033A-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface ICOMAddIn
 	{
-		[DispId(0)] string Description { get; set; }
+	}
 		[DispId(3)] string ProgId { get; }
 		[DispId(4)] string Guid { get; }
 		[DispId(6)] bool Connect { get; set; }
@@ -303,8 +302,8 @@ namespace ObroVik.MSO
 	[ComImport, Guid("2DF8D04E-5BFA-101B-BDE5-00AA0044DE52"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface IDocumentProperty
 	{
-		[DispId(3)] string Name { get; set; }
-		[DispId(0)] object Value { get; set; }
+		[DispId(3)] string Name { get; }
+		[DispId(0)] object Value { get; }
 	}
 
 	#region Word and Visio application events

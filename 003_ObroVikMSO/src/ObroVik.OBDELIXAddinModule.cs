@@ -246,8 +246,8 @@ namespace ObroVik.MSO
                             // The Documents and Words collections are released here. The
                             // ActiveDocument and ActiveWindow references are not released in this
                             // block.
-                            if (words != null) Marshal.ReleaseComObject(words);
-                            if (documents != null) Marshal.ReleaseComObject(documents);
+                            if (words != null) Globals.ReleaseComObject(words);
+                            if (documents != null) Globals.ReleaseComObject(documents);
                         }
                     }
                     break;
@@ -283,13 +283,13 @@ namespace ObroVik.MSO
                                 }
                             }
                             finally {
-                                if (window != null) Marshal.ReleaseComObject(window);
-                                if (book != null) Marshal.ReleaseComObject(book);
+                                if (window != null) Globals.ReleaseComObject(window);
+                                if (book != null) Globals.ReleaseComObject(book);
                             }
                         }
                     }
                     finally {
-                        if (workbooks != null) Marshal.ReleaseComObject(workbooks);
+                        if (workbooks != null) Globals.ReleaseComObject(workbooks);
                     }
                     break;
                 case OBDELIXOfficeHostApp.ohaProject:
@@ -646,7 +646,7 @@ namespace ObroVik.MSO
                                 // The pointer is released in every iteration, so a match found
                                 // before the break leaves no leaked reference.
                                 if (pUnk != IntPtr.Zero) Marshal.Release(pUnk);
-                                if (windItem != null) Marshal.ReleaseComObject(windItem);
+                                if (windItem != null) Globals.ReleaseComObject(windItem);
                             }
                         }
                         if (!found) pane.DeleteByKey(key);
@@ -654,7 +654,7 @@ namespace ObroVik.MSO
                 }
             }
             catch { }
-            finally {if (windows != null) Marshal.ReleaseComObject(windows);}
+            finally {if (windows != null) Globals.ReleaseComObject(windows);}
         }
     }
 }

@@ -221,9 +221,9 @@ namespace ObroVik.MSO
                             // Both COM objects are released on every path, including the early
                             // return.
                             if (wordEditorObj != null)
-                                Marshal.ReleaseComObject(wordEditorObj);
+                                Globals.ReleaseComObject(wordEditorObj);
                             if (activeLinkObj != null)
-                                Marshal.ReleaseComObject(activeLinkObj);
+                                Globals.ReleaseComObject(activeLinkObj);
                         }
                         break;
                     case OBDELIXOutlookVersion.v2002:

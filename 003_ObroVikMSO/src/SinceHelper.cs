@@ -68,7 +68,7 @@ namespace ObroVik.MSO
                     while (nCnt < nCount);
                     // The connection point is released only after all cookies are unadvised. If
                     // this is done earlier, the Unadvise calls have no live object to run against.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                    Globals.ReleaseComObject(m_ConnectionPoint);
                 }
                 catch (Exception) { return; }
                 finally { System.Threading.Monitor.Exit(this); }
@@ -254,7 +254,7 @@ namespace ObroVik.MSO
                         nCnt++;
                     }
                     while (nCnt < nCount);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                    Globals.ReleaseComObject(m_ConnectionPoint);
                 }
                 catch (Exception) { return; }
                 finally { System.Threading.Monitor.Exit(this); }

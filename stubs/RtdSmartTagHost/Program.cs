@@ -13,17 +13,11 @@ namespace RtdSmartTagHost
 		{
 			string what = args.Length > 0 ? args[0] : "all";
 			if (what == "all" || what == "rtd") ExcelRtdHost.Run(Console.Out);
-#if SCRATCH
 			if (what == "all" || what == "smarttag") WordSmartTagHost.Run(Console.Out);
-#endif
 			if (what == "all" || what == "setup")
 			{
 				// The setup passes the add-in's path; the library is expected beside it.
-				foreach (Installer installer in new Installer[] { new ObroVik.RTD.ADXRTDInstaller(),
-#if SCRATCH
-					new ObroVik.SmartTag.OBDELIXSmartTagInstaller() 
-#endif
-				})
+				foreach (Installer installer in new Installer[] { new ObroVik.RTD.ADXRTDInstaller(), new ObroVik.SmartTag.OBDELIXSmartTagInstaller() })
 				{
 					installer.Context = new InstallContext(null, new[] { "Addin=" + typeof(Program).Assembly.Location });
 					try { installer.Install(new Hashtable()); Console.WriteLine("Setup: {0}.Install done", installer.GetType().Name); }

@@ -4,9 +4,14 @@
 //   WizardHost new ADXWIZ|ADXRTDWIZ|ADXSTWIZ|ADXXLLWIZ [VC#|VB|VC|VJ#|Chrome|UI] [--answer OK|Cancel]
 //   WizardHost add ADDINMODULEWIZ|RTDSERVERMODULEWIZ|... [--answer OK|Cancel]     (item of a C# add-in project)
 //   WizardHost olform [ADXOLFOLDERFORM|ADXXXLFORM|ADXXWDFORM|ADXXPPFORM]          (Outlook new-folder-form wizard)
+//   WizardHost install|uninstall /Installation=DIR /Bin=Bin /Project=NAME                (the wizard's setup custom action)
 // --answer clicks the named button of the wizard's dialog once it is shown, for runs without a user.
 using System;
+using System.Collections;
+using System.Configuration.Install;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
@@ -20,7 +25,8 @@ namespace WizardHost
 		[STAThread]
 		public static int Main(string[] args)
 		{
-			if (args.Length == 0) { Console.Error.WriteLine("usage: WizardHost new|add|olform NAME [LANGUAGE] [--answer OK|Cancel]"); return 2; }
+			if (args.Length == 0) { Console.Error.WriteLine("usage: WizardHost new|add|olform NAME [LANGUAGE] [--answer OK|Cancel] | install|uninstall /Installation=DIR /Bin=Bin /Project=NAME"); return 2; }
+			if (args[0] == "install" || args[0] == "uninstall") return Setup(args);
 			int answer = Array.IndexOf(args, "--answer");
 			Form ide = new Form { Text = "Visual Studio (stand-in)", Width = 800, Height = 600 };
 			int exitCode = 1;
@@ -71,6 +77,40 @@ namespace WizardHost
 				Console.WriteLine("Execute failed: " + e);
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// The setup's installer-class custom action: the custom action data become the installer's
+		/// context parameters and its events run in the order of a transacted install (rolled back
+		/// when it throws) or uninstall. Mono's System.Configuration.Install raises none of an
+		/// installer's events, so they are raised here.
+		/// </summary>
+		static int Setup(string[] args)
+		{
+			ObroVik.Wizard.OBDELIXWizardInstaller installer = new ObroVik.Wizard.OBDELIXWizardInstaller { Context = new InstallContext() };
+			foreach (string arg in args.Skip(1))
+				installer.Context.Parameters[arg.Substring(1, arg.IndexOf('=') - 1)] = arg.Substring(arg.IndexOf('=') + 1);
+			Hashtable state = new Hashtable();
+			string[] steps = args[0] == "install" ? new[] { "BeforeInstall", "AfterInstall", "Committed" } : new[] { "BeforeUninstall", "AfterUninstall" };
+			try
+			{
+				foreach (string step in steps) Raise(installer, step, state);
+				Console.WriteLine(args[0] + " completed");
+				return 0;
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine(args[0] + " failed: " + e);
+				if (args[0] == "install") { Raise(installer, "BeforeRollback", state); Raise(installer, "AfterRollback", state); Console.WriteLine("install rolled back"); }
+				return 1;
+			}
+		}
+
+		static void Raise(Installer installer, string step, IDictionary state)
+		{
+			foreach (FieldInfo field in typeof(Installer).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+				if (field.FieldType == typeof(InstallEventHandler) && field.Name.StartsWith(step, StringComparison.OrdinalIgnoreCase))
+					((InstallEventHandler)field.GetValue(installer))?.Invoke(installer, new InstallEventArgs(state));
 		}
 
 		/// <summary>The class that carries the ProgID, as COM would create it from the .vsz's Wizard= line.</summary>

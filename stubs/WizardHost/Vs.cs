@@ -94,10 +94,11 @@ namespace WizardHost
 	{
 		public References(Project project) : base(project) { }
 		public object Find(string identity) { foreach (Reference r in List) if (string.Equals(r.Name, identity, StringComparison.OrdinalIgnoreCase)) return r; return null; }
-		/// <summary>A reference by file name or path; its name is the file name without the extension.</summary>
+		/// <summary>A reference by assembly name or file; its name is the assembly's, without ".dll".</summary>
 		public object Add(string bstrPath)
 		{
-			Reference reference = new Reference { Name = Path.GetFileNameWithoutExtension(bstrPath), Path = bstrPath };
+			string name = Path.GetFileName(bstrPath);
+			Reference reference = new Reference { Name = name.EndsWith(".dll", StringComparison.OrdinalIgnoreCase) ? name.Substring(0, name.Length - 4) : name, Path = bstrPath };
 			List.Add(reference);
 			return reference;
 		}

@@ -1,1 +1,0 @@
-namespace RtdSmartTagHost { static class ScratchMain { static void Main2() {} } }

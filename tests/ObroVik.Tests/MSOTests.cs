@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using Extensibility;
+using Microsoft.Win32;
+using ObroVik.MSO;
+using Xunit;
+
+namespace ObroVik.Tests
+{
+	public class MSOTests
+	{
+		public class Workbooks { public int Count { get { return 0; } } }
+
+		// The late-bound members OnConnection and OnStartupComplete read from an Excel host.
+		public class Excel
+		{
+			public string Name { get { return "Microsoft Excel"; } }
+			public string Version { get { return "11.0"; } }
+			public object CommandBars { get { return null; } }
+			public Workbooks Workbooks { get; } = new Workbooks();
+		}
+
+		[ProgId("ObroVik.Tests.LifeCycleAddin")]
+		public class LifeCycleAddin : OBDELIXAddinModule { }
+
+		[Fact]
+		public void AddinConnectsStartsShutsDownAndDisconnectsRaisingItsEvents()
+		{
+			const string key = @"Software\Microsoft\Office\Excel\AddIns\ObroVik.Tests.LifeCycleAddin";
+			LifeCycleAddin module = new LifeCycleAddin();
+			List<string> log = new List<string>();
+			module.AddinInitialize += delegate { log.Add("Initialize"); };
+			module.AddinStartupComplete += delegate { log.Add("StartupComplete"); };
+			module.AddinBeginShutdown += delegate { log.Add("BeginShutdown"); };
+			module.AddinFinalize += delegate { log.Add("Finalize"); };
+			module.OnError += (s, e) => { log.Add("Error " + e.OBDELIXError.Message); e.Handled = true; };
+			IDTExtensibility2 addin = module;
+			Array custom = new object[0];
+			try
+			{
+				// Loaded after the host's startup: OnConnection runs the startup itself.
+				addin.OnConnection(new Excel(), ext_ConnectMode.ext_cm_AfterStartup, null, ref custom);
+				Assert.Equal(OBDELIXOfficeHostApp.ohaExcel, module.HostType);
+				using (RegistryKey k = Registry.CurrentUser.OpenSubKey(key))
+					Assert.Equal("FIRSTSTART", k.GetValue("OBDELIXStartMode"));
+				addin.OnStartupComplete(ref custom);
+				addin.OnBeginShutdown(ref custom);
+				addin.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+				Assert.Equal(new[] { "Initialize", "StartupComplete", "BeginShutdown", "Finalize" }, log);
+				Assert.Null(module.HostApplication);
+			}
+			finally { Registry.CurrentUser.DeleteSubKeyTree(key, false); }
+		}
+	}
+}
