@@ -502,7 +502,7 @@ namespace ObroVik.Design
             /// </summary>
             private void InitializeComponent()
             {
-                ResourceManager resources = new ResourceManager(typeof(System.ComponentModel.Design.CollectionEditor));
+                ResourceManager resources = new ResourceManager(typeof(OBDELIXCustomTreeViewCollectionEditor));
                 this.membersLabel = new System.Windows.Forms.Label();
                 this.listBox = new System.Windows.Forms.TreeView();
                 this.upButton = new System.Windows.Forms.Button();

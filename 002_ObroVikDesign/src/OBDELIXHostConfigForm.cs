@@ -134,32 +134,22 @@ namespace ObroVik.Design
 	/// .config file pins ("Default" for none). The designers fill and read HostList.
 	/// </summary>
 	[ComVisible(false)]
-	public class OBDELIXHostConfigForm : Form
+	public class OBDELIXHostConfigForm : OBDELIXListDialog
 	{
-		private OBDELIXListView hostList = new OBDELIXListView();
+		private OBDELIXListView hostList;
 
-		public OBDELIXHostConfigForm()
+		public OBDELIXHostConfigForm() : this(new OBDELIXListView()) { }
+		private OBDELIXHostConfigForm(OBDELIXListView list) : base("Host Configuration", list)
 		{
-			Button ok = new Button(), cancel = new Button();
-			this.Text = "Host Configuration";
-			this.FormBorderStyle = FormBorderStyle.FixedDialog;
-			this.MaximizeBox = this.MinimizeBox = this.ShowInTaskbar = false;
-			this.StartPosition = FormStartPosition.CenterParent;
-			this.ClientSize = new Size(272, 266);
-			this.hostList.Bounds = new Rectangle(8, 8, 256, 216);
-			ok.Text = "OK"; ok.DialogResult = DialogResult.OK; ok.Bounds = new Rectangle(108, 234, 75, 23);
-			cancel.Text = "Cancel"; cancel.DialogResult = DialogResult.Cancel; cancel.Bounds = new Rectangle(189, 234, 75, 23);
-			this.AcceptButton = ok;
-			this.CancelButton = cancel;
-			this.Controls.AddRange(new Control[] { this.hostList, ok, cancel });
+			this.hostList = list;
 			// "Default" leaves the host to pick its runtime; the others are the runtimes found
 			// beside the one running here (v1.1.4322, v2.0.50727, v4.0.30319, ...).
-			this.hostList.ComboItems.Add("Default");
+			list.ComboItems.Add("Default");
 			DirectoryInfo root = Directory.GetParent(RuntimeEnvironment.GetRuntimeDirectory().TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
 			if (root != null && root.Exists)
 				foreach (DirectoryInfo dir in root.GetDirectories("v*"))
 					if (File.Exists(Path.Combine(dir.FullName, "mscorlib.dll")))
-						this.hostList.ComboItems.Add(dir.Name);
+						list.ComboItems.Add(dir.Name);
 		}
 
 		public OBDELIXListView HostList { get { return hostList; } }

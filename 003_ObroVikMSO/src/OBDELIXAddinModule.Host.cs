@@ -379,6 +379,14 @@ namespace ObroVik.MSO
 					MessageBoxButtons.OK, MessageBoxIcon.Error, OBDELIXExceptionManager.UserErrorDefaultButton.Default);
 		}
 
+		/// <summary>
+		/// For the designers: reports an error of a design-time action as the module's own.
+		/// </summary>
+		public void ShowErrorDialog(object sender, Exception e)
+		{
+			DoError(sender, OBDELIXExternalException.Wrap(e));
+		}
+
 		internal void DoOfficeColorSchemeChanged(OfficeColorScheme scheme)
 		{
 			if (this.colorSchemeChangedHandler != null)

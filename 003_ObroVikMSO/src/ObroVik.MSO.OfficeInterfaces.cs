@@ -231,11 +231,6 @@ namespace ObroVik.MSO
 	public interface ICOMAddIn
 	{
 	}
-		[DispId(3)] string ProgId { get; }
-		[DispId(4)] string Guid { get; }
-		[DispId(6)] bool Connect { get; set; }
-		[DispId(7)] object Object { get; set; }
-	}
 
 	/// <summary>
 	/// The host's task pane factory, handed to ICustomTaskPaneConsumer.CTPFactoryAvailable.

@@ -34,6 +34,7 @@ namespace ObroVik.MSO
 		[DispId(201)] string Kind { [DispId(201)] [return: MarshalAs(UnmanagedType.BStr)] get; }
 		[DispId(203)] IVSProperties Properties { [DispId(203)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 		[DispId(204)] string UniqueName { [DispId(204)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+		[DispId(205)] object Object { [DispId(205)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
 		[DispId(209)] string FullName { [DispId(209)] [return: MarshalAs(UnmanagedType.BStr)] get; }
 		[DispId(213)] IVSConfigurationManager ConfigurationManager { [DispId(213)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 		[DispId(215)] void Save([Optional][MarshalAs(UnmanagedType.BStr)] string FileName);

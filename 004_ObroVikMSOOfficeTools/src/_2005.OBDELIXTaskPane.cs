@@ -388,7 +388,7 @@ using extNS = Extensibility;
 					}
 					catch
 					{
-						return ADXCTPDockPositionRestrict.msoCTPDockPositionRestrictNone;
+						return ADXCTPDockPositionRestrict.ctpDockPositionRestrictNone;
 					}
 				}
 				set

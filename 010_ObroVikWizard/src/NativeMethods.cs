@@ -5,6 +5,8 @@ global using VSLangProj;
 global using TargetApplications = ObroVik.Wizard.OBDELIXOfficeHostApp;
 using System;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObroVik.Tests")]
+
 namespace ObroVik.Wizard
 {
 	internal class NativeMethods : PelteLor.Globals

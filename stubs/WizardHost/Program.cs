@@ -76,6 +76,7 @@ namespace WizardHost
 				// The IDE reports a wizard's exception in its own error box.
 				Console.WriteLine("Execute failed: " + e);
 			}
+			Directory.Delete(folder, true);
 			return result;
 		}
 
@@ -85,7 +86,7 @@ namespace WizardHost
 		/// when it throws) or uninstall. Mono's System.Configuration.Install raises none of an
 		/// installer's events, so they are raised here.
 		/// </summary>
-		static int Setup(string[] args)
+		public static int Setup(string[] args)
 		{
 			ObroVik.Wizard.OBDELIXWizardInstaller installer = new ObroVik.Wizard.OBDELIXWizardInstaller { Context = new InstallContext() };
 			foreach (string arg in args.Skip(1))

@@ -21,14 +21,11 @@ namespace WizardHost
 	public class Window
 	{
 		public IntPtr HWnd;
-		public bool Visible;
-		public void Activate() { }
 	}
 
 	[Plays(typeof(EnvDTE.Solution), typeof(EnvDTE._Solution))]
 	public class Solution
 	{
-		public string FullName = string.Empty;
 		public Items Projects = new Items(null);
 	}
 
@@ -42,7 +39,6 @@ namespace WizardHost
 		public Items(Project project) { ContainingProject = project; Parent = project; }
 		public int Count { get { return List.Count; } }
 		public object Item(object index) { return List[Convert.ToInt32(index) - 1]; }
-		public IEnumerator GetEnumerator() { return List.GetEnumerator(); }
 		/// <summary>Adds an existing file to the project, as the IDE does; a missing file is an error.</summary>
 		public object AddFromFile(string fileName)
 		{
@@ -57,19 +53,18 @@ namespace WizardHost
 	[Plays(typeof(EnvDTE.Project))]
 	public class Project
 	{
-		public string Name, FullName, FileName;
+		public string Name, FullName;
 		public string Kind = "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}";
 		public Items ProjectItems;
 		public VsProject Object;
 		public Project(string name, string directory, params string[] references)
 		{
 			Name = name;
-			FullName = FileName = Path.Combine(directory, name + ".csproj");
+			FullName = Path.Combine(directory, name + ".csproj");
 			ProjectItems = new Items(this);
 			Object = new VsProject(this);
 			foreach (string reference in references) Object.References.Add(reference);
 		}
-		public void Save(string fileName) { }
 	}
 
 	[Plays(typeof(EnvDTE.ProjectItem))]
@@ -77,9 +72,6 @@ namespace WizardHost
 	{
 		public string Name, FileName, Kind = "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}";
 		public Project ContainingProject;
-		public short FileCount { get { return 1; } }
-		public string get_FileNames(short index) { return FileName; }
-		public Window Open(string viewKind) { return new Window(); }
 	}
 
 	[Plays(typeof(VSLangProj.VSProject))]
@@ -94,12 +86,13 @@ namespace WizardHost
 	{
 		public References(Project project) : base(project) { }
 		public object Find(string identity) { foreach (Reference r in List) if (string.Equals(r.Name, identity, StringComparison.OrdinalIgnoreCase)) return r; return null; }
-		/// <summary>A reference by assembly name or file; its name is the assembly's, without ".dll".</summary>
+		/// <summary>A reference by assembly name or file, named without ".dll"; a project references an assembly once.</summary>
 		public object Add(string bstrPath)
 		{
 			string name = Path.GetFileName(bstrPath);
-			Reference reference = new Reference { Name = name.EndsWith(".dll", StringComparison.OrdinalIgnoreCase) ? name.Substring(0, name.Length - 4) : name, Path = bstrPath };
-			List.Add(reference);
+			name = name.EndsWith(".dll", StringComparison.OrdinalIgnoreCase) ? name.Substring(0, name.Length - 4) : name;
+			Reference reference = (Reference)Find(name);
+			if (reference == null) List.Add(reference = new Reference { Name = name, Path = bstrPath });
 			return reference;
 		}
 	}
@@ -108,6 +101,6 @@ namespace WizardHost
 	public class Reference
 	{
 		public string Name, Path;
-		public bool CopyLocal = true, SpecificVersion = true;
+		public bool CopyLocal = true;
 	}
 }

@@ -1,0 +1,39 @@
+// Stands in for the user in front of Visual Studio's dialogs: every modal form (an editor's form,
+// a message box) that opens while the host runs is noted and closed shortly after, as if its
+// close button were pressed, so no run or test waits on a click.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace DesignHost
+{
+	public static class Dialogs
+	{
+		public static readonly List<string> Seen = new List<string>();
+		static System.Threading.Timer timer;
+
+		public static void Start()
+		{
+			if (timer == null) timer = new System.Threading.Timer(delegate { CloseModal(); }, null, 300, 300);
+		}
+
+		static void CloseModal()
+		{
+			Form[] open;
+			try { open = Application.OpenForms.Cast<Form>().ToArray(); } catch (InvalidOperationException) { return; }
+			foreach (Form form in open.Where(f => f.Modal && f.IsHandleCreated && f.Visible))
+				form.BeginInvoke((Action)delegate
+				{
+					lock (Seen) Seen.Add(form.Text + ": " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text).Where(t => t != "")));
+					form.Close();
+				});
+		}
+
+		public static DialogResult Show(Form form)
+		{
+			Start();
+			return form.ShowDialog();
+		}
+	}
+}

@@ -1,0 +1,155 @@
+// Stands in for Visual Studio's designer documents: one DesignSurface per module, its root the
+// module's class as Visual Studio loads it, and the components a user would have added to it.
+// Mono's ComponentDocumentDesigner throws NotImplementedException in Initialize, so the module's
+// own root designer (named by its [Designer(..., IRootDesigner)]) can't load: while a document
+// loads, TrayDesigner (the component tray Visual Studio would show) is its root designer, and
+// RootDesigner() creates the module's own designer beside it, as far as Mono lets it.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.ComponentModel.Design.Serialization;
+using System.Linq;
+using System.Reflection.Emit;
+using System.Windows.Forms;
+
+namespace DesignHost
+{
+	public class Document : IDisposable
+	{
+		public readonly string Name;
+		public readonly DesignSurface Surface;
+		public IDesignerHost Host { get { return (IDesignerHost)Surface.GetService(typeof(IDesignerHost)); } }
+		public IComponent Root { get { return Host.RootComponent; } }
+		public readonly List<string> Log = new List<string>();
+
+		public Document(string name, Type rootType)
+		{
+			Name = name;
+			// What the property grid and the editors ask Visual Studio for, beside the surface's own.
+			var services = new ServiceContainer();
+			services.AddService(typeof(System.Windows.Forms.Design.IUIService), new UIService(this));
+			Surface = new DesignSurface(services);
+			TypeDescriptionProvider tray = TypeDescriptor.AddAttributes(rootType, new DesignerAttribute(typeof(TrayDesigner), typeof(IRootDesigner)));
+			try { Surface.BeginLoad(new Loader(rootType, name)); }
+			finally { TypeDescriptor.RemoveProvider(tray, rootType); }
+			foreach (object error in Surface.LoadErrors) Log.Add("load error: " + error);
+			var changes = (IComponentChangeService)Surface.GetService(typeof(IComponentChangeService));
+			changes.ComponentAdded += (s, e) => Log.Add("added " + e.Component.Site.Name + " (" + e.Component.GetType().Name + ")");
+			changes.ComponentRemoved += (s, e) => Log.Add("removed " + e.Component.GetType().Name);
+			changes.ComponentChanged += (s, e) => Log.Add("changed " + (e.Component is IComponent c && c.Site != null ? c.Site.Name : e.Component.GetType().Name)
+				+ (e.Member != null ? "." + e.Member.Name : ""));
+		}
+
+		/// <summary>Adds a component as the toolbox does, named by the host.</summary>
+		public T Add<T>(string name = null) where T : IComponent
+		{
+			return (T)(name == null ? Host.CreateComponent(typeof(T)) : Host.CreateComponent(typeof(T), name));
+		}
+
+		public IComponent this[string name] { get { return Host.Container.Components[name]; } }
+
+		public IDesigner DesignerOf(IComponent component) { return Host.GetDesigner(component); }
+
+		/// <summary>Runs a designer verb by its text, as the designer's context menu does.</summary>
+		public static void Verb(IDesigner designer, string text)
+		{
+			DesignerVerb verb = designer.Verbs.Cast<DesignerVerb>().FirstOrDefault(v => v.Text == text);
+			if (verb == null) throw new ArgumentException("no verb '" + text + "' in " + string.Join(", ", designer.Verbs.Cast<DesignerVerb>().Select(v => v.Text)));
+			verb.Invoke();
+		}
+
+		static readonly Action<ComponentDesigner, IComponent> initializeComponentDesigner = InitializeComponentDesigner();
+		static Action<ComponentDesigner, IComponent> InitializeComponentDesigner()
+		{
+			// Calls ComponentDesigner.Initialize itself (not the override), which Mono implements.
+			var method = new DynamicMethod("ComponentDesigner.Initialize", null, new[] { typeof(ComponentDesigner), typeof(IComponent) }, typeof(Document), true);
+			ILGenerator il = method.GetILGenerator();
+			il.Emit(OpCodes.Ldarg_0);
+			il.Emit(OpCodes.Ldarg_1);
+			il.Emit(OpCodes.Call, typeof(ComponentDesigner).GetMethod("Initialize"));
+			il.Emit(OpCodes.Ret);
+			return (Action<ComponentDesigner, IComponent>)method.CreateDelegate(typeof(Action<ComponentDesigner, IComponent>));
+		}
+
+		/// <summary>
+		/// Creates the root designer that the root's class names and initializes it as Visual
+		/// Studio would; where Mono's ComponentDocumentDesigner throws, the designer is tied to the
+		/// root through ComponentDesigner.Initialize (what the .NET base class does first), so its
+		/// verbs run on this document. The designer's own Initialize code after base.Initialize
+		/// does not run then; the error is logged.
+		/// </summary>
+		public ComponentDesigner RootDesigner()
+		{
+			DesignerAttribute attribute = Attribute.GetCustomAttributes(Root.GetType(), typeof(DesignerAttribute), true).Cast<DesignerAttribute>()
+				.First(a => a.DesignerBaseTypeName.StartsWith(typeof(IRootDesigner).FullName));
+			Type type = Type.GetType(attribute.DesignerTypeName, true);
+			var designer = (ComponentDesigner)Activator.CreateInstance(type);
+			try { designer.Initialize(Root); }
+			catch (NotImplementedException e)
+			{
+				Log.Add(type.Name + ".Initialize: " + e.GetType().Name + " at " + e.StackTrace.Split('\n')[0].Trim());
+				initializeComponentDesigner(designer, Root);
+			}
+			return designer;
+		}
+
+		public void Dispose() { Surface.Dispose(); }
+
+		class Loader : BasicDesignerLoader
+		{
+			readonly Type rootType;
+			readonly string name;
+			public Loader(Type rootType, string name) { this.rootType = rootType; this.name = name; }
+			protected override void PerformLoad(IDesignerSerializationManager manager) { LoaderHost.CreateComponent(rootType, name); }
+			protected override void PerformFlush(IDesignerSerializationManager manager) { }
+		}
+
+		/// <summary>What the designers and editors show the user: errors and messages go to the log.</summary>
+		class UIService : System.Windows.Forms.Design.IUIService
+		{
+			readonly Document document;
+			public UIService(Document document) { this.document = document; }
+			public System.Collections.IDictionary Styles { get; } = new System.Collections.Hashtable();
+			public bool CanShowComponentEditor(object component) { return false; }
+			public IWin32Window GetDialogOwnerWindow() { return null; }
+			public void SetUIDirty() { }
+			public bool ShowComponentEditor(object component, IWin32Window parent) { return false; }
+			public DialogResult ShowDialog(Form form) { return Dialogs.Show(form); }
+			public void ShowError(string message) { document.Log.Add("error: " + message); }
+			public void ShowError(Exception ex) { document.Log.Add("error: " + ex.Message); }
+			public void ShowError(Exception ex, string message) { document.Log.Add("error: " + message + ": " + ex.Message); }
+			public void ShowMessage(string message) { document.Log.Add("message: " + message); }
+			public void ShowMessage(string message, string caption) { document.Log.Add("message: " + message); }
+			public DialogResult ShowMessage(string message, string caption, MessageBoxButtons buttons) { document.Log.Add("message: " + message); return DialogResult.OK; }
+			public bool ShowToolWindow(Guid toolWindow) { return false; }
+		}
+	}
+
+	/// <summary>The component tray: the root designer's view lists the document's components.</summary>
+	public class TrayDesigner : ComponentDesigner, IRootDesigner
+	{
+		ListBox view;
+		public ViewTechnology[] SupportedTechnologies { get { return new[] { ViewTechnology.Default }; } }
+		public object GetView(ViewTechnology technology)
+		{
+			if (view == null)
+			{
+				var host = (IDesignerHost)GetService(typeof(IDesignerHost));
+				var selection = (ISelectionService)GetService(typeof(ISelectionService));
+				view = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
+				Action fill = () => { view.Items.Clear(); foreach (IComponent c in host.Container.Components) view.Items.Add(c.Site.Name); };
+				fill();
+				var changes = (IComponentChangeService)GetService(typeof(IComponentChangeService));
+				changes.ComponentAdded += delegate { fill(); };
+				changes.ComponentRemoved += delegate { view.BeginInvoke(fill); };
+				changes.ComponentRename += delegate { view.BeginInvoke(fill); };
+				view.SelectedIndexChanged += delegate
+				{
+					if (view.SelectedItem != null) selection.SetSelectedComponents(new[] { host.Container.Components[(string)view.SelectedItem] });
+				};
+			}
+			return view;
+		}
+	}
+}

@@ -1,0 +1,22 @@
+// Runs the design-time jobs (11 to 14) on the example's documents and prints what each showed.
+using System;
+using System.IO;
+
+namespace DesignHost
+{
+	public static partial class Jobs
+	{
+		public static bool Run(string job, TextWriter output)
+		{
+			output.WriteLine("== job " + job);
+			try
+			{
+				switch (job)
+				{
+					default: output.WriteLine("no such job"); return false;
+				}
+			}
+			catch (Exception e) { output.WriteLine("job " + job + " failed: " + e); return false; }
+		}
+	}
+}

@@ -1,0 +1,276 @@
+// Stands in for the Office application objects the runtime reads late-bound (Excel's Application,
+// Workbooks and windows; Outlook's Application, explorers, inspectors, namespace, folders and mail
+// items), the host's COMAddIn object, its task-pane factory and panes, and the ribbon's control and
+// UI objects. Each raises its events through connection points, as the real object does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using ObroVik.MSO;
+
+namespace OfficeHost
+{
+	public abstract class Application : ConnectionPointContainer
+	{
+		public string Name { get; protected set; }
+		public string Version { get; protected set; }
+		public string Caption { get { return Name; } }
+		public bool Visible { get; set; }
+		public CommandBars CommandBars { get; protected set; }
+		public readonly CTPFactory TaskPaneFactory;
+		protected Application() { TaskPaneFactory = new CTPFactory(this); }
+	}
+
+	public class COMAddIn : ICOMAddIn
+	{
+		public COMAddIn(string progId, string guid) { ProgId = progId; Guid = guid; Description = String.Empty; Connect = true; }
+		public string Description { get; set; }
+		public string ProgId { get; private set; }
+		public string Guid { get; private set; }
+		public bool Connect { get; set; }
+		public object Object { get; set; }
+	}
+
+	#region Excel
+	public class Excel : Application
+	{
+		public readonly Workbooks Workbooks;
+		public Workbook ActiveWorkbook { get; internal set; }
+		public Window ActiveWindow { get { return ActiveWorkbook == null ? null : ActiveWorkbook.Window; } }
+		public Excel(string version)
+		{
+			Name = "Microsoft Excel"; Version = version;
+			Sources("00024413-0000-0000-C000-000000000046");
+			CommandBars = new CommandBars(this, "Worksheet Menu Bar", "Standard", "Formatting", "Cell");
+			CommandBars.Bars[0].Items.Items.Add(new CommandBarButton(CommandBars.Bars[0], true, 3) { Caption = "&Save" });
+			Workbooks = new Workbooks(this);
+		}
+	}
+
+	public class Workbooks
+	{
+		private readonly Excel app;
+		internal readonly List<Workbook> Items = new List<Workbook>();
+		public Workbooks(Excel app) { this.app = app; }
+		public int Count { get { return Items.Count; } }
+		public Workbook Item(object index) { return index is string ? Items.First(b => b.Name == (string)index) : Items[Convert.ToInt32(index) - 1]; }
+
+		/// <summary>The user opens a workbook: Excel raises WorkbookOpen, then activates it.</summary>
+		public Workbook Open(string name)
+		{
+			Workbook book = new Workbook(name);
+			Items.Add(book);
+			app.ActiveWorkbook = book;
+			app.Raise("WorkbookOpen", book);
+			app.Raise("WorkbookActivate", book);
+			return book;
+		}
+	}
+
+	public class Workbook
+	{
+		public Workbook(string name) { Name = FullName = name; Window = new Window(name); }
+		public string Name { get; private set; }
+		public string FullName { get; private set; }
+		public Window Window { get; private set; }
+		public override string ToString() { return Name; }
+	}
+
+	public class Window
+	{
+		public Window(string caption) { Caption = caption; }
+		public string Caption { get; private set; }
+	}
+	#endregion
+
+	#region Outlook
+	public class Outlook : Application
+	{
+		public readonly Explorers Explorers;
+		public readonly Inspectors Inspectors;
+		public readonly NameSpace Session;
+		public Outlook(string version)
+		{
+			Name = "Outlook"; Version = version;
+			// Outlook 2000's, 2002's and 2003's application event interfaces.
+			Sources("0006304E-0000-0000-C000-000000000046", "0006300E-0000-0000-C000-000000000046", "0006302C-0000-0000-C000-000000000046");
+			Session = new NameSpace(this);
+			Explorers = new Explorers(this);
+			Inspectors = new Inspectors(this);
+			Explorers.Add(Session.Inbox);
+		}
+		public Explorer ActiveExplorer() { return Explorers.Items.LastOrDefault(); }
+		public Inspector ActiveInspector() { return Inspectors.Items.LastOrDefault(); }
+		public NameSpace GetNamespace(string type) { return Session; }
+
+		/// <summary>Sends a mail item: ItemSend may cancel it; a sent item goes to Sent Items.</summary>
+		public bool Send(MailItem item)
+		{
+			object[] args = { item, false };
+			Raise("ItemSend", args);
+			if ((bool)args[1]) return false;
+			item.Sent = true;
+			Session.SentItems.Items.Add(item);
+			return true;
+		}
+	}
+
+	public class NameSpace : ConnectionPointContainer
+	{
+		public readonly Folder Root, Inbox, SentItems;
+		public NameSpace(Outlook app)
+		{
+			Sources("0006308C-0000-0000-C000-000000000046");
+			Root = new Folder("Personal Folders", null, 0);
+			Inbox = new Folder("Inbox", Root, 0);
+			SentItems = new Folder("Sent Items", Root, 0);
+		}
+		public string Type { get { return "MAPI"; } }
+		public Folder GetDefaultFolder(object folderType) { return Convert.ToInt32(folderType) == 5 ? SentItems : Inbox; }
+		public Folder[] Folders { get { return new[] { Root }; } }
+	}
+
+	public class Folder
+	{
+		internal readonly List<object> Items = new List<object>();
+		public Folder(string name, object parent, int itemType) { Name = name; Parent = parent; DefaultItemType = itemType; }
+		public string Name { get; private set; }
+		public object Parent { get; private set; }
+		public int DefaultItemType { get; private set; }
+		public string FolderPath { get { return (Parent is Folder ? ((Folder)Parent).FolderPath : "") + "\\" + Name; } }
+	}
+
+	public class Explorers : ConnectionPointContainer
+	{
+		private readonly Outlook app;
+		internal readonly List<Explorer> Items = new List<Explorer>();
+		public Explorers(Outlook app) { this.app = app; Sources("00063078-0000-0000-C000-000000000046"); }
+		public int Count { get { return Items.Count; } }
+		public Explorer Item(object index) { return Items[Convert.ToInt32(index) - 1]; }
+		public Explorer Add(object folder) { Explorer e = new Explorer(app, (Folder)folder); Items.Add(e); Raise("NewExplorer", e); return e; }
+	}
+
+	public class Explorer : ConnectionPointContainer
+	{
+		private readonly Outlook app;
+		public Explorer(Outlook app, Folder folder)
+		{
+			this.app = app; CurrentFolder = folder;
+			Sources("0006304F-0000-0000-C000-000000000046", "0006300F-0000-0000-C000-000000000046");
+			CommandBars = new CommandBars(this, "Menu Bar", "Standard", "Advanced");
+		}
+		public CommandBars CommandBars { get; private set; }
+		public Folder CurrentFolder { get; private set; }
+		public string Caption { get { return CurrentFolder.Name + " - Microsoft Outlook"; } }
+		public void Activate() { Raise("Activate"); }
+		public void Close() { Raise("Close"); app.Explorers.Items.Remove(this); }
+	}
+
+	public class Inspectors : ConnectionPointContainer
+	{
+		private readonly Outlook app;
+		internal readonly List<Inspector> Items = new List<Inspector>();
+		public Inspectors(Outlook app) { this.app = app; Sources("00063079-0000-0000-C000-000000000046"); }
+		public int Count { get { return Items.Count; } }
+		public Inspector Item(object index) { return Items[Convert.ToInt32(index) - 1]; }
+		public Inspector Add(object item) { Inspector i = new Inspector(app, item); Items.Add(i); Raise("NewInspector", i); return i; }
+	}
+
+	public class Inspector : ConnectionPointContainer, IOlInspector
+	{
+		private readonly Outlook app;
+		private readonly CommandBars bars;
+		public Inspector(Outlook app, object item)
+		{
+			this.app = app; CurrentItem = item;
+			Sources("0006307D-0000-0000-C000-000000000046", "0006302A-0000-0000-C000-000000000046");
+			bars = new CommandBars(this, "Menu Bar", "Standard");
+		}
+		public ICommandBars CommandBars { get { return bars; } }
+		public object CurrentItem { get; private set; }
+		public bool IsWordMail() { return false; }
+		public string Caption { get { return Convert.ToString(CurrentItem); } }
+		public void Close(object saveMode) { Raise("Close"); app.Inspectors.Items.Remove(this); }
+	}
+
+	public class MailItem
+	{
+		public MailItem(string subject) { Subject = subject; }
+		public string Subject { get; set; }
+		public int Class { get { return 43; } }
+		public string MessageClass { get { return "IPM.Note"; } }
+		public bool Sent { get; internal set; }
+		public override string ToString() { return Subject; }
+	}
+	#endregion
+
+	#region Task panes and ribbon
+	/// <summary>
+	/// The host's task-pane factory: it makes the pane's content from its ProgID (the class carrying
+	/// that ProgId among the loaded assemblies, as COM finds the registered class) and keeps the panes.
+	/// </summary>
+	public class CTPFactory : ICTPFactory
+	{
+		private readonly Application app;
+		public readonly List<TaskPane> Panes = new List<TaskPane>();
+		public CTPFactory(Application app) { this.app = app; }
+
+		public CustomTaskPane CreateCTP(string CTPAxID, string CTPTitle, object CTPParentWindow)
+		{
+			Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetExportedTypes())
+				.FirstOrDefault(t => t.GetCustomAttributes(typeof(System.Runtime.InteropServices.ProgIdAttribute), false)
+					.Cast<System.Runtime.InteropServices.ProgIdAttribute>().Any(p => p.Value == CTPAxID));
+			if (type == null) throw new System.Runtime.InteropServices.COMException("Class not registered: " + CTPAxID, unchecked((int)0x80040154));
+			TaskPane pane = new TaskPane(app, CTPTitle, CommandBars.GivenArg(CTPParentWindow) ? CTPParentWindow : app, (Control)Activator.CreateInstance(type));
+			Panes.Add(pane);
+			return pane;
+		}
+	}
+
+	public class TaskPane : CustomTaskPane
+	{
+		private readonly object app, window;
+		private readonly Control content;
+		private bool visible;
+		private ADXCTPDockPosition dock = ADXCTPDockPosition.ctpDockPositionRight;
+		public TaskPane(object app, string title, object window, Control content) { this.app = app; Title = title; this.window = window; this.content = content; Width = 200; Height = 400; }
+
+		public string Title { get; private set; }
+		public object Application { get { return app; } }
+		public object Window { get { return window; } }
+		public object ContentControl { get { return content; } }
+		public int Height { get; set; }
+		public int Width { get; set; }
+		public bool Deleted { get; private set; }
+		public bool Visible
+		{
+			get { return visible; }
+			set { if (visible == value) return; visible = value; if (VisibleStateChange != null) VisibleStateChange(this); }
+		}
+		public ADXCTPDockPosition DockPosition
+		{
+			get { return dock; }
+			set { if (dock == value) return; dock = value; if (DockPositionStateChange != null) DockPositionStateChange(this); }
+		}
+		public ADXCTPDockPositionRestrict DockPositionRestrict { get; set; }
+		public void Delete() { Deleted = true; visible = false; content.Dispose(); }
+		public event CustomTaskPaneEvents_VisibleStateChangeEventHandler VisibleStateChange;
+		public event CustomTaskPaneEvents_DockPositionStateChangeEventHandler DockPositionStateChange;
+	}
+
+	public class RibbonControl : IRibbonControl
+	{
+		public RibbonControl(string id, object context, string tag) { Id = id; Context = context; Tag = tag; }
+		public string Id { get; private set; }
+		public object Context { get; private set; }
+		public string Tag { get; private set; }
+	}
+
+	public class RibbonUI : IRibbonUI
+	{
+		public readonly List<string> Invalidated = new List<string>();
+		public void Invalidate() { Invalidated.Add("*"); }
+		public void InvalidateControl(string ControlID) { Invalidated.Add(ControlID); }
+	}
+	#endregion
+}

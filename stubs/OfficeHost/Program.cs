@@ -1,0 +1,157 @@
+// Stands in for Office starting an add-in built on the runtime: "excel" or "outlook" plays that
+// host and drives the example add-in as Office does (OnConnection, the ribbon, the task-pane
+// factory, OnAddInsUpdate, OnStartupComplete, a click, a host event, OnBeginShutdown,
+// OnDisconnection); "register" writes and removes the add-in's keys; no argument runs all three.
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Xml;
+using Extensibility;
+using Microsoft.Win32;
+using ObroVik.MSO;
+
+namespace OfficeHost
+{
+	public static class Program
+	{
+		[STAThread]
+		public static int Main(string[] args)
+		{
+			string what = args.Length > 0 ? args[0] : "all";
+			if (what == "all" || what == "excel") new Session(new Excel("14.0"), Console.Out).Run();
+			if (what == "all" || what == "outlook") new Session(new Outlook("14.0"), Console.Out).Run();
+			if (what == "all" || what == "register") Session.Registration(Console.Out);
+			return 0;
+		}
+	}
+
+	/// <summary>One load of the example add-in into one host, step by step.</summary>
+	public class Session
+	{
+		public readonly Application App;
+		public readonly ExampleAddin.AddinModule Module = new ExampleAddin.AddinModule();
+		public readonly RibbonUI Ribbon = new RibbonUI();
+		public readonly TextWriter Out;
+		private Array custom = new object[0];
+		public IDTExtensibility2 Addin { get { return Module; } }
+		public CommandBars Bars { get { return App is Outlook ? ((Outlook)App).ActiveExplorer().CommandBars : App.CommandBars; } }
+
+		public Session(Application app, TextWriter output) { App = app; Out = output; ExampleAddin.AddinModule.Log = output; }
+
+		public void Run()
+		{
+			Out.WriteLine("== {0} {1} loads {2}", App.Name, App.Version, Module.GetProgID());
+			Connect(ext_ConnectMode.ext_cm_Startup);
+			Out.WriteLine("OnConnection -> host {0}, ribbon {1}", Module.HostType, Module.IsRibbonPresent);
+			string ribbonId = App is Excel ? "Microsoft.Excel.Workbook" : "Microsoft.Outlook.Mail.Compose";
+			if (App is Excel) LoadRibbon(ribbonId);
+			((ICustomTaskPaneConsumer)Module).CTPFactoryAvailable(App.TaskPaneFactory);
+			Out.WriteLine("CTPFactoryAvailable");
+			Addin.OnAddInsUpdate(ref custom);
+			Out.WriteLine("OnAddInsUpdate");
+			Addin.OnStartupComplete(ref custom);
+			Out.WriteLine("OnStartupComplete -> host bars: {0}", String.Join(", ", Bars.Bars.Select(Describe)));
+			if (App is Outlook)
+			{
+				// Composing a mail opens an inspector; Office asks for that ribbon then.
+				MailItem mail = new MailItem("Quarterly report");
+				((Outlook)App).Inspectors.Add(mail);
+				Out.WriteLine("Inspector opened for '{0}'", mail);
+				LoadRibbon(ribbonId);
+			}
+			CommandBarButton button = (CommandBarButton)Bars.FindControl(Type.Missing, Type.Missing, "Example.SayHello", Type.Missing);
+			Out.WriteLine("Click on '{0}' -> {1}", button.Caption, button.Execute());
+			foreach (TaskPane pane in App.TaskPaneFactory.Panes)
+			{
+				Out.WriteLine("Task pane '{0}' created with {1}, visible {2}", pane.Title, pane.ContentControl.GetType().Name, pane.Visible);
+				Module.Pane.Visible = true;
+				Out.WriteLine("Add-in shows it -> visible {0}", pane.Visible);
+				pane.Visible = false;
+				Out.WriteLine("User closes it -> add-in sees visible {0}", Module.Pane.Visible);
+			}
+			if (App is Excel) Out.WriteLine("Workbook opened -> {0} sink(s) told", ((Excel)App).Workbooks.Open("Budget.xlsx") == null ? 0 : App.SinkCount);
+			else
+			{
+				MailItem mail = (MailItem)((Outlook)App).ActiveInspector().CurrentItem;
+				Out.WriteLine("Item sent -> {0}", ((Outlook)App).Send(mail));
+			}
+			Addin.OnBeginShutdown(ref custom);
+			Out.WriteLine("OnBeginShutdown");
+			Addin.OnDisconnection(ext_DisconnectMode.ext_dm_UserClosed, ref custom);
+			Out.WriteLine("OnDisconnection (user unloads the add-in) -> host bars: {0}; control left: {1}", String.Join(", ", Bars.Bars.Select(Describe)),
+				Bars.FindControl(Type.Missing, Type.Missing, "Example.SayHello", Type.Missing) != null);
+		}
+
+		public void Connect(ext_ConnectMode mode)
+		{
+			Addin.OnConnection(App, mode, new COMAddIn(Module.GetProgID(), Module.GetType().GUID.ToString("B")), ref custom);
+		}
+
+		/// <summary>Office asks for the ribbon XML, calls onLoad, then each control's label callback; a click calls onAction.</summary>
+		public XmlDocument LoadRibbon(string ribbonId)
+		{
+			string xml = ((IRibbonExtensibility)Module).GetCustomUI(ribbonId);
+			Out.WriteLine("GetCustomUI({0}):", ribbonId);
+			Out.WriteLine(xml);
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(xml);
+			XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
+			ns.AddNamespace("c", doc.DocumentElement.NamespaceURI);
+			Callback(doc.DocumentElement.GetAttribute("onLoad"), Ribbon);
+			foreach (XmlElement e in doc.SelectNodes("//c:*[@getLabel]", ns))
+				Out.WriteLine("  {0} -> label '{1}'", e.GetAttribute("getLabel"), Callback(e.GetAttribute("getLabel"), Control(e)));
+			foreach (XmlElement e in doc.SelectNodes("//c:button[@onAction]", ns))
+			{
+				Out.WriteLine("  {0} on '{1}':", e.GetAttribute("onAction"), e.GetAttribute("id"));
+				Callback(e.GetAttribute("onAction"), Control(e));
+			}
+			return doc;
+		}
+
+		private RibbonControl Control(XmlElement e)
+		{
+			object context = App is Outlook ? (object)((Outlook)App).ActiveInspector() : App is Excel ? ((Excel)App).ActiveWindow : null;
+			return new RibbonControl(e.GetAttribute("id"), context, e.GetAttribute("tag"));
+		}
+
+		/// <summary>A ribbon callback, called by name on the add-in as IDispatch does.</summary>
+		public object Callback(string name, params object[] args)
+		{
+			return Module.GetType().GetMethod(name).Invoke(Module, args);
+		}
+
+		static string Describe(CommandBar bar)
+		{
+			return bar.BuiltIn ? bar.Name : bar.Name + " [" + String.Join(", ", bar.AllControls().Select(c => c.Caption + (c.Tag != "" ? "#" + c.Tag : ""))) + "]";
+		}
+
+		public const string ExcelKey = @"Software\Microsoft\Office\Excel\AddIns\ExampleAddin.AddinModule";
+
+		/// <summary>
+		/// The add-in's keys: written on its first start in a host, removed when it is uninstalled
+		/// (the runtime's UninstallControls, which the setup runs).
+		/// </summary>
+		public static void Registration(TextWriter output)
+		{
+			output.WriteLine("== Registration");
+			// Excel is installed here: its ProgID is registered.
+			using (RegistryKey k = Registry.ClassesRoot.CreateSubKey(@"Excel.Application\CLSID")) k.SetValue("", "{00024500-0000-0000-C000-000000000046}");
+			Session s = new Session(new Excel("14.0"), output);
+			s.Connect(ext_ConnectMode.ext_cm_AfterStartup);
+			PrintKey(output, ExcelKey);
+			s.Addin.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref s.custom);
+			ExampleAddin.AddinModule setup = new ExampleAddin.AddinModule();
+			setup.UninstallControls();
+			output.WriteLine("UninstallControls:");
+			PrintKey(output, ExcelKey);
+			Registry.ClassesRoot.DeleteSubKeyTree("Excel.Application", false);
+		}
+
+		static void PrintKey(TextWriter output, string path)
+		{
+			using (RegistryKey k = Registry.CurrentUser.OpenSubKey(path))
+				output.WriteLine("  HKCU\\{0}: {1}", path, k == null ? "(none)" : String.Join(", ", k.GetValueNames().Select(n => n + "=" + k.GetValue(n))));
+		}
+	}
+}
