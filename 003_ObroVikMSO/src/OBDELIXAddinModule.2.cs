@@ -92,11 +92,11 @@ namespace ObroVik.MSO {
 				try {
 					// The IUnknown reference is released at once. Only its pointer value is used,
 					// as the key under which the pane instance was stored.
-					key = Marshal.GetIUnknownForObject(outlookWindow).ToInt32();
+					key = OBDELIXTaskPane.UnknownKey(outlookWindow);
 				}
 				finally {
 					if (key != 0) {
-						Marshal.Release((IntPtr)key);
+						OBDELIXTaskPane.ReleaseKey(key);
 					}
 				}
 			}

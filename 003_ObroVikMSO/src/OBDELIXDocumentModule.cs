@@ -110,7 +110,6 @@ namespace ObroVik.MSO
 		private string worksheet = String.Empty;
 
 		[DefaultValue(""), Browsable(true), Description("The workbook file the module is designed for.")]
-		[Editor("ObroVik.Design.OBDELIXExcelWorkbookNameEditor, ObroVik.Design", "System.Drawing.Design.UITypeEditor, System.Drawing")]
 		public string Workbook { get { return workbook; } set { workbook = (value == null) ? String.Empty : value; } }
 
 		[DefaultValue(""), Browsable(true), Description("The name of the worksheet the module is bound to.")]

@@ -23,6 +23,24 @@ namespace ObroVik.MSO
 		public virtual event OBDELIXCustomTaskPane_EventHandler DockPositionStateChange;
 		public virtual event OBDELIXCustomTaskPane_EventHandler VisibleStateChange;
 
+		// The instances are keyed by their window's IUnknown pointer cut to 32 bits; the full pointer
+		// of each key is kept, so that releasing a key releases the pointer taken (a 64-bit process
+		// has pointers that don't fit the key).
+		private static readonly Hashtable unknownByKey = new Hashtable();
+		internal static int UnknownKey(object o)
+		{
+			IntPtr p = Marshal.GetIUnknownForObject(o);
+			int key = unchecked((int)p.ToInt64());
+			lock (unknownByKey) unknownByKey[key] = p;
+			return key;
+		}
+		internal static void ReleaseKey(int key)
+		{
+			object p;
+			lock (unknownByKey) p = unknownByKey[key];
+			if (p != null) Marshal.Release((IntPtr)p);
+		}
+
 		[ComVisible(false)]
 		public abstract class OBDELIXCustomTaskPaneInstance
 		{
@@ -646,7 +664,7 @@ namespace ObroVik.MSO
 							// The key is the raw IUnknown pointer of the window, the same form
 							// used as the key in instances; the AddRef it took is released in the
 							// finally below.
-							int activeKey = Marshal.GetIUnknownForObject(activeWindow).ToInt32();
+							int activeKey = UnknownKey(activeWindow);
 							try
 							{
 								foreach(int key in instances.GetKeyList())
@@ -678,7 +696,7 @@ namespace ObroVik.MSO
 							{
 								if (activeKey != 0)
 								{
-									System.Runtime.InteropServices.Marshal.Release(new IntPtr(activeKey));
+									ReleaseKey(activeKey);
 								}
 							}
 						}
@@ -777,7 +795,7 @@ namespace ObroVik.MSO
 						{
 							// Only COM objects yield a key; a non-COM or null window keeps key 0
 							// and so falls through to the first registered instance.
-							key = Marshal.GetIUnknownForObject(window).ToInt32();
+							key = UnknownKey(window);
                         }
                     }
                     catch {}
@@ -798,7 +816,7 @@ namespace ObroVik.MSO
 					// be released once, whether or not a match was found.
 					if (key != 0)
 					{
-						System.Runtime.InteropServices.Marshal.Release(new IntPtr(key));
+						ReleaseKey(key);
 					}
 				}
 				return null;
@@ -948,7 +966,7 @@ namespace ObroVik.MSO
 						// is released as the entry is removed.
 						if (key != 0)
 						{
-							System.Runtime.InteropServices.Marshal.Release(new IntPtr(key));
+							ReleaseKey(key);
 						}
 					}
 				}
@@ -1004,14 +1022,14 @@ namespace ObroVik.MSO
 					{
 						if (window != null)
 						{
-							hwnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt32();
+							hwnd = UnknownKey(window);
 						}
 						else
 						{
 							window = pane.Window;
 							if (window != null)
 							{
-								hwnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt32();
+								hwnd = UnknownKey(window);
 								// Only the wrapper obtained from pane.Window is released here; a
 								// window passed in by the caller stays owned by the caller.
 								Globals.ReleaseComObject(window);
@@ -1060,7 +1078,7 @@ namespace ObroVik.MSO
 				{
 					if (hwnd != 0)
 					{
-						System.Runtime.InteropServices.Marshal.Release(new IntPtr(hwnd));
+						ReleaseKey(hwnd);
 					}
 				}
 				isConnectedPane = true;
@@ -1079,7 +1097,7 @@ namespace ObroVik.MSO
 				int key = 0;
 				try
 				{
-					key = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(parent).ToInt32();
+					key = UnknownKey(parent);
 					bool contains = instances.ContainsKey(key);
 					if (contains)
 					{
@@ -1130,7 +1148,7 @@ namespace ObroVik.MSO
 							instances.Remove(key);
 							if (key != 0)
 							{
-								System.Runtime.InteropServices.Marshal.Release(new IntPtr(key));
+								ReleaseKey(key);
 								// Zeroing the key stops the finally block from releasing the same
 								// reference a second time.
 								key = 0;
@@ -1147,7 +1165,7 @@ namespace ObroVik.MSO
 				{
 					if (key != 0)
 					{
-						System.Runtime.InteropServices.Marshal.Release(new IntPtr(key));
+						ReleaseKey(key);
 					}
 				}
 			}
@@ -1177,8 +1195,7 @@ namespace ObroVik.MSO
                     if (AsCTP.AddinModule.ShowWindowsInTaskbar)
 					{
 						lockUpdates = true;
-						IntPtr ptr = Marshal.GetIUnknownForObject(window);
-						key = ptr.ToInt32();
+						key = UnknownKey(window);
 						// InstancesList returns a copy of the keys, so entries can be removed
 						// inside this loop without breaking the enumeration.
 						foreach(int instanceKey in AsCTP.InstancesList)
@@ -1205,8 +1222,7 @@ namespace ObroVik.MSO
 					else
 					{
 						lockUpdates = true;
-						IntPtr ptr = Marshal.GetIUnknownForObject(window);
-						key = ptr.ToInt32();
+						key = UnknownKey(window);
 						foreach(int instanceKey in AsCTP.InstancesList)
 						{
 							// Without taskbar windows, only the active window's pane may show; all
@@ -1239,7 +1255,7 @@ namespace ObroVik.MSO
 				lockUpdates = false;
 				if (key != 0)
 				{
-					System.Runtime.InteropServices.Marshal.Release(new IntPtr(key));
+					ReleaseKey(key);
 				}
 			}
 		}
@@ -1277,7 +1293,7 @@ namespace ObroVik.MSO
 			int hwnd = 0;
 			try
 			{
-				hwnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt32();
+				hwnd = UnknownKey(window);
 				if (instances.ContainsKey(hwnd))
 				{
 					(instances[hwnd] as IADXCustomTaskPaneInstanceAdapter).Visibility = state;
@@ -1290,7 +1306,7 @@ namespace ObroVik.MSO
 			{
 				if (hwnd != 0)
 				{
-					System.Runtime.InteropServices.Marshal.Release(new IntPtr(hwnd));
+					ReleaseKey(hwnd);
 				}
 			}
 		}
@@ -1341,7 +1357,7 @@ namespace ObroVik.MSO
 			int paneKey = 0;
 			try
 			{
-				paneKey = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(pane).ToInt32();
+				paneKey = UnknownKey(pane);
 				foreach(int instanceKey in AsCTP.InstancesList)
 				{
 					key = 0;
@@ -1349,7 +1365,7 @@ namespace ObroVik.MSO
 					{
 						// Panes are matched by IUnknown identity, because the event may pass a
 						// different wrapper for the same COM object.
-						key = System.Runtime.InteropServices.Marshal.GetIUnknownForObject((instances[instanceKey] as IADXCustomTaskPaneInstanceAdapter).CTP).ToInt32();
+						key = UnknownKey((instances[instanceKey] as IADXCustomTaskPaneInstanceAdapter).CTP);
 						if (paneKey == key)
 						{
 							keyToRemove = instanceKey;
@@ -1360,7 +1376,7 @@ namespace ObroVik.MSO
 					{
 						if (key != 0)
 						{
-							System.Runtime.InteropServices.Marshal.Release(new IntPtr(key));
+							ReleaseKey(key);
 						}
 					}
 				}
@@ -1379,7 +1395,7 @@ namespace ObroVik.MSO
 			{
 				if (paneKey != 0)
 				{
-					System.Runtime.InteropServices.Marshal.Release(new IntPtr(paneKey));
+					ReleaseKey(paneKey);
 				}
 			}
 		}
@@ -1395,13 +1411,13 @@ namespace ObroVik.MSO
 			int paneKey = 0;
 			try
 			{
-				paneKey = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(pane).ToInt32();
+				paneKey = UnknownKey(pane);
 				foreach(int instanceKey in AsCTP.InstancesList)
 				{
 					key = 0;
 					try
 					{
-						key = System.Runtime.InteropServices.Marshal.GetIUnknownForObject((instances[instanceKey] as IADXCustomTaskPaneInstanceAdapter).CTP).ToInt32();
+						key = UnknownKey((instances[instanceKey] as IADXCustomTaskPaneInstanceAdapter).CTP);
 						if (paneKey == key)
 						{
 							keyToChange = instanceKey;
@@ -1412,7 +1428,7 @@ namespace ObroVik.MSO
 					{
 						if (key != 0)
 						{
-							System.Runtime.InteropServices.Marshal.Release(new IntPtr(key));
+							ReleaseKey(key);
 						}
 					}
 				}
@@ -1428,7 +1444,7 @@ namespace ObroVik.MSO
 			{
 				if (paneKey != 0)
 				{
-					System.Runtime.InteropServices.Marshal.Release(new IntPtr(paneKey));
+					ReleaseKey(paneKey);
 				}
 			}
 		}

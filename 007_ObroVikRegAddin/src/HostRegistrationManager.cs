@@ -110,7 +110,7 @@ namespace ObroVik.RegAddin {
 			string manifestPath = arguments["install"], opMode = "1", message = null;
 			if(manifestPath == null) {
 				manifestPath = arguments["uninstall"];
-				opMode = "1";
+				opMode = "2";
 			}
 			int errorNumber = 0;
 			if(manifestPath == null || manifestPath == string.Empty) {

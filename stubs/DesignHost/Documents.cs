@@ -42,9 +42,17 @@ namespace DesignHost
 		}
 
 		/// <summary>Adds a component as the toolbox does, named by the host.</summary>
-		public T Add<T>(string name = null) where T : IComponent
+		/// Where the component's designer fails in Initialize (as those that look for Visual Studio
+		/// through the running-object table do under Mono), the component stays on the surface with
+		/// that designer, as Mono's host leaves it, and the error is logged.
+		public T Add<T>(string name) where T : IComponent
 		{
-			return (T)(name == null ? Host.CreateComponent(typeof(T)) : Host.CreateComponent(typeof(T), name));
+			try { return (T)Host.CreateComponent(typeof(T), name); }
+			catch (Exception e) when (Host.Container.Components[name] is T component)
+			{
+				Log.Add(name + ": " + Host.GetDesigner(component)?.GetType().Name + ".Initialize -> " + e.GetType().Name + ": " + e.Message);
+				return component;
+			}
 		}
 
 		public IComponent this[string name] { get { return Host.Container.Components[name]; } }

@@ -34,7 +34,7 @@ namespace OfficeHost
 	#region Excel
 	public class Excel : Application
 	{
-		public readonly Workbooks Workbooks;
+		public Workbooks Workbooks { get; private set; }
 		public Workbook ActiveWorkbook { get; internal set; }
 		public Window ActiveWindow { get { return ActiveWorkbook == null ? null : ActiveWorkbook.Window; } }
 		public Excel(string version)
@@ -86,9 +86,9 @@ namespace OfficeHost
 	#region Outlook
 	public class Outlook : Application
 	{
-		public readonly Explorers Explorers;
-		public readonly Inspectors Inspectors;
-		public readonly NameSpace Session;
+		public Explorers Explorers { get; private set; }
+		public Inspectors Inspectors { get; private set; }
+		public NameSpace Session { get; private set; }
 		public Outlook(string version)
 		{
 			Name = "Outlook"; Version = version;
@@ -99,8 +99,8 @@ namespace OfficeHost
 			Inspectors = new Inspectors(this);
 			Explorers.Add(Session.Inbox);
 		}
-		public Explorer ActiveExplorer() { return Explorers.Items.LastOrDefault(); }
-		public Inspector ActiveInspector() { return Inspectors.Items.LastOrDefault(); }
+		public Explorer ActiveExplorer { get { return Explorers.Items.LastOrDefault(); } }
+		public Inspector ActiveInspector { get { return Inspectors.Items.LastOrDefault(); } }
 		public NameSpace GetNamespace(string type) { return Session; }
 
 		/// <summary>Sends a mail item: ItemSend may cancel it; a sent item goes to Sent Items.</summary>

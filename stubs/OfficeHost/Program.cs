@@ -35,7 +35,7 @@ namespace OfficeHost
 		public readonly TextWriter Out;
 		private Array custom = new object[0];
 		public IDTExtensibility2 Addin { get { return Module; } }
-		public CommandBars Bars { get { return App is Outlook ? ((Outlook)App).ActiveExplorer().CommandBars : App.CommandBars; } }
+		public CommandBars Bars { get { return App is Outlook ? ((Outlook)App).ActiveExplorer.CommandBars : App.CommandBars; } }
 
 		public Session(Application app, TextWriter output) { App = app; Out = output; ExampleAddin.AddinModule.Log = output; }
 
@@ -73,7 +73,7 @@ namespace OfficeHost
 			if (App is Excel) Out.WriteLine("Workbook opened -> {0} sink(s) told", ((Excel)App).Workbooks.Open("Budget.xlsx") == null ? 0 : App.SinkCount);
 			else
 			{
-				MailItem mail = (MailItem)((Outlook)App).ActiveInspector().CurrentItem;
+				MailItem mail = (MailItem)((Outlook)App).ActiveInspector.CurrentItem;
 				Out.WriteLine("Item sent -> {0}", ((Outlook)App).Send(mail));
 			}
 			Addin.OnBeginShutdown(ref custom);
@@ -111,7 +111,7 @@ namespace OfficeHost
 
 		private RibbonControl Control(XmlElement e)
 		{
-			object context = App is Outlook ? (object)((Outlook)App).ActiveInspector() : App is Excel ? ((Excel)App).ActiveWindow : null;
+			object context = App is Outlook ? (object)((Outlook)App).ActiveInspector : App is Excel ? ((Excel)App).ActiveWindow : null;
 			return new RibbonControl(e.GetAttribute("id"), context, e.GetAttribute("tag"));
 		}
 

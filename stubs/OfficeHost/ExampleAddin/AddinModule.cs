@@ -48,6 +48,7 @@ namespace ExampleAddin
 
 			CommandBar.CommandBarName = "Example Bar";
 			CommandBar.Temporary = true;
+			CommandBar.UseForRibbon = true;
 			CommandBar.SupportedApps = OBDELIXOfficeHostApp.ohaExcel | OBDELIXOfficeHostApp.ohaOutlook;
 			CommandBar.Controls.Add(Button);
 			CommandBar.Controls.Add(Popup);
