@@ -23,22 +23,28 @@ namespace ObroVik.MSO
 		public virtual event OBDELIXCustomTaskPane_EventHandler DockPositionStateChange;
 		public virtual event OBDELIXCustomTaskPane_EventHandler VisibleStateChange;
 
-		// The instances are keyed by their window's IUnknown pointer cut to 32 bits; the full pointer
-		// of each key is kept, so that releasing a key releases the pointer taken (a 64-bit process
-		// has pointers that don't fit the key).
-		private static readonly Hashtable unknownByKey = new Hashtable();
+		// The instances are keyed by their window's IUnknown pointer cut to 32 bits; each key keeps
+		// its full pointer and the references taken on it, so that releasing a key releases one
+		// reference taken (a 64-bit process has pointers that don't fit the key).
+		private static readonly Dictionary<int, KeyValuePair<IntPtr, int>> unknownByKey = new Dictionary<int, KeyValuePair<IntPtr, int>>();
 		internal static int UnknownKey(object o)
 		{
 			IntPtr p = Marshal.GetIUnknownForObject(o);
 			int key = unchecked((int)p.ToInt64());
-			lock (unknownByKey) unknownByKey[key] = p;
+			KeyValuePair<IntPtr, int> taken;
+			lock (unknownByKey)
+				unknownByKey[key] = new KeyValuePair<IntPtr, int>(p, unknownByKey.TryGetValue(key, out taken) ? taken.Value + 1 : 1);
 			return key;
 		}
 		internal static void ReleaseKey(int key)
 		{
-			object p;
-			lock (unknownByKey) p = unknownByKey[key];
-			if (p != null) Marshal.Release((IntPtr)p);
+			KeyValuePair<IntPtr, int> taken;
+			lock (unknownByKey)
+			{
+				if (!unknownByKey.TryGetValue(key, out taken) || taken.Value == 0) return;
+				unknownByKey[key] = new KeyValuePair<IntPtr, int>(taken.Key, taken.Value - 1);
+			}
+			Marshal.Release(taken.Key);
 		}
 
 		[ComVisible(false)]

@@ -628,11 +628,11 @@ using extNS = Extensibility;
 					// can still reach the pane through the adapter.
 					IADXCustomTaskPaneInstanceAdapter k = instances[paneHash] as IADXCustomTaskPaneInstanceAdapter;
 					k.AsDisposable.Dispose();
-					// Key 0 gets no Marshal.Release; every other key is handed to Marshal.Release
-					// as a pointer value before it leaves the dictionary.
+					// Key 0 gets no release; every other key releases the window reference taken
+					// for it before it leaves the dictionary.
 					if (paneHash != 0)
 					{
-						Marshal.Release((IntPtr)paneHash);
+						ObroVik.MSO.OBDELIXTaskPane.ReleaseKey(paneHash);
 					}
 					// The entry is removed last; any exception on the way is swallowed by the
 					// outer catch, and the entry then stays registered.

@@ -29,6 +29,7 @@ namespace DesignHost
 			// What the property grid and the editors ask Visual Studio for, beside the surface's own.
 			var services = new ServiceContainer();
 			services.AddService(typeof(System.Windows.Forms.Design.IUIService), new UIService(this));
+			services.AddService(typeof(INameCreationService), new NameCreation());
 			Surface = new DesignSurface(services);
 			TypeDescriptionProvider tray = TypeDescriptor.AddAttributes(rootType, new DesignerAttribute(typeof(TrayDesigner), typeof(IRootDesigner)));
 			try { Surface.BeginLoad(new Loader(rootType, name)); }
@@ -111,6 +112,20 @@ namespace DesignHost
 			public Loader(Type rootType, string name) { this.rootType = rootType; this.name = name; }
 			protected override void PerformLoad(IDesignerSerializationManager manager) { LoaderHost.CreateComponent(rootType, name); }
 			protected override void PerformFlush(IDesignerSerializationManager manager) { }
+		}
+
+		/// <summary>Names a new component after its type, as Visual Studio does: oBDELIXSmartTag1, ...</summary>
+		class NameCreation : INameCreationService
+		{
+			public string CreateName(IContainer container, Type type)
+			{
+				string name = char.ToLowerInvariant(type.Name[0]) + type.Name.Substring(1);
+				int n = 1;
+				while (container != null && container.Components[name + n] != null) n++;
+				return name + n;
+			}
+			public bool IsValidName(string name) { return !string.IsNullOrEmpty(name) && char.IsLetter(name[0]) && name.All(char.IsLetterOrDigit); }
+			public void ValidateName(string name) { if (!IsValidName(name)) throw new ArgumentException("invalid name " + name); }
 		}
 
 		/// <summary>What the designers and editors show the user: errors and messages go to the log.</summary>

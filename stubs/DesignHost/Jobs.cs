@@ -13,10 +13,12 @@ namespace DesignHost
 			{
 				switch (job)
 				{
+					case "14": Job14(output); break;
 					default: output.WriteLine("no such job"); return false;
 				}
 			}
 			catch (Exception e) { output.WriteLine("job " + job + " failed: " + e); return false; }
+			return true;
 		}
 	}
 }

@@ -61,16 +61,19 @@ namespace OfficeHost
 				LoadRibbon(ribbonId);
 			}
 			CommandBarButton button = (CommandBarButton)Bars.FindControl(Type.Missing, Type.Missing, "Example.SayHello", Type.Missing);
-			Out.WriteLine("Click on '{0}' -> {1}", button.Caption, button.Execute());
+			Out.WriteLine("Click on '{0}' -> default action '{1}'", button.Caption, button.Execute());
 			foreach (TaskPane pane in App.TaskPaneFactory.Panes)
 			{
+				OBDELIXTaskPane.OBDELIXCustomTaskPaneInstance instance = Module.Pane[pane.Window];
 				Out.WriteLine("Task pane '{0}' created with {1}, visible {2}", pane.Title, pane.ContentControl.GetType().Name, pane.Visible);
-				Module.Pane.Visible = true;
+				instance.Visible = false;
+				Out.WriteLine("Add-in hides it -> visible {0}", pane.Visible);
+				instance.Visible = true;
 				Out.WriteLine("Add-in shows it -> visible {0}", pane.Visible);
 				pane.Visible = false;
-				Out.WriteLine("User closes it -> add-in sees visible {0}", Module.Pane.Visible);
+				Out.WriteLine("User closes it -> add-in's instance visible {0}", instance.Visible);
 			}
-			if (App is Excel) Out.WriteLine("Workbook opened -> {0} sink(s) told", ((Excel)App).Workbooks.Open("Budget.xlsx") == null ? 0 : App.SinkCount);
+			if (App is Excel) Out.WriteLine("Workbook '{0}' opened", ((Excel)App).Workbooks.Open("Budget.xlsx"));
 			else
 			{
 				MailItem mail = (MailItem)((Outlook)App).ActiveInspector.CurrentItem;

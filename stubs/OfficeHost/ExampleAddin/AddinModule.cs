@@ -85,6 +85,7 @@ namespace ExampleAddin
 			Pane.Title = "Example Pane";
 			Pane.SupportedApps = OBDELIXOfficeHostApp.ohaExcel | OBDELIXOfficeHostApp.ohaOutlook;
 			TaskPanes.Add(Pane);
+			Pane.VisibleStateChange += (sender, pane) => Log.WriteLine("  add-in: task pane visible state changed to {0}", ((CustomTaskPane)pane).Visible);
 
 			ExcelEvents.WorkbookOpen += (sender, book) => Log.WriteLine("  add-in: Excel WorkbookOpen '{0}'", book);
 			OutlookEvents.ItemSend += (sender, e) => Log.WriteLine("  add-in: Outlook ItemSend '{0}'", e.Item);
@@ -104,5 +105,21 @@ namespace ExampleAddin
 	public class PaneControl : UserControl
 	{
 		public PaneControl() { Controls.Add(new Label { Text = "Hello from the example pane", Dock = DockStyle.Fill }); }
+	}
+}
+
+namespace ExampleAddin
+{
+	/// <summary>The example's Excel automation add-in: a worksheet function, registered with the add-in's COM classes.</summary>
+	[Guid("6A1C7F00-5E2B-4C1D-9E3A-0B1D2C3E4F53"), ProgId("ExampleAddin.Functions"), ClassInterface(ClassInterfaceType.AutoDual), ComVisible(true)]
+	public class Functions : OBDELIXExcelAddinModule
+	{
+		public double Twice(double x) { return 2 * x; }
+
+		[ComRegisterFunction]
+		public static void Register(Type t) { OBDELIXExcelAddinRegister(t); }
+
+		[ComUnregisterFunction]
+		public static void Unregister(Type t) { OBDELIXExcelAddinUnregister(t); }
 	}
 }
