@@ -171,6 +171,7 @@ namespace ObroVik.MSO
 		public string Description { get { return this.description; } set { this.description = value; } }
 
 		[Category("Office Add-in"), DefaultValue(OBDELIXLoadBehavior.lbConnected | OBDELIXLoadBehavior.lbLoadAtStartup), Description("How the host loads the add-in.")]
+		[Editor("ObroVik.Design.OBDELIXLoadBehaviorEditor, ObroVik.Design", typeof(System.Drawing.Design.UITypeEditor)), TypeConverter("ObroVik.Design.OBDELIXLoadBehaviorConvertor, ObroVik.Design")]
 		public OBDELIXLoadBehavior LoadBehavior { get { return this.loadBehavior; } set { this.loadBehavior = value; } }
 
 		[Category("Office Add-in"), DefaultValue(false), Description("Registers the add-in for all users (HKLM) as well as the current one.")]
@@ -180,6 +181,7 @@ namespace ObroVik.MSO
 		public bool DisplayAlerts { get { return this.displayAlerts; } set { this.displayAlerts = value; } }
 
 		[Category("Office Add-in"), DefaultValue(OBDELIXOfficeHostApp.ohaUnknown), Description("The host applications the add-in is registered for.")]
+		[Editor("ObroVik.Design.OBDELIXSupportedAppsEditor, ObroVik.Design", typeof(System.Drawing.Design.UITypeEditor)), TypeConverter("ObroVik.Design.OBDELIXHostAppSetConvertor, ObroVik.Design")]
 		public OBDELIXOfficeHostApp SupportedApps { get { return this.obdelixHostAppSet; } set { this.obdelixHostAppSet = value; } }
 
 		[Category("Office Add-in"), DefaultValue(false), Description("Installs a keyboard hook so that shortcuts and OnKeyDown reach the add-in.")]
@@ -192,6 +194,7 @@ namespace ObroVik.MSO
 		public string Namespace { get { return this.ribbonNamespace; } set { this.ribbonNamespace = value == null ? String.Empty : value; } }
 
 		[Category("Ribbon UI"), DefaultValue(OBDELIXRibbons.msrNone), Description("The ribbons built from scratch.")]
+		[Editor("ObroVik.Design.OBDELIXRibbonsEditor, ObroVik.Design", typeof(System.Drawing.Design.UITypeEditor)), TypeConverter("ObroVik.Design.OBDELIXRibbonsConvertor, ObroVik.Design")]
 		public OBDELIXRibbons StartFromScratch { get { return this.startFromScratch; } set { this.startFromScratch = value; } }
 
 		[Category("Office Add-in"), Description("The additional modules loaded with the add-in.")]
@@ -203,6 +206,7 @@ namespace ObroVik.MSO
 		public OBDELIXOlFolderPageCollection FolderPages { get { return this.folderPages; } }
 
 		[Category("Custom Task Panes"), Description("The add-in's custom task panes.")]
+		[Editor("ObroVik.Design.OBDELIXTaskPaneCollectionEditor, ObroVik.Design", typeof(System.Drawing.Design.UITypeEditor))]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public OBDELIXCustomTaskPaneCollection TaskPanes { get { return this.taskPanes; } }
 

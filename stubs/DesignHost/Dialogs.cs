@@ -1,6 +1,6 @@
 // Stands in for the user in front of Visual Studio's dialogs: every modal form (an editor's form,
-// a message box) that opens while the host runs is noted and closed shortly after, as if its
-// close button were pressed, so no run or test waits on a click.
+// a message box) that opens while the host runs is noted and answered shortly after, by the
+// button named in Answer or its close box, so no run or test waits on a click.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +11,8 @@ namespace DesignHost
 	public static class Dialogs
 	{
 		public static readonly List<string> Seen = new List<string>();
+		/// <summary>The button the user presses in the dialogs that open (their close box when none has this text).</summary>
+		public static string Answer;
 		static System.Threading.Timer timer;
 
 		public static void Start()
@@ -26,7 +28,8 @@ namespace DesignHost
 				form.BeginInvoke((Action)delegate
 				{
 					lock (Seen) Seen.Add(form.Text + ": " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text).Where(t => t != "")));
-					form.Close();
+					Button answer = Grid.All(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == Answer);
+					if (answer != null) answer.PerformClick(); else form.Close();
 				});
 		}
 

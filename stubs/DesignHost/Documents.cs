@@ -2,8 +2,8 @@
 // module's class as Visual Studio loads it, and the components a user would have added to it.
 // Mono's ComponentDocumentDesigner throws NotImplementedException in Initialize, so the module's
 // own root designer (named by its [Designer(..., IRootDesigner)]) can't load: while a document
-// loads, TrayDesigner (the component tray Visual Studio would show) is its root designer, and
-// RootDesigner() creates the module's own designer beside it, as far as Mono lets it.
+// loads, TrayDesigner (the component tray Visual Studio would show) is its root designer; then
+// the module's own designer is created beside it and initialized as far as Mono lets it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -22,6 +22,8 @@ namespace DesignHost
 		public IDesignerHost Host { get { return (IDesignerHost)Surface.GetService(typeof(IDesignerHost)); } }
 		public IComponent Root { get { return Host.RootComponent; } }
 		public readonly List<string> Log = new List<string>();
+		/// <summary>What the user does in a dialog that a designer opens through the host (none: it is closed).</summary>
+		public Action<Control> User;
 
 		public Document(string name, Type rootType)
 		{
@@ -35,6 +37,10 @@ namespace DesignHost
 			try { Surface.BeginLoad(new Loader(rootType, name)); }
 			finally { TypeDescriptor.RemoveProvider(tray, rootType); }
 			foreach (object error in Surface.LoadErrors) Log.Add("load error: " + error);
+			// The tray stays the host's root designer: Mono's ComponentDocumentDesigner also throws
+			// in PreFilterProperties, through which the host would read the root's properties.
+			Tray = (TrayDesigner)Host.GetDesigner(Root);
+			RootDesigner = CreateRootDesigner();
 			var changes = (IComponentChangeService)Surface.GetService(typeof(IComponentChangeService));
 			changes.ComponentAdded += (s, e) => Log.Add("added " + e.Component.Site.Name + " (" + e.Component.GetType().Name + ")");
 			changes.ComponentRemoved += (s, e) => Log.Add("removed " + e.Component.GetType().Name);
@@ -55,6 +61,9 @@ namespace DesignHost
 				return component;
 			}
 		}
+
+		public readonly TrayDesigner Tray;
+		public readonly ComponentDesigner RootDesigner;
 
 		public IComponent this[string name] { get { return Host.Container.Components[name]; } }
 
@@ -88,7 +97,7 @@ namespace DesignHost
 		/// verbs run on this document. The designer's own Initialize code after base.Initialize
 		/// does not run then; the error is logged.
 		/// </summary>
-		public ComponentDesigner RootDesigner()
+		ComponentDesigner CreateRootDesigner()
 		{
 			DesignerAttribute attribute = Attribute.GetCustomAttributes(Root.GetType(), typeof(DesignerAttribute), true).Cast<DesignerAttribute>()
 				.First(a => a.DesignerBaseTypeName.StartsWith(typeof(IRootDesigner).FullName));
@@ -97,13 +106,20 @@ namespace DesignHost
 			try { designer.Initialize(Root); }
 			catch (NotImplementedException e)
 			{
-				Log.Add(type.Name + ".Initialize: " + e.GetType().Name + " at " + e.StackTrace.Split('\n')[0].Trim());
+				Log.Add(type.Name + ".Initialize: " + e.GetType().Name + " " + e.StackTrace.Split('\n')[0].Trim());
 				initializeComponentDesigner(designer, Root);
 			}
 			return designer;
 		}
 
-		public void Dispose() { Surface.Dispose(); }
+		/// <summary>The root designer is disposed as Visual Studio does when the document closes; Mono's
+		/// ComponentDocumentDesigner throws in Dispose (and would again from its finalizer).</summary>
+		public void Dispose()
+		{
+			try { RootDesigner.Dispose(); } catch (NotImplementedException) { }
+			GC.SuppressFinalize(RootDesigner);
+			Surface.Dispose();
+		}
 
 		class Loader : BasicDesignerLoader
 		{
@@ -138,7 +154,7 @@ namespace DesignHost
 			public IWin32Window GetDialogOwnerWindow() { return null; }
 			public void SetUIDirty() { }
 			public bool ShowComponentEditor(object component, IWin32Window parent) { return false; }
-			public DialogResult ShowDialog(Form form) { return Dialogs.Show(form); }
+			public DialogResult ShowDialog(Form form) { return document.User != null ? Grid.Drive(form, document.User) : Dialogs.Show(form); }
 			public void ShowError(string message) { document.Log.Add("error: " + message); }
 			public void ShowError(Exception ex) { document.Log.Add("error: " + ex.Message); }
 			public void ShowError(Exception ex, string message) { document.Log.Add("error: " + message + ": " + ex.Message); }

@@ -34,7 +34,7 @@ namespace DesignHost
 			var ribbonButton = doc.Add<OBDELIXRibbonButton>("ribbonButton1");
 			ribbonButton.Caption = "Go";
 			group.Controls.Add(ribbonButton);
-			module.TaskPanes.Add(new OBDELIXTaskPane());
+			module.TaskPanes.Add(doc.Add<OBDELIXTaskPane>("taskPane1"));
 			var forms = doc.Add<OBDELIXOlFormsManager>("olFormsManager1");
 			var form = doc.Add<OBDELIXOlFormsCollectionItem>("olFormsItem1");
 			form.FormClassName = "Example.OlForm1";

@@ -42,9 +42,14 @@ namespace DesignHost
 		public DialogResult ShowDialog(Form dialog)
 		{
 			Shown = dialog.Text;
+			return Drive(dialog, User);
+		}
+
+		public static DialogResult Drive(Form dialog, Action<Control> user)
+		{
 			dialog.Show();
 			Application.DoEvents();
-			try { User?.Invoke(dialog); }
+			try { user?.Invoke(dialog); }
 			finally { dialog.Hide(); }
 			return dialog.DialogResult;
 		}
@@ -61,23 +66,25 @@ namespace DesignHost
 			return value;
 		}
 
+		/// <summary>Picks one of the converter's standard values from the grid's drop-down list, as for a property with no editor.</summary>
+		public object Choose(string text)
+		{
+			object value = PropertyDescriptor.Converter.GetStandardValues(this).Cast<object>().First(v => PropertyDescriptor.Converter.ConvertToString(this, v) == text);
+			PropertyDescriptor.SetValue(Instance, value);
+			return value;
+		}
+
 		public static Grid For(Document document, object component, string property) { return new Grid(document, component, property); }
 
-		// The user's clicks.
+		// The user's clicks: the items checked in a checked list, or the one picked in a list.
 		public static Action<Control> Check(params string[] items)
 		{
 			return control =>
 			{
-				var box = Find<CheckedListBox>(control);
-				for (int i = 0; i < box.Items.Count; i++) box.SetItemChecked(i, items.Contains(box.Items[i].ToString()));
-			};
-		}
-		public static Action<Control> Pick(string item)
-		{
-			return control =>
-			{
 				var box = Find<ListBox>(control);
-				box.SelectedIndex = box.Items.Cast<object>().Select(o => o.ToString()).ToList().IndexOf(item);
+				if (box is CheckedListBox checks)
+					for (int i = 0; i < box.Items.Count; i++) checks.SetItemChecked(i, items.Contains(box.Items[i].ToString()));
+				else box.SelectedIndex = box.Items.Cast<object>().Select(o => o.ToString()).ToList().IndexOf(items[0]);
 			};
 		}
 		public static void Click(Control form, string text)
@@ -86,6 +93,25 @@ namespace DesignHost
 			button.PerformClick();
 			Application.DoEvents();
 		}
+		/// <summary>In a tree editor form: the node at the path of child indexes picked, then the context menu's command.</summary>
+		public static void TreeCommand(Control form, string command, params int[] path)
+		{
+			var tree = Find<TreeView>(form);
+			TreeNode node = tree.Nodes[path[0]];
+			foreach (int i in path.Skip(1)) node = node.Nodes[i < 0 ? node.Nodes.Count + i : i];
+			tree.SelectedNode = node;
+			tree.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == command).PerformClick();
+			Application.DoEvents();
+		}
+		public static string Tree(Control form)
+		{
+			return string.Join(" ", All(Find<TreeView>(form)).Count() >= 0 ? Nodes(Find<TreeView>(form).Nodes) : null);
+		}
+		static string Nodes(TreeNodeCollection nodes)
+		{
+			return string.Join(" ", nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "[" + Nodes(n.Nodes) + "]" : "")));
+		}
+
 		public static T Find<T>(Control control) where T : Control { return All(control).OfType<T>().First(); }
 		public static System.Collections.Generic.IEnumerable<Control> All(Control control)
 		{

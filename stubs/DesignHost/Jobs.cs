@@ -13,6 +13,8 @@ namespace DesignHost
 			{
 				switch (job)
 				{
+					case "11": Job11(output); break;
+					case "12": Job12(output); break;
 					case "14": Job14(output); break;
 					default: output.WriteLine("no such job"); return false;
 				}

@@ -36,7 +36,7 @@ namespace DesignHost
 			foreach (Document doc in documents)
 			{
 				var grid = new PropertyGrid { Dock = DockStyle.Fill };
-				var tray = (Control)((IRootDesigner)doc.DesignerOf(doc.Root)).GetView(ViewTechnology.Default);
+				var tray = (Control)doc.Tray.GetView(ViewTechnology.Default);
 				var split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 300 };
 				split.Panel1.Controls.Add(tray);
 				split.Panel2.Controls.Add(grid);
@@ -47,7 +47,7 @@ namespace DesignHost
 				{
 					menu.Items.Clear();
 					var component = selection.PrimarySelection as IComponent;
-					IDesigner designer = component == doc.Root ? doc.RootDesigner() : component != null ? doc.DesignerOf(component) : null;
+					IDesigner designer = component != null ? doc.DesignerOf(component) : null;
 					if (designer != null)
 						foreach (DesignerVerb verb in designer.Verbs)
 						{

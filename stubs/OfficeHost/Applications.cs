@@ -45,6 +45,9 @@ namespace OfficeHost
 			CommandBars.Bars[0].Items.Items.Add(new CommandBarButton(CommandBars.Bars[0], true, 3) { Caption = "&Save" });
 			Workbooks = new Workbooks(this);
 		}
+
+		/// <summary>Excel started again after it closed: the bars it saved are back.</summary>
+		public Excel(string version, Excel previous) : this(version) { CommandBars.Restore(previous.CommandBars); }
 	}
 
 	public class Workbooks
@@ -241,7 +244,6 @@ namespace OfficeHost
 		public object ContentControl { get { return content; } }
 		public int Height { get; set; }
 		public int Width { get; set; }
-		public bool Deleted { get; private set; }
 		public bool Visible
 		{
 			get { return visible; }
@@ -253,7 +255,7 @@ namespace OfficeHost
 			set { if (dock == value) return; dock = value; if (DockPositionStateChange != null) DockPositionStateChange(this); }
 		}
 		public ADXCTPDockPositionRestrict DockPositionRestrict { get; set; }
-		public void Delete() { Deleted = true; visible = false; content.Dispose(); }
+		public void Delete() { visible = false; content.Dispose(); }
 		public event CustomTaskPaneEvents_VisibleStateChangeEventHandler VisibleStateChange;
 		public event CustomTaskPaneEvents_DockPositionStateChangeEventHandler DockPositionStateChange;
 	}

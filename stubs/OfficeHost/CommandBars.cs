@@ -11,7 +11,7 @@ namespace OfficeHost
 {
 	public class CommandBars : ConnectionPointContainer, ICommandBars
 	{
-		internal readonly List<CommandBar> Bars = new List<CommandBar>();
+		public readonly List<CommandBar> Bars = new List<CommandBar>();
 		public readonly object Application;
 
 		public CommandBars(object application, params string[] builtInBars)
@@ -63,8 +63,16 @@ namespace OfficeHost
 		/// <summary>Every control in every bar and pop-up.</summary>
 		public IEnumerable<CommandBarControl> AllControls() { return Bars.SelectMany(b => b.AllControls()); }
 
-		/// <summary>The host refreshes its bars (raises OnUpdate).</summary>
-		public void Update() { Raise("OnUpdate"); }
+		/// <summary>Office saves its custom bars that aren't temporary when it closes and restores them at its next start.</summary>
+		public void Restore(CommandBars saved)
+		{
+			foreach (CommandBar b in saved.Bars.Where(b => !b.BuiltIn && !b.Temporary))
+			{
+				CommandBar copy = new CommandBar(this, b.Name, b.Type, false) { Visible = b.Visible, Position = b.Position };
+				copy.Restore(b);
+				Bars.Add(copy);
+			}
+		}
 
 		internal static bool Match(object want, object have) { return !Given(want) || Convert.ToString(Convert.ToInt32(want is Enum ? (object)Convert.ToInt32(want) : want)) == Convert.ToString(have); }
 		internal static bool MatchText(object want, string have) { return !Given(want) || Convert.ToString(want) == have; }
@@ -92,7 +100,7 @@ namespace OfficeHost
 
 		public bool BuiltIn { get { return builtIn; } }
 		public ICommandBarControls Controls { get { return controls; } }
-		internal CommandBarControls Items { get { return controls; } }
+		public CommandBarControls Items { get { return controls; } }
 		public bool Enabled { get; set; }
 		public string Name { get; set; }
 		public string NameLocal { get; set; }
@@ -123,6 +131,18 @@ namespace OfficeHost
 			return (recursive ? AllControls() : controls.Items).FirstOrDefault(c => c.Matches(Type, Id, Tag, Visible));
 		}
 
+		internal void Restore(CommandBar saved)
+		{
+			foreach (CommandBarControl c in saved.controls.Items.Where(c => !c.Temporary))
+			{
+				CommandBarControl copy = c is CommandBarPopup ? new CommandBarPopup(this, c.BuiltIn, c.Id) : c is CommandBarComboBox ? new CommandBarComboBox(this, c.Type, c.BuiltIn, c.Id) : (CommandBarControl)new CommandBarButton(this, c.BuiltIn, c.Id);
+				copy.Caption = c.Caption; copy.Tag = c.Tag; copy.OnAction = c.OnAction; copy.Parameter = c.Parameter;
+				copy.Visible = c.Visible; copy.Enabled = c.Enabled; copy.BeginGroup = c.BeginGroup;
+				controls.Items.Add(copy);
+				if (c is CommandBarPopup) ((CommandBarPopup)copy).Bar.Restore(((CommandBarPopup)c).Bar);
+			}
+		}
+
 		internal IEnumerable<CommandBarControl> AllControls()
 		{
 			foreach (CommandBarControl c in controls.Items.ToArray())
@@ -136,7 +156,7 @@ namespace OfficeHost
 
 	public class CommandBarControls : ICommandBarControls
 	{
-		internal readonly List<CommandBarControl> Items = new List<CommandBarControl>();
+		public readonly List<CommandBarControl> Items = new List<CommandBarControl>();
 		private readonly CommandBar bar;
 		public CommandBarControls(CommandBar bar) { this.bar = bar; }
 
@@ -156,6 +176,7 @@ namespace OfficeHost
 			else if (type == MsoControlType.msoControlEdit || type == MsoControlType.msoControlDropdown || type == MsoControlType.msoControlComboBox) c = new CommandBarComboBox(bar, type, false, 1);
 			else c = new CommandBarButton(bar, false, 1);
 			if (CommandBars.GivenArg(Parameter)) c.Parameter = Convert.ToString(Parameter);
+			c.Temporary = CommandBars.GivenArg(Temporary) && Convert.ToBoolean(Temporary);
 			int before = CommandBars.GivenArg(Before) ? Convert.ToInt32(Before) : 0;
 			if (before >= 1 && before <= Items.Count) Items.Insert(before - 1, c); else Items.Add(c);
 			return c;
@@ -219,12 +240,11 @@ namespace OfficeHost
 		public bool Visible { get; set; }
 		public int Width { get; set; }
 		public MsoControlOLEUsage OLEUsage { get; set; }
-		public bool Deleted { get; private set; }
+		internal bool Temporary;
 
 		public void Delete(object Temporary)
 		{
 			if (!Bar0.Items.Items.Remove(this)) throw new COMException("The control has been deleted");
-			Deleted = true;
 		}
 
 		public object Move(object Bar, object Before)
@@ -270,7 +290,6 @@ namespace OfficeHost
 			return cancel ? "cancelled" : BuiltIn ? "built-in action " + Id : OnAction;
 		}
 
-		public int ClickHandlers { get { return Click == null ? 0 : Click.GetInvocationList().Length; } }
 	}
 
 	public class CommandBarPopup : CommandBarControl, ICommandBarPopup

@@ -32,7 +32,6 @@ namespace OfficeHost
 			return n;
 		}
 
-		public int SinkCount { get { return points.Values.Sum(p => p.Sinks.Count); } }
 	}
 
 	public class ConnectionPoint : UCOMIConnectionPoint

@@ -52,6 +52,14 @@ namespace OfficeHost
 			Out.WriteLine("OnAddInsUpdate");
 			Addin.OnStartupComplete(ref custom);
 			Out.WriteLine("OnStartupComplete -> host bars: {0}", String.Join(", ", Bars.Bars.Select(Describe)));
+			if (App is Excel)
+			{
+				// Excel loads the automation add-in too and calls its worksheet function by name.
+				ExampleAddin.Functions functions = new ExampleAddin.Functions();
+				((IDTExtensibility2)functions).OnConnection(App, ext_ConnectMode.ext_cm_Startup, null, ref custom);
+				Out.WriteLine("Automation add-in {0}: =Twice(21) -> {1}", functions.GetType().FullName, functions.GetType().GetMethod("Twice").Invoke(functions, new object[] { 21.0 }));
+				((IDTExtensibility2)functions).OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+			}
 			if (App is Outlook)
 			{
 				// Composing a mail opens an inspector; Office asks for that ribbon then.
@@ -91,7 +99,7 @@ namespace OfficeHost
 			Addin.OnConnection(App, mode, new COMAddIn(Module.GetProgID(), Module.GetType().GUID.ToString("B")), ref custom);
 		}
 
-		/// <summary>Office asks for the ribbon XML, calls onLoad, then each control's label callback; a click calls onAction.</summary>
+		/// <summary>Office asks for the ribbon XML, calls onLoad, then each control's label callback; the user clicks the first button.</summary>
 		public XmlDocument LoadRibbon(string ribbonId)
 		{
 			string xml = ((IRibbonExtensibility)Module).GetCustomUI(ribbonId);
@@ -104,10 +112,11 @@ namespace OfficeHost
 			Callback(doc.DocumentElement.GetAttribute("onLoad"), Ribbon);
 			foreach (XmlElement e in doc.SelectNodes("//c:*[@getLabel]", ns))
 				Out.WriteLine("  {0} -> label '{1}'", e.GetAttribute("getLabel"), Callback(e.GetAttribute("getLabel"), Control(e)));
-			foreach (XmlElement e in doc.SelectNodes("//c:button[@onAction]", ns))
+			XmlElement button = (XmlElement)doc.SelectSingleNode("//c:button[@onAction]", ns);
+			if (button != null)
 			{
-				Out.WriteLine("  {0} on '{1}':", e.GetAttribute("onAction"), e.GetAttribute("id"));
-				Callback(e.GetAttribute("onAction"), Control(e));
+				Out.WriteLine("  user clicks '{0}': {1}", button.GetAttribute("id"), button.GetAttribute("onAction"));
+				Callback(button.GetAttribute("onAction"), Control(button));
 			}
 			return doc;
 		}
@@ -130,25 +139,56 @@ namespace OfficeHost
 		}
 
 		public const string ExcelKey = @"Software\Microsoft\Office\Excel\AddIns\ExampleAddin.AddinModule";
+		public const string ExcelOptions = @"Software\Microsoft\Office\14.0\Excel\Options";
+
+		/// <summary>What an installed Excel 2010 leaves in the registry: its ProgID, install root and options key.</summary>
+		public static void InstallExcel(bool installed)
+		{
+			if (installed)
+			{
+				using (RegistryKey k = Registry.ClassesRoot.CreateSubKey(@"Excel.Application\CLSID")) k.SetValue("", "{00024500-0000-0000-C000-000000000046}");
+				using (RegistryKey k = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Office\14.0\Excel\InstallRoot")) k.SetValue("Path", @"C:\Program Files\Microsoft Office\Office14\");
+				Registry.CurrentUser.CreateSubKey(ExcelOptions).Close();
+			}
+			else
+			{
+				Registry.ClassesRoot.DeleteSubKeyTree("Excel.Application", false);
+				Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Office\14.0", false);
+				Registry.CurrentUser.DeleteSubKeyTree(@"Software\Microsoft\Office\14.0", false);
+			}
+		}
 
 		/// <summary>
-		/// The add-in's keys: written on its first start in a host, removed when it is uninstalled
-		/// (the runtime's UninstallControls, which the setup runs).
+		/// The add-in's keys: its COM classes registered by the runtime's loader support (which calls
+		/// the automation add-in's registration method: Excel's OPEN value), its AddIns key written on
+		/// its first start in a host, removed by UninstallControls (the setup runs it), then the
+		/// classes unregistered.
 		/// </summary>
 		public static void Registration(TextWriter output)
 		{
-			output.WriteLine("== Registration");
-			// Excel is installed here: its ProgID is registered.
-			using (RegistryKey k = Registry.ClassesRoot.CreateSubKey(@"Excel.Application\CLSID")) k.SetValue("", "{00024500-0000-0000-C000-000000000046}");
+			output.WriteLine("== Registration (Excel 14.0 installed)");
+			InstallExcel(true);
+			// The runtime's COM registration of the add-in's classes asks Marshal.IsTypeVisibleFromCom,
+			// which Mono lacks: it fails (2) as the code reports it; the registration methods are
+			// then called as RegAsm calls them.
+			string identity = typeof(ExampleAddin.AddinModule).Assembly.FullName;
+			Registry.CurrentUser.CreateSubKey(@"Software\Classes").Close();
+			output.WriteLine("OBDELIXLoaderSupport.RegistrationService_2(register, user) -> {0}", new OBDELIXLoaderSupport().RegistrationService_2(true, identity, false, false));
+			ExampleAddin.Functions.Register(typeof(ExampleAddin.Functions));
+			output.WriteLine("Functions' ComRegisterFunction:");
+			PrintKey(output, ExcelOptions);
 			Session s = new Session(new Excel("14.0"), output);
 			s.Connect(ext_ConnectMode.ext_cm_AfterStartup);
+			output.WriteLine("First start:");
 			PrintKey(output, ExcelKey);
 			s.Addin.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref s.custom);
-			ExampleAddin.AddinModule setup = new ExampleAddin.AddinModule();
-			setup.UninstallControls();
+			new ExampleAddin.AddinModule().UninstallControls();
 			output.WriteLine("UninstallControls:");
 			PrintKey(output, ExcelKey);
-			Registry.ClassesRoot.DeleteSubKeyTree("Excel.Application", false);
+			ExampleAddin.Functions.Unregister(typeof(ExampleAddin.Functions));
+			output.WriteLine("Functions' ComUnregisterFunction:");
+			PrintKey(output, ExcelOptions);
+			InstallExcel(false);
 		}
 
 		static void PrintKey(TextWriter output, string path)

@@ -47,6 +47,7 @@ namespace ExampleAddin
 			OutlookEvents = new OBDELIXOutlookAppEvents(components);
 
 			CommandBar.CommandBarName = "Example Bar";
+			CommandBar.CommandBarTag = "5f0b8c2e-7d41-4a36-9b1e-2c8d4e6f1a03";
 			CommandBar.Temporary = true;
 			CommandBar.UseForRibbon = true;
 			CommandBar.SupportedApps = OBDELIXOfficeHostApp.ohaExcel | OBDELIXOfficeHostApp.ohaOutlook;
