@@ -19,7 +19,13 @@ namespace ObroVik.Design
 		/// This list has no dropdown-list or advanced control types, unlike the top-level command
 		/// bar editor.
 		/// </summary>
-		private Type[] types = null;
+		// Set here, not in the constructor: Mono's CollectionEditor asks for the item types from its own constructor.
+		private Type[] types = new System.Type[]{
+                                         typeof(OBDELIXCommandBarButton),
+                                         typeof(OBDELIXCommandBarComboBox),
+                                         typeof(OBDELIXCommandBarEdit),
+									     typeof(OBDELIXCommandBarPopup),
+                                         typeof(OBDELIXCommandBarControl)};
 		private CollectionEditor.CollectionForm collectionForm = null;
 		private System.Type collectionType = null;
 		public OBDELIXCommandBarPopupControlCollectionEditor(System.Type type)
@@ -27,12 +33,6 @@ namespace ObroVik.Design
 		{
 			// Kept so that a nested edit can build a fresh editor for the same collection type.
 			collectionType = type;
-			types = new System.Type[]{
-                                         typeof(OBDELIXCommandBarButton),
-                                         typeof(OBDELIXCommandBarComboBox),
-                                         typeof(OBDELIXCommandBarEdit),
-									     typeof(OBDELIXCommandBarPopup),
-                                         typeof(OBDELIXCommandBarControl)};
 		}
 
 		protected override System.Type[] CreateNewItemTypes()

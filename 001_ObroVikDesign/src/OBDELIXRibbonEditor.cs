@@ -16,13 +16,13 @@ namespace ObroVik.Design
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
     public class OBDELIXRibbonItemCollectionEditor : CollectionEditor
     {
-        private Type[] types = null;
+        // With a single item type, the base editor's Add button creates this type directly
+        // instead of offering a type choice. Set here, not in the constructor: Mono's
+        // CollectionEditor asks for the item types from its own constructor.
+        private Type[] types = new Type[1] { typeof(OBDELIXRibbonItem)};
         public OBDELIXRibbonItemCollectionEditor(Type type)
             : base(type)
         {
-            // With a single item type, the base editor's Add button creates this type directly
-            // instead of offering a type choice.
-            this.types = new Type[1] { typeof(OBDELIXRibbonItem)};
         }
 
         /// <summary>

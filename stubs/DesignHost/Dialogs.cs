@@ -20,6 +20,12 @@ namespace DesignHost
 			if (timer == null) timer = new System.Threading.Timer(delegate { CloseModal(); }, null, 300, 300);
 		}
 
+		public static void Stop()
+		{
+			timer?.Dispose();
+			timer = null;
+		}
+
 		static void CloseModal()
 		{
 			Form[] open;

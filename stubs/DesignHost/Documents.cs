@@ -32,6 +32,7 @@ namespace DesignHost
 			var services = new ServiceContainer();
 			services.AddService(typeof(System.Windows.Forms.Design.IUIService), new UIService(this));
 			services.AddService(typeof(INameCreationService), new NameCreation());
+			services.AddService(typeof(ITypeResolutionService), new TypeResolution());
 			Surface = new DesignSurface(services);
 			TypeDescriptionProvider tray = TypeDescriptor.AddAttributes(rootType, new DesignerAttribute(typeof(TrayDesigner), typeof(IRootDesigner)));
 			try { Surface.BeginLoad(new Loader(rootType, name)); }
@@ -48,10 +49,10 @@ namespace DesignHost
 				+ (e.Member != null ? "." + e.Member.Name : ""));
 		}
 
-		/// <summary>Adds a component as the toolbox does, named by the host.</summary>
-		/// Where the component's designer fails in Initialize (as those that look for Visual Studio
-		/// through the running-object table do under Mono), the component stays on the surface with
-		/// that designer, as Mono's host leaves it, and the error is logged.
+		/// <summary>Adds a component as the toolbox does. Where the component's designer fails in
+		/// Initialize (as those that look for Visual Studio through the running-object table do under
+		/// Mono), the component stays on the surface with that designer, as Mono's host leaves it, and
+		/// the error is logged.</summary>
 		public T Add<T>(string name) where T : IComponent
 		{
 			try { return (T)Host.CreateComponent(typeof(T), name); }
@@ -103,6 +104,8 @@ namespace DesignHost
 				.First(a => a.DesignerBaseTypeName.StartsWith(typeof(IRootDesigner).FullName));
 			Type type = Type.GetType(attribute.DesignerTypeName, true);
 			var designer = (ComponentDesigner)Activator.CreateInstance(type);
+			// Mono's ComponentDocumentDesigner throws in Dispose, which its finalizer calls.
+			GC.SuppressFinalize(designer);
 			try { designer.Initialize(Root); }
 			catch (NotImplementedException e)
 			{
@@ -113,11 +116,10 @@ namespace DesignHost
 		}
 
 		/// <summary>The root designer is disposed as Visual Studio does when the document closes; Mono's
-		/// ComponentDocumentDesigner throws in Dispose (and would again from its finalizer).</summary>
+		/// ComponentDocumentDesigner throws in Dispose.</summary>
 		public void Dispose()
 		{
 			try { RootDesigner.Dispose(); } catch (NotImplementedException) { }
-			GC.SuppressFinalize(RootDesigner);
 			Surface.Dispose();
 		}
 
@@ -142,6 +144,23 @@ namespace DesignHost
 			}
 			public bool IsValidName(string name) { return !string.IsNullOrEmpty(name) && char.IsLetter(name[0]) && name.All(char.IsLetterOrDigit); }
 			public void ValidateName(string name) { if (!IsValidName(name)) throw new ArgumentException("invalid name " + name); }
+		}
+
+		/// <summary>Resolves type names in the project's references (the assemblies loaded here), as Visual Studio does.</summary>
+		class TypeResolution : ITypeResolutionService
+		{
+			public System.Reflection.Assembly GetAssembly(System.Reflection.AssemblyName name) { return GetAssembly(name, false); }
+			public System.Reflection.Assembly GetAssembly(System.Reflection.AssemblyName name, bool throwOnError) { return System.Reflection.Assembly.Load(name); }
+			public string GetPathOfAssembly(System.Reflection.AssemblyName name) { return GetAssembly(name).Location; }
+			public Type GetType(string name) { return GetType(name, false, false); }
+			public Type GetType(string name, bool throwOnError) { return GetType(name, throwOnError, false); }
+			public Type GetType(string name, bool throwOnError, bool ignoreCase)
+			{
+				Type type = Type.GetType(name, false, ignoreCase) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name, false, ignoreCase)).FirstOrDefault(t => t != null);
+				if (type == null && throwOnError) throw new TypeLoadException(name);
+				return type;
+			}
+			public void ReferenceAssembly(System.Reflection.AssemblyName name) { }
 		}
 
 		/// <summary>What the designers and editors show the user: errors and messages go to the log.</summary>

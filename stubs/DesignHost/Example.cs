@@ -34,6 +34,8 @@ namespace DesignHost
 			var ribbonButton = doc.Add<OBDELIXRibbonButton>("ribbonButton1");
 			ribbonButton.Caption = "Go";
 			group.Controls.Add(ribbonButton);
+			group.Controls.Add(doc.Add<OBDELIXRibbonComboBox>("ribbonComboBox1"));
+			doc.Add<OBDELIXOlBarShortcutManager>("olBarShortcutManager1");
 			module.TaskPanes.Add(doc.Add<OBDELIXTaskPane>("taskPane1"));
 			var forms = doc.Add<OBDELIXOlFormsManager>("olFormsManager1");
 			var form = doc.Add<OBDELIXOlFormsCollectionItem>("olFormsItem1");
@@ -61,6 +63,7 @@ namespace DesignHost
 			var tag = doc.Add<OBDELIXSmartTag>("smartTag1");
 			tag.OBDELIXTag = "City";
 			tag.RecognizedWords.Add("Oslo");
+			tag.Caption[0] = "City";
 			var action = doc.Add<OBDELIXSmartTagAction>("smartTagAction1");
 			tag.Actions.Add(action);
 			return doc;

@@ -94,18 +94,23 @@ namespace DesignHost
 			Application.DoEvents();
 		}
 		/// <summary>In a tree editor form: the node at the path of child indexes picked, then the context menu's command.</summary>
-		public static void TreeCommand(Control form, string command, params int[] path)
+		/// A disabled command can't be clicked: the node's text is returned then.
+		public static string TreeCommand(Control form, string command, params int[] path)
 		{
 			var tree = Find<TreeView>(form);
 			TreeNode node = tree.Nodes[path[0]];
 			foreach (int i in path.Skip(1)) node = node.Nodes[i < 0 ? node.Nodes.Count + i : i];
 			tree.SelectedNode = node;
-			tree.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == command).PerformClick();
 			Application.DoEvents();
+			MenuItem item = tree.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == command);
+			if (!item.Enabled) return node.Text;
+			item.PerformClick();
+			Application.DoEvents();
+			return null;
 		}
 		public static string Tree(Control form)
 		{
-			return string.Join(" ", All(Find<TreeView>(form)).Count() >= 0 ? Nodes(Find<TreeView>(form).Nodes) : null);
+			return Nodes(Find<TreeView>(form).Nodes);
 		}
 		static string Nodes(TreeNodeCollection nodes)
 		{

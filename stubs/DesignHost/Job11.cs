@@ -55,7 +55,7 @@ namespace DesignHost
 				foreach (string line in doc.Log) if (!line.StartsWith("added") && !line.StartsWith("changed")) output.WriteLine("log " + line);
 			}
 			using (Document doc = new Document("WordDocumentModule1", typeof(OBDELIXWordDocumentModule)))
-				output.WriteLine("edit " + Try(() => EditLine(doc, doc.Root, "Document", Grid.Check(" < Create... >"))));
+				output.WriteLine("edit " + Try(() => EditLine(doc, doc.Root, "Document", Grid.Check(" < Create... >"))) + "; the host's designer of the module: " + doc.DesignerOf(doc.Root).GetType().Name);
 		}
 
 		static string Try(Func<string> run)

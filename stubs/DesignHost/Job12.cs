@@ -22,8 +22,11 @@ namespace DesignHost
 				foreach (string menu in new[] { "contextMenu1", "mainMenu1" })
 					output.WriteLine("form " + TreeFormLine(doc, menu, "Button", () => { Grid grid = Grid.For(doc, doc[menu], "Controls"); grid.User = doc.User; grid.Edit(doc.User); }));
 				output.WriteLine("form " + TreeFormLine(doc, "ribbonTab1", "Group", () => Document.Verb(doc.DesignerOf(doc["ribbonTab1"]), "Edit Controls")));
-				foreach (var (name, property) in new[] { ("AddinModule1", "TaskPanes"), ("AddinModule1", "FolderPages"), ("AddinModule1", "Modules") })
-					output.WriteLine("collection " + Try(() => CollectionLine(doc, doc[name], property)));
+				foreach (var (name, property) in new[] { ("AddinModule1", "TaskPanes"), ("AddinModule1", "FolderPages"), ("AddinModule1", "Modules"),
+					("commandBarPopup1", "Controls"), ("ribbonComboBox1", "Items"), ("olBarShortcutManager1", "Groups") })
+					output.WriteLine("collection " + Try(() => CollectionLine(doc, doc[name] ?? doc.Root, property)));
+				var groups = ((OBDELIXOlBarShortcutManager)doc["olBarShortcutManager1"]).Groups;
+				if (groups.Count > 0) output.WriteLine("collection " + Try(() => CollectionLine(doc, groups[0], "Shortcuts")));
 			}
 			using (Document doc = Example.SmartTagModule())
 				output.WriteLine("collection " + Try(() => CollectionLine(doc, doc["smartTag1"], "Actions")));
@@ -42,7 +45,8 @@ namespace DesignHost
 				form = f.GetType().Name + " \"" + f.Text + "\"";
 				Grid.TreeCommand(f, item, 0);
 				Grid.TreeCommand(f, item, 0);
-				Grid.TreeCommand(f, item, 0, -1);
+				string refused = Grid.TreeCommand(f, item, 0, -1);
+				if (refused != null) doc.Log.Add("error: \"" + item + "\" disabled under " + refused);
 				tree = Grid.Tree(f);
 				Grid.Click(f, "OK");
 			};

@@ -15,6 +15,7 @@ namespace DesignHost
 				{
 					case "11": Job11(output); break;
 					case "12": Job12(output); break;
+					case "13": Job13(output); break;
 					case "14": Job14(output); break;
 					default: output.WriteLine("no such job"); return false;
 				}

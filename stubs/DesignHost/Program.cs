@@ -16,13 +16,16 @@ namespace DesignHost
 		[STAThread]
 		public static int Main(string[] args)
 		{
-			Dialogs.Start();
+			string[] jobs = args.TakeWhile(a => a != "--window").ToArray();
+			if (jobs.Length > 0) Dialogs.Start();
 			int failed = 0;
-			foreach (string job in args.Where(a => a.All(char.IsDigit) && a.Length == 2))
+			foreach (string job in jobs)
 				failed += Jobs.Run(job, Console.Out) ? 0 : 1;
 			int i = Array.IndexOf(args, "--window");
 			if (args.Length == 0 || i >= 0)
 			{
+				// In the window a person answers the dialogs.
+				Dialogs.Stop();
 				int seconds = i >= 0 && i + 1 < args.Length ? int.Parse(args[i + 1]) : 0;
 				Application.Run(Window(Example.All().ToList(), seconds));
 			}
@@ -31,13 +34,14 @@ namespace DesignHost
 
 		public static Form Window(List<Document> documents, int seconds)
 		{
-			var form = new Form { Text = "DesignHost - ObroVik designers", Width = 1000, Height = 700 };
+			var form = new Form { Text = "DesignHost - ObroVik designers", Width = 900, Height = 640, StartPosition = FormStartPosition.CenterScreen };
 			var tabs = new TabControl { Dock = DockStyle.Fill };
 			foreach (Document doc in documents)
 			{
 				var grid = new PropertyGrid { Dock = DockStyle.Fill };
 				var tray = (Control)doc.Tray.GetView(ViewTechnology.Default);
-				var split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 300 };
+				var split = new SplitContainer { Dock = DockStyle.Fill };
+				form.Load += delegate { split.SplitterDistance = 260; };
 				split.Panel1.Controls.Add(tray);
 				split.Panel2.Controls.Add(grid);
 				var selection = (ISelectionService)doc.Surface.GetService(typeof(ISelectionService));
@@ -47,7 +51,7 @@ namespace DesignHost
 				{
 					menu.Items.Clear();
 					var component = selection.PrimarySelection as IComponent;
-					IDesigner designer = component != null ? doc.DesignerOf(component) : null;
+					IDesigner designer = component == doc.Root ? doc.RootDesigner : component != null ? doc.DesignerOf(component) : null;
 					if (designer != null)
 						foreach (DesignerVerb verb in designer.Verbs)
 						{
@@ -59,7 +63,7 @@ namespace DesignHost
 				var page = new TabPage(doc.Name);
 				page.Controls.Add(split);
 				tabs.TabPages.Add(page);
-				selection.SetSelectedComponents(new[] { doc.Root });
+				selection.SetSelectedComponents(new[] { doc.Host.Container.Components.Count > 1 ? doc.Host.Container.Components[1] : doc.Root });
 			}
 			form.Controls.Add(tabs);
 			if (seconds > 0)
