@@ -15,11 +15,12 @@ namespace ObroVik.Tests
 	// Tools-for-Office task pane adapter, driven through the runtime's own entry points.
 	public class MSOComponentsTests
 	{
+		// The late-bound members OnConnection and OnStartupComplete read from an Excel host.
 		public class Workbooks { public int Count { get { return 0; } } }
 		public class Excel
 		{
 			public string Name { get { return "Microsoft Excel"; } }
-			public string Version { get { return "14.0"; } }
+			public string Version { get; set; } = "14.0";
 			public object CommandBars { get { return null; } }
 			public Workbooks Workbooks { get; } = new Workbooks();
 		}

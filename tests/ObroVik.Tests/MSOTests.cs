@@ -10,17 +10,6 @@ namespace ObroVik.Tests
 {
 	public class MSOTests
 	{
-		public class Workbooks { public int Count { get { return 0; } } }
-
-		// The late-bound members OnConnection and OnStartupComplete read from an Excel host.
-		public class Excel
-		{
-			public string Name { get { return "Microsoft Excel"; } }
-			public string Version { get { return "11.0"; } }
-			public object CommandBars { get { return null; } }
-			public Workbooks Workbooks { get; } = new Workbooks();
-		}
-
 		[ProgId("ObroVik.Tests.LifeCycleAddin")]
 		public class LifeCycleAddin : OBDELIXAddinModule { }
 
@@ -40,7 +29,7 @@ namespace ObroVik.Tests
 			try
 			{
 				// Loaded after the host's startup: OnConnection runs the startup itself.
-				addin.OnConnection(new Excel(), ext_ConnectMode.ext_cm_AfterStartup, null, ref custom);
+				addin.OnConnection(new MSOComponentsTests.Excel { Version = "11.0" }, ext_ConnectMode.ext_cm_AfterStartup, null, ref custom);
 				Assert.Equal(OBDELIXOfficeHostApp.ohaExcel, module.HostType);
 				using (RegistryKey k = Registry.CurrentUser.OpenSubKey(key))
 					Assert.Equal("FIRSTSTART", k.GetValue("OBDELIXStartMode"));
