@@ -88,7 +88,7 @@ namespace ObroVik.MSO
                     }
                 }
             }
-            // BeforeAddinInitialize handlers run before Install and before any host events are
+            // AddinInitialize handlers run before Install and before any host events are
             // connected. An exception from a handler is reported and startup carries on.
             if (this.addinInitializeHandler != null) {
                 try { this.addinInitializeHandler(this, EventArgs.Empty); }
@@ -99,7 +99,7 @@ namespace ObroVik.MSO
                     this.FindSink(Consts.OBDELIXExtensionsID);
                 if (cp != null) {
                     // Each extension sink gets AddinInitialize at the same point as the managed
-                    // BeforeAddinInitialize event.
+                    // AddinInitialize event.
                     foreach (OBDELIXExtensionsSinkClass sink in cp) {
                         sink.DoEvent("AddinInitialize", new object[]{this, EventArgs.Empty});
                     }
