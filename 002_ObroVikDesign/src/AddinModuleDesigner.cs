@@ -711,10 +711,10 @@ namespace ObroVik.Design
 
 		public override void Initialize(IComponent component) 
 		{
+			this.instance = component as MSO.OBDELIXAddinModule;
 			base.Initialize (component);
 
 			this.regMenuGroup = System.Guid.NewGuid();
-			this.instance = component as MSO.OBDELIXAddinModule;
 			this.iComponentChangeService = (IComponentChangeService) this.GetService(typeof(IComponentChangeService));
 			if ( this.iComponentChangeService != null ) 
 			{

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace DesignHost
@@ -33,7 +34,9 @@ namespace DesignHost
 			foreach (Form form in open.Where(f => f.Modal && f.IsHandleCreated && f.Visible))
 				form.BeginInvoke((Action)delegate
 				{
-					lock (Seen) Seen.Add(form.Text + ": " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text).Where(t => t != "")));
+					// A message box's text is no control: Mono's message box draws it from a field.
+					string message = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
+					lock (Seen) Seen.Add(form.Text + ": " + string.Join(" ", new[] { message }.Concat(form.Controls.Cast<Control>().Select(c => c.Text)).Where(t => !string.IsNullOrEmpty(t))));
 					Button answer = Grid.All(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == Answer);
 					if (answer != null) answer.PerformClick(); else form.Close();
 				});

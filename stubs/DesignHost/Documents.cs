@@ -3,8 +3,10 @@
 // Mono's ComponentDocumentDesigner throws NotImplementedException in Initialize, so the module's
 // own root designer (named by its [Designer(..., IRootDesigner)]) can't load: while a document
 // loads, TrayDesigner (the component tray Visual Studio would show) is its root designer; then
-// the module's own designer is created beside it and initialized as far as Mono lets it.
+// the module's own designer is created, initialized as far as Mono lets it, and answered by the
+// host for the root, as Visual Studio does; the tray stays the document's view.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
@@ -34,14 +36,17 @@ namespace DesignHost
 			services.AddService(typeof(INameCreationService), new NameCreation());
 			services.AddService(typeof(ITypeResolutionService), new TypeResolution());
 			Surface = new DesignSurface(services);
+			var container = (IServiceContainer)Surface.GetService(typeof(IServiceContainer));
+			container.RemoveService(typeof(ITypeDescriptorFilterService));
+			container.AddService(typeof(ITypeDescriptorFilterService), new Filter(this));
 			TypeDescriptionProvider tray = TypeDescriptor.AddAttributes(rootType, new DesignerAttribute(typeof(TrayDesigner), typeof(IRootDesigner)));
 			try { Surface.BeginLoad(new Loader(rootType, name)); }
 			finally { TypeDescriptor.RemoveProvider(tray, rootType); }
 			foreach (object error in Surface.LoadErrors) Log.Add("load error: " + error);
-			// The tray stays the host's root designer: Mono's ComponentDocumentDesigner also throws
-			// in PreFilterProperties, through which the host would read the root's properties.
 			Tray = (TrayDesigner)Host.GetDesigner(Root);
 			RootDesigner = CreateRootDesigner();
+			// Mono's host keeps the designers it made in a table with no public setter.
+			Designers[Root] = RootDesigner;
 			var changes = (IComponentChangeService)Surface.GetService(typeof(IComponentChangeService));
 			changes.ComponentAdded += (s, e) => Log.Add("added " + e.Component.Site.Name + " (" + e.Component.GetType().Name + ")");
 			changes.ComponentRemoved += (s, e) => Log.Add("removed " + e.Component.GetType().Name);
@@ -69,6 +74,10 @@ namespace DesignHost
 		public IComponent this[string name] { get { return Host.Container.Components[name]; } }
 
 		public IDesigner DesignerOf(IComponent component) { return Host.GetDesigner(component); }
+
+		static readonly System.Reflection.FieldInfo designers = typeof(DesignSurface).Assembly.GetType("System.ComponentModel.Design.DesignerHost", true)
+			.GetField("_designers", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Hashtable Designers { get { return (Hashtable)designers.GetValue(Host); } }
 
 		/// <summary>Runs a designer verb by its text, as the designer's context menu does.</summary>
 		public static void Verb(IDesigner designer, string text)
@@ -116,9 +125,10 @@ namespace DesignHost
 		}
 
 		/// <summary>The root designer is disposed as Visual Studio does when the document closes; Mono's
-		/// ComponentDocumentDesigner throws in Dispose.</summary>
+		/// ComponentDocumentDesigner throws in Dispose, so the host disposes the tray in its place.</summary>
 		public void Dispose()
 		{
+			Designers[Root] = Tray;
 			try { RootDesigner.Dispose(); } catch (NotImplementedException) { }
 			Surface.Dispose();
 		}
@@ -130,6 +140,27 @@ namespace DesignHost
 			public Loader(Type rootType, string name) { this.rootType = rootType; this.name = name; }
 			protected override void PerformLoad(IDesignerSerializationManager manager) { LoaderHost.CreateComponent(rootType, name); }
 			protected override void PerformFlush(IDesignerSerializationManager manager) { }
+		}
+
+		/// <summary>Filters a component's attributes, events and properties through its designer, as the
+		/// host does. Mono's ComponentDocumentDesigner throws in PreFilterProperties, where Mono's
+		/// ComponentDesigner filters nothing: the root's properties pass unfiltered there.</summary>
+		class Filter : ITypeDescriptorFilterService
+		{
+			readonly Document document;
+			public Filter(Document document) { this.document = document; }
+			bool Run(IComponent component, Action<IDesignerFilter> pre, Action<IDesignerFilter> post)
+			{
+				if (document.Host.GetDesigner(component) is IDesignerFilter filter)
+				{
+					try { pre(filter); } catch (NotImplementedException) when (filter is System.Windows.Forms.Design.ComponentDocumentDesigner) { }
+					post(filter);
+				}
+				return true;
+			}
+			public bool FilterAttributes(IComponent component, IDictionary attributes) { return Run(component, f => f.PreFilterAttributes(attributes), f => f.PostFilterAttributes(attributes)); }
+			public bool FilterEvents(IComponent component, IDictionary events) { return Run(component, f => f.PreFilterEvents(events), f => f.PostFilterEvents(events)); }
+			public bool FilterProperties(IComponent component, IDictionary properties) { return Run(component, f => f.PreFilterProperties(properties), f => f.PostFilterProperties(properties)); }
 		}
 
 		/// <summary>Names a new component after its type, as Visual Studio does: oBDELIXSmartTag1, ...</summary>

@@ -29,7 +29,7 @@ namespace DesignHost
 					("commandBarButton1", "OlExplorerItemTypes", new[] { "Mail", "Task" }),
 					("commandBarButton1", "OlInspectorItemTypes", new[] { "Appointment" }),
 					("taskPane1", "SupportedApps", new[] { "Excel", "PowerPoint" }),
-					("taskPane1", "OutlookWindows", new[] { "Inspectors" }) })
+					("taskPane1", "OutlookWindows", new[] { "Inspectors" }), ("taskPane1", "ControlProgID", new[] { "Example.Pane1" }) })
 					output.WriteLine("edit " + Try(() => EditLine(doc, doc[name] ?? doc.Root, property, Grid.Check(choice))));
 				// The GUID editor asks first; the user answers Yes.
 				Dialogs.Answer = "Yes";
@@ -54,8 +54,17 @@ namespace DesignHost
 				}
 				foreach (string line in doc.Log) if (!line.StartsWith("added") && !line.StartsWith("changed")) output.WriteLine("log " + line);
 			}
+			// The editors that fill their drop-down through the module's own designer, which the host answers for the root.
 			using (Document doc = new Document("WordDocumentModule1", typeof(OBDELIXWordDocumentModule)))
 				output.WriteLine("edit " + Try(() => EditLine(doc, doc.Root, "Document", Grid.Check(" < Create... >"))) + "; the host's designer of the module: " + doc.DesignerOf(doc.Root).GetType().Name);
+			using (Document doc = new Document("XLLModule1", typeof(ADXXLLModule)))
+			{
+				var function = doc.Add<OBDELIXExcelFunctionDescriptor>("function1");
+				doc.Add<OBDELIXExcelFunctionCategory>("category1").FunctionDescriptors.Add(function);
+				function.ParameterDescriptors.Add(doc.Add<OBDELIXExcelParameterDescriptor>("parameter1"));
+				foreach (var (component, property) in new (object, string)[] { (function, "FunctionName"), (function.ParameterDescriptors[0], "ParameterName") })
+					output.WriteLine("edit " + Try(() => EditLine(doc, component, property, Grid.Check("Sum"))));
+			}
 		}
 
 		static string Try(Func<string> run)

@@ -22,9 +22,14 @@ namespace DesignHost
 				("SmartTagModule1", typeof(OBDELIXSmartTagModule)), ("WordDocumentModule1", typeof(OBDELIXWordDocumentModule)) })
 				using (var doc = new Document(name, type))
 				{
-					output.WriteLine("root " + name + ": " + string.Join("; ", doc.Log.Where(l => l.Contains("Initialize"))));
+					// The user has picked the add-in module's host applications, from which its ribbon verbs work out the new components' Ribbons.
+					string apps = doc.Root is OBDELIXAddinModule ? "; " + EditLine(doc, doc.Root, "SupportedApps", Grid.Check("Excel", "Outlook")) : "";
+					output.WriteLine("root " + name + ": " + string.Join("; ", doc.Log.Where(l => l.Contains("Initialize"))) + apps);
 					foreach (DesignerVerb verb in doc.RootDesigner.Verbs)
 						output.WriteLine("verb " + VerbLine(doc, doc.RootDesigner, verb.Text));
+					if (doc.Root is OBDELIXAddinModule)
+						foreach (IComponent ribbon in doc.Host.Container.Components.OfType<IADXRibbonComponent>())
+							output.WriteLine("ribbons " + ribbon.Site.Name + ": " + Grid.For(doc, ribbon, "Ribbons").Text);
 				}
 			// The component designers' verbs (the command bar's and ribbon's "Edit Controls" run in job 12).
 			foreach (Document doc in Example.All())

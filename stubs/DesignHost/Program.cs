@@ -51,7 +51,7 @@ namespace DesignHost
 				{
 					menu.Items.Clear();
 					var component = selection.PrimarySelection as IComponent;
-					IDesigner designer = component == doc.Root ? doc.RootDesigner : component != null ? doc.DesignerOf(component) : null;
+					IDesigner designer = component != null ? doc.DesignerOf(component) : null;
 					if (designer != null)
 						foreach (DesignerVerb verb in designer.Verbs)
 						{

@@ -32,6 +32,13 @@ namespace ObroVik.Tests
 					grid.Edit(Grid.Check(checks));
 					Assert.Equal(text, grid.Text);
 				}
+			// The Word document editor lists through the module's own designer, which asks Visual Studio for its DTE through ole32.
+			using (var doc = new Document("WordDocumentModule1", typeof(OBDELIXWordDocumentModule)))
+			{
+				int seen = Dialogs.Seen.Count;
+				Grid.For(doc, doc.Root, "Document").Edit(Grid.Check(" < Create... >"));
+				Assert.Contains("ole32.dll", Dialogs.Seen[seen]);
+			}
 		}
 
 		[Fact]
@@ -59,6 +66,13 @@ namespace ObroVik.Tests
 				Document.Verb(doc.RootDesigner, "Add Main Menu");
 				Assert.Single(doc.Host.Container.Components.OfType<OBDELIXMainMenu>());
 				Assert.Throws<NotImplementedException>(() => Document.Verb(doc.RootDesigner, "Add CommandBar"));
+				((OBDELIXAddinModule)doc.Root).SupportedApps = OBDELIXOfficeHostApp.ohaExcel;
+				Document.Verb(doc.RootDesigner, "Add Ribbon Tab");
+				Assert.Equal(OBDELIXRibbons.msrExcelWorkbook | OBDELIXRibbons.msrAccessDatabase | OBDELIXRibbons.msrPowerPointPresentation,
+					doc.Host.Container.Components.OfType<OBDELIXRibbonTab>().Single().Ribbons);
+				int seen = Dialogs.Seen.Count;
+				Document.Verb(doc.RootDesigner, "Add Events");
+				Assert.StartsWith("Application Events:", Dialogs.Seen[seen]);
 			}
 			using (var doc = new Document("XLLModule1", typeof(ADXXLLModule)))
 			{
