@@ -35,7 +35,7 @@ namespace ObroVik.Wizard
 		public const int OlPropertyPageVB = 4;
 		public const int RtdServerModuleVB = 24;
 		public const int SmartTagModuleVB = 32;
-		public const int SmartTagAdditionalModuleVB = 35;
+		public const int SmartTagAdditionalModuleVB = 33;
 		public const int AddinAdditionalModuleVB = 88;
 		public const int ExcelAddinModuleVB = 95;
 		public const int OlItemsEventsClassVB = 101;

@@ -2,10 +2,12 @@
 // under the .vsz's ProgID and calls IDTWizard.Execute with the context and custom parameters the
 // IDE passes for a new project or a new item, its main window owning the wizard's dialog.
 //   WizardHost new ADXWIZ|ADXRTDWIZ|ADXSTWIZ|ADXXLLWIZ [VC#|VB|VC|VJ#|Chrome|UI] [--answer OK|Cancel]
-//   WizardHost add ADDINMODULEWIZ|RTDSERVERMODULEWIZ|... [--answer OK|Cancel]     (item of a C# add-in project)
+//   WizardHost add ADDINMODULEWIZ|RTDSERVERMODULEWIZ|... [--loader] [--answer OK|Cancel]     (item of a C# add-in project)
 //   WizardHost olform [ADXOLFOLDERFORM|ADXXXLFORM|ADXXWDFORM|ADXXPPFORM]          (Outlook new-folder-form wizard)
 //   WizardHost install|uninstall /Installation=DIR /Bin=Bin /Project=NAME                (the wizard's setup custom action)
 // --answer clicks the named button of the wizard's dialog once it is shown, for runs without a user.
+// The IDE has C#, VB, C++ and J# installed; --loader gives the add-in project the wizard's loader
+// (Loader\adxloader.dll and its manifest) and its setup project.
 using System;
 using System.Collections;
 using System.Configuration.Install;
@@ -25,7 +27,7 @@ namespace WizardHost
 		[STAThread]
 		public static int Main(string[] args)
 		{
-			if (args.Length == 0) { Console.Error.WriteLine("usage: WizardHost new|add|olform NAME [LANGUAGE] [--answer OK|Cancel] | install|uninstall /Installation=DIR /Bin=Bin /Project=NAME"); return 2; }
+			if (args.Length == 0) { Console.Error.WriteLine("usage: WizardHost new|add|olform NAME [LANGUAGE] [--loader] [--answer OK|Cancel] | install|uninstall /Installation=DIR /Bin=Bin /Project=NAME"); return 2; }
 			if (args[0] == "install" || args[0] == "uninstall") return Setup(args);
 			int answer = Array.IndexOf(args, "--answer");
 			Form ide = new Form { Text = "Visual Studio (stand-in)", Width = 800, Height = 600 };
@@ -44,6 +46,7 @@ namespace WizardHost
 			string folder = Path.Combine(Path.GetTempPath(), "WizardHost." + System.Diagnostics.Process.GetCurrentProcess().Id);
 			Directory.CreateDirectory(folder);
 			Dte dte = new Dte(mainWindow);
+			dte.InstallLanguages(Path.Combine(folder, "Microsoft Visual Studio 8"), true);
 			object[] context, custom;
 			string progId = "ADXNET.ADXNETWizard";
 			string name = args.Length > 1 && !args[1].StartsWith("--") ? args[1] : "ADXOLFOLDERFORM";
@@ -59,6 +62,7 @@ namespace WizardHost
 			{
 				Project project = new Project("MyAddin1", folder, "System", "Extensibility", args[0] == "add" ? "ObroVik.MSO.2005" : "ObroVik.MSO");
 				dte.Solution.Projects.List.Add(project);
+				if (Array.IndexOf(args, "--loader") >= 0) project.AddLoader(dte.Solution);
 				context = new object[] { AddItemContext, project.Name, StandIn.Of(project.ProjectItems), folder, args[0] == "add" ? "NewItem1.cs" : "FolderForm1.cs", folder, false };
 				custom = args[0] == "add" ? new object[] { "WIZARD_NAME = " + name, "WIZARD_UI = FALSE" } : new object[] { "WIZARD_NAME = " + name };
 				if (args[0] == "olform") progId = "ADXOL2003.NewFolderFormWizard";
@@ -76,6 +80,16 @@ namespace WizardHost
 				// The IDE reports a wizard's exception in its own error box.
 				Console.WriteLine("Execute failed: " + e);
 			}
+			if (Directory.Exists(Path.Combine(folder, "Loader")))
+			{
+				Console.WriteLine("Loader folder: " + string.Join(", ", Directory.GetFiles(Path.Combine(folder, "Loader")).Select(Path.GetFileName).OrderBy(f => f)));
+				foreach (Project project in dte.Solution.Projects.List)
+					if (project.Kind == Solution.SetupProjectKind)
+						Console.WriteLine("Setup project " + project.Name + ": " + string.Join(", ", File.ReadAllLines(project.FullName).Where(l => l.Contains("adxloader"))));
+					else foreach (ProjectItem item in project.ProjectItems.List)
+						if (item.ProjectItems != null) Console.WriteLine("Project " + project.Name + ", folder " + item.Name + ": " + string.Join(", ", item.ProjectItems.List.Cast<ProjectItem>().Select(i => i.Name)));
+			}
+			dte.InstallLanguages(null, false);
 			Directory.Delete(folder, true);
 			return result;
 		}
@@ -102,7 +116,14 @@ namespace WizardHost
 			catch (Exception e)
 			{
 				Console.WriteLine(args[0] + " failed: " + e);
-				if (args[0] == "install") { Raise(installer, "BeforeRollback", state); Raise(installer, "AfterRollback", state); Console.WriteLine("install rolled back"); }
+				if (args[0] != "install") return 1;
+				// As Installer.Rollback does, both rollback steps run; a step that throws fails the
+				// rollback, which the setup reports.
+				bool rolledBack = true;
+				foreach (string step in new[] { "BeforeRollback", "AfterRollback" })
+					try { Raise(installer, step, state); }
+					catch (Exception r) { Console.WriteLine("install rollback failed in " + step + ": " + r); rolledBack = false; }
+				if (rolledBack) Console.WriteLine("install rolled back");
 				return 1;
 			}
 		}

@@ -1,7 +1,7 @@
 // Stand-in for Visual Studio's automation objects (the EnvDTE and VSLangProj COM interfaces): a
 // proxy plays the interfaces its object names with [Plays] and answers each call with the object's
-// member of the same name (method, property or field). A member the object lacks fails as an
-// unimplemented automation call.
+// member of the same name (method, property or field), the IDE's own objects among the arguments
+// passed as themselves. A member the object lacks fails as an unimplemented automation call.
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -44,7 +44,9 @@ namespace WizardHost
 			IMethodCallMessage call = (IMethodCallMessage)msg;
 			try
 			{
-				return new ReturnMessage(Of(Call(call.MethodName, call.Args)), null, 0, call.LogicalCallContext, call);
+				// An argument that is one of the IDE's own objects reaches the object's member as itself.
+				object[] args = Array.ConvertAll(call.Args, a => RemotingServices.IsTransparentProxy(a) && RemotingServices.GetRealProxy(a) is StandIn s ? s.target : a);
+				return new ReturnMessage(Of(Call(call.MethodName, args)), null, 0, call.LogicalCallContext, call);
 			}
 			catch (TargetInvocationException e) { return new ReturnMessage(e.InnerException, call); }
 			catch (Exception e) { return new ReturnMessage(e, call); }

@@ -1,8 +1,10 @@
-// Stand-in for the Visual Studio automation model the wizards read: the DTE, its main window, the
-// solution and its projects, project items and references (see StandIn.cs for how they are played).
+// Stand-in for the Visual Studio automation model the wizards read: the DTE (and the registry keys
+// of the languages installed with it), its main window, the solution and its projects, project
+// items and references (see StandIn.cs for how they are played).
 using System;
 using System.Collections;
 using System.IO;
+using Microsoft.Win32;
 
 namespace WizardHost
 {
@@ -15,6 +17,20 @@ namespace WizardHost
 		public Solution Solution = new Solution();
 		public Items SelectedItems = new Items(null);
 		public Dte(IntPtr mainWindow) { MainWindow = new Window { HWnd = mainWindow }; }
+
+		/// <summary>
+		/// What Visual Studio leaves for the languages it installs (C#, VB, C++, J#): each language's
+		/// project package key naming its project-templates folder under the install folder.
+		/// </summary>
+		public void InstallLanguages(string installFolder, bool installed)
+		{
+			string[][] languages = { new[] { "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}", "VC#", "CSharpProjects" }, new[] { "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}", "Vb7", "VBProjects" },
+				new[] { "{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}", "VC", "VCProjects" }, new[] { "{E6FDF86B-F3D1-11D4-8576-0002A516ECE8}", "VJ#", "VJSharpProjects" } };
+			foreach (string[] language in languages)
+				if (!installed) Registry.LocalMachine.DeleteSubKeyTree(RegistryRoot + @"\Projects\" + language[0], false);
+				else using (RegistryKey key = Registry.LocalMachine.CreateSubKey(RegistryRoot + @"\Projects\" + language[0]))
+					key.SetValue("ProjectTemplatesDir", Directory.CreateDirectory(Path.Combine(installFolder, language[1], language[2])).FullName);
+		}
 	}
 
 	[Plays(typeof(EnvDTE.Window))]
@@ -26,7 +42,17 @@ namespace WizardHost
 	[Plays(typeof(EnvDTE.Solution), typeof(EnvDTE._Solution))]
 	public class Solution
 	{
+		public const string SetupProjectKind = "{54435603-DBB4-11D2-8724-00A0C9A8B90C}";
 		public Items Projects = new Items(null);
+		public void Remove(Project proj) { Projects.List.Remove(proj); }
+		/// <summary>Opens a project file into the solution; a .vdproj is a setup project.</summary>
+		public object AddFromFile(string FileName, bool Exclusive)
+		{
+			Project project = new Project(Path.GetFileNameWithoutExtension(FileName), Path.GetDirectoryName(FileName)) { FullName = FileName };
+			if (Path.GetExtension(FileName) == ".vdproj") project.Kind = SetupProjectKind;
+			Projects.List.Add(project);
+			return project;
+		}
 	}
 
 	/// <summary>A 1-based automation collection (Projects, ProjectItems, References, SelectedItems).</summary>
@@ -43,11 +69,19 @@ namespace WizardHost
 		public object AddFromFile(string fileName)
 		{
 			if (!File.Exists(fileName)) throw new FileNotFoundException("The file '" + fileName + "' does not exist.", fileName);
-			ProjectItem item = new ProjectItem { Name = Path.GetFileName(fileName), FileName = fileName, ContainingProject = ContainingProject };
+			ProjectItem item = new ProjectItem { Name = Path.GetFileName(fileName), FileName = fileName, ContainingProject = ContainingProject, Collection = this };
 			List.Add(item);
 			return item;
 		}
 		public object AddFromFileCopy(string fileName) { return AddFromFile(fileName); }
+		/// <summary>Adds a folder and the files in it to the project, as the IDE does.</summary>
+		public object AddFromDirectory(string directory)
+		{
+			ProjectItem folder = new ProjectItem { Name = Path.GetFileName(directory), FileName = directory, Kind = "{6BB5F8EF-4483-11D3-8BCF-00C04F8EC28C}", ContainingProject = ContainingProject, Collection = this, ProjectItems = new Items(ContainingProject) };
+			List.Add(folder);
+			foreach (string file in Directory.GetFiles(directory)) folder.ProjectItems.AddFromFile(file);
+			return folder;
+		}
 	}
 
 	[Plays(typeof(EnvDTE.Project))]
@@ -65,6 +99,22 @@ namespace WizardHost
 			Object = new VsProject(this);
 			foreach (string reference in references) Object.References.Add(reference);
 		}
+
+		/// <summary>
+		/// What the wizard leaves in a new add-in project made with the loader and a setup project:
+		/// a Loader folder holding adxloader.dll (an empty stand-in for the native loader) and its
+		/// manifest naming the project's assembly, and the setup project NAMESetup packing both.
+		/// </summary>
+		public void AddLoader(Solution solution)
+		{
+			string directory = Path.GetDirectoryName(FullName), loader = Directory.CreateDirectory(Path.Combine(directory, "Loader")).FullName;
+			File.WriteAllBytes(Path.Combine(loader, "adxloader.dll"), new byte[0]);
+			File.WriteAllText(Path.Combine(loader, "adxloader.dll.manifest"), "<configuration><assemblyIdentity name=\"" + Name + "\" /></configuration>");
+			ProjectItems.AddFromDirectory(loader);
+			string setup = Path.Combine(directory, Name + "Setup.vdproj");
+			File.WriteAllText(setup, "\"DeployProject\"\r\n{\r\n\"SourcePath\" = \"8:Loader\\\\adxloader.dll\"\r\n\"SourcePath\" = \"8:Loader\\\\adxloader.dll.manifest\"\r\n}\r\n");
+			solution.AddFromFile(setup, false);
+		}
 	}
 
 	[Plays(typeof(EnvDTE.ProjectItem))]
@@ -72,6 +122,8 @@ namespace WizardHost
 	{
 		public string Name, FileName, Kind = "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}";
 		public Project ContainingProject;
+		public Items Collection, ProjectItems;
+		public void Remove() { Collection.List.Remove(this); }
 	}
 
 	[Plays(typeof(VSLangProj.VSProject))]

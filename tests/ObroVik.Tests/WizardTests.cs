@@ -82,7 +82,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void AddItemReferencesTheRuntimeAndStopsAtTheTemplateGenerator()
+		public void AddItemReferencesTheRuntimeAndStopsAtTheTemplateGeneratorAnXllItemAfterRenamingTheLoader()
 		{
 			Dte dte = new Dte(IntPtr.Zero);
 			WizardHost.Project addin = new WizardHost.Project("MyAddin1", TempFolder(), "System", "ObroVik.MSO.2005");
@@ -92,6 +92,13 @@ namespace ObroVik.Tests
 			Assert.Equal(new[] { "System", "ObroVik.MSO.2005", "Extensibility", "System.Configuration.Install" }, addin.Object.References.List.Cast<WizardHost.Reference>().Select(r => r.Name));
 			Assert.Empty(addin.ProjectItems.List);
 			Assert.False(dte.SuppressUI);
+			addin.AddLoader(dte.Solution);
+			result = Run(new OBDELIXWizard(), dte, AddItem(addin, "MyAddin1", "MyXll.cs"), new object[] { "WIZARD_NAME = XLLMODULEWIZ", "WIZARD_UI = FALSE" }, DialogResult.OK);
+			Assert.Equal(wizardResult.wizardResultFailure, result);
+			string folder = Path.GetDirectoryName(addin.FullName);
+			Assert.True(File.Exists(Path.Combine(folder, "Loader", "adxloader.MyAddin1.dll")));
+			Assert.Equal(new[] { "adxloader.dll.manifest" }, ((WizardHost.ProjectItem)addin.ProjectItems.List[0]).ProjectItems.List.Cast<WizardHost.ProjectItem>().Select(i => i.Name));
+			Assert.Contains(@"""8:Loader\\adxloader.MyAddin1.dll""", File.ReadAllText(Path.Combine(folder, "MyAddin1Setup.vdproj")));
 		}
 
 		[Fact]
@@ -140,9 +147,20 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void WizardInstallerStopsAtTheActivationCheckBeforeWritingTheProductKey()
+		public void WizardInstallerStopsAtTheActivationCheckBeforeWritingTheProductKeyAndReportsAFailedRollback()
 		{
-			Assert.Equal(1, WizardHost.Program.Setup(new[] { "install", "/Installation=" + TempFolder(), "/Bin=Bin", "/Project=My_Product" }));
+			StringWriter output = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Assert.Equal(1, WizardHost.Program.Setup(new[] { "install", "/Installation=" + TempFolder(), "/Bin=Bin", "/Project=My_Product" }));
+				Assert.Contains("install rolled back", output.ToString());
+				// Without /Installation the rollback's uninstall steps fail as well.
+				Assert.Equal(1, WizardHost.Program.Setup(new[] { "install", "/Bin=Bin", "/Project=My_Product" }));
+			}
+			finally { Console.SetOut(console); }
+			Assert.Contains("install rollback failed in BeforeRollback: System.ArgumentNullException", output.ToString());
 			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ObroVik\InstalledProducts\ObroVik 2009 for .NET"))
 				Assert.Null(key);
 		}
