@@ -1,10 +1,12 @@
 // Stands in for the Office application objects the runtime reads late-bound (Excel's Application,
-// Workbooks and windows; Outlook's Application, explorers, inspectors, namespace, folders and mail
-// items), the host's COMAddIn object, its task-pane factory and panes, and the ribbon's control and
-// UI objects. Each raises its events through connection points, as the real object does.
+// Workbooks and windows; Outlook's Application, explorers, inspectors, namespace, folders, mail
+// items, Outlook bar and property pages), the host's COMAddIn object, its task-pane factory and
+// panes, the Tools-for-Office task pane collection, and the ribbon's control and UI objects. Each
+// raises its events through connection points, as the real object does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ObroVik.MSO;
 
@@ -100,13 +102,17 @@ namespace OfficeHost
 			Session = new NameSpace(this);
 			Explorers = new Explorers(this);
 			Inspectors = new Inspectors(this);
+			Bar = new OutlookBarPane();
+			Bar.Groups.Add("Outlook Shortcuts", Type.Missing).Shortcuts.Add(Session.Inbox, "Inbox", Type.Missing);
 			Explorers.Add(Session.Inbox);
 		}
+		/// <summary>The Outlook bar: one for the profile, whichever explorer shows it.</summary>
+		public readonly OutlookBarPane Bar;
 		public Explorer ActiveExplorer { get { return Explorers.Items.LastOrDefault(); } }
 		public Inspector ActiveInspector { get { return Inspectors.Items.LastOrDefault(); } }
 		public NameSpace GetNamespace(string type) { return Session; }
 
-		/// <summary>Sends a mail item: ItemSend may cancel it; a sent item goes to Sent Items.</summary>
+		/// <summary>Sends a mail item: ItemSend may cancel it; a sent item goes to Sent Items and its inspector closes.</summary>
 		public bool Send(MailItem item)
 		{
 			object[] args = { item, false };
@@ -114,8 +120,12 @@ namespace OfficeHost
 			if ((bool)args[1]) return false;
 			item.Sent = true;
 			Session.SentItems.Items.Add(item);
+			foreach (Inspector open in Inspectors.Items.Where(i => i.CurrentItem == item).ToArray()) open.Close(0);
 			return true;
 		}
+
+		/// <summary>The user opens Tools, Options: Outlook raises OptionsPagesAdd with the dialog's pages.</summary>
+		public PropertyPages Options() { PropertyPages pages = new PropertyPages(); Raise("OptionsPagesAdd", pages); return pages; }
 	}
 
 	public class NameSpace : ConnectionPointContainer
@@ -124,23 +134,140 @@ namespace OfficeHost
 		public NameSpace(Outlook app)
 		{
 			Sources("0006308C-0000-0000-C000-000000000046");
-			Root = new Folder("Personal Folders", null, 0);
+			Folders = new OlItems<Folder>();
+			Root = new Folder("Personal Folders", this, 0);
 			Inbox = new Folder("Inbox", Root, 0);
 			SentItems = new Folder("Sent Items", Root, 0);
 		}
 		public string Type { get { return "MAPI"; } }
 		public Folder GetDefaultFolder(object folderType) { return Convert.ToInt32(folderType) == 5 ? SentItems : Inbox; }
-		public Folder[] Folders { get { return new[] { Root }; } }
+		public OlItems<Folder> Folders { get; private set; }
+
+		/// <summary>The user opens a folder's Properties: the namespace raises OptionsPagesAdd with the dialog's pages and the folder.</summary>
+		public PropertyPages Properties(Folder folder) { PropertyPages pages = new PropertyPages(); Raise("OptionsPagesAdd", pages, folder); return pages; }
 	}
 
-	public class Folder
+	/// <summary>Outlook's folder interface: the runtime asks an object for it to know a folder, then reads these by name.</summary>
+	[Guid("00063006-0000-0000-C000-000000000046")]
+	public interface MAPIFolder
+	{
+		string Name { get; }
+		object Parent { get; }
+	}
+
+	public interface INamed { string Name { get; } }
+
+	/// <summary>An Outlook collection: Item by 1-based number or by name (an error when there is none), Count, Remove by number.</summary>
+	public class OlItems<T> where T : class, INamed
+	{
+		public readonly List<T> List = new List<T>();
+		public int Count { get { return List.Count; } }
+		public T Item(object index)
+		{
+			int i = index is string ? List.FindIndex(x => x.Name == (string)index) + 1 : Convert.ToInt32(index);
+			if (i < 1 || i > List.Count) throw new COMException("Array index out of bounds: " + index);
+			return List[i - 1];
+		}
+		public void Remove(int index) { Item(index); List.RemoveAt(index - 1); }
+		internal T Insert(T item, object index)
+		{
+			int i = CommandBars.GivenArg(index) ? Convert.ToInt32(index) : 0;
+			if (i >= 1 && i <= List.Count) List.Insert(i - 1, item); else List.Add(item);
+			return item;
+		}
+	}
+
+	public class Folder : MAPIFolder, INamed
 	{
 		internal readonly List<object> Items = new List<object>();
-		public Folder(string name, object parent, int itemType) { Name = name; Parent = parent; DefaultItemType = itemType; }
+		public Folder(string name, object parent, int itemType)
+		{
+			Name = name; Parent = parent; DefaultItemType = itemType; Folders = new OlItems<Folder>();
+			if (parent is Folder) ((Folder)parent).Folders.List.Add(this); else ((NameSpace)parent).Folders.List.Add(this);
+		}
 		public string Name { get; private set; }
 		public object Parent { get; private set; }
 		public int DefaultItemType { get; private set; }
+		public OlItems<Folder> Folders { get; private set; }
 		public string FolderPath { get { return (Parent is Folder ? ((Folder)Parent).FolderPath : "") + "\\" + Name; } }
+	}
+
+	/// <summary>
+	/// The Outlook bar pane; its Contents (the bar's storage) are the pane itself here: groups of
+	/// shortcuts, each shortcut to a folder or to what its target string names.
+	/// </summary>
+	public class OutlookBarPane : INamed
+	{
+		public string Name { get { return "OutlookBar"; } }
+		public OutlookBarPane Contents { get { return this; } }
+		public OutlookBarGroups Groups { get; private set; }
+		public OutlookBarPane() { Groups = new OutlookBarGroups(); }
+	}
+
+	public class OutlookBarGroups : OlItems<OutlookBarGroup>
+	{
+		public int Class { get { return 65; } }
+		public OutlookBarGroup Add(string name, object index = null) { return Insert(new OutlookBarGroup { Name = name }, index); }
+	}
+
+	public class OutlookBarGroup : INamed
+	{
+		public string Name { get; set; }
+		public OBDELIXOlBarShortcutViewType ViewType { get; set; }
+		public OutlookBarShortcuts Shortcuts { get; private set; }
+		public OutlookBarGroup() { Shortcuts = new OutlookBarShortcuts(); }
+	}
+
+	public class OutlookBarShortcuts : OlItems<OutlookBarShortcut>
+	{
+		public OutlookBarShortcut Add(object target, string name, object index = null) { return Insert(new OutlookBarShortcut { Target = target, Name = name }, index); }
+	}
+
+	public class OutlookBarShortcut : INamed
+	{
+		public string Name { get; set; }
+		public object Target { get; internal set; }
+	}
+
+	/// <summary>
+	/// The pages of Outlook's Options dialog or of a folder's Properties: Add takes a page's control
+	/// (or its ProgID) and the tab's title.
+	/// </summary>
+	public class PropertyPages
+	{
+		public readonly List<KeyValuePair<string, Control>> Pages = new List<KeyValuePair<string, Control>>();
+		public void Add(object page, string title) { Pages.Add(new KeyValuePair<string, Control>(title, page as Control ?? CTPFactory.Create((string)page))); }
+
+		/// <summary>
+		/// The dialog opens and shows its pages (their windows are made and loaded); the user reads
+		/// and closes each message box that comes up meanwhile. Returns what the boxes said.
+		/// </summary>
+		public List<string> Show()
+		{
+			List<string> boxes = new List<string>();
+			using (Form dialog = new Form())
+			using (Timer user = new Timer { Interval = 200 })
+			{
+				user.Tick += delegate
+				{
+					foreach (Form box in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+					{
+						// Mono's message box keeps its text in a field of its own.
+						var text = box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+						boxes.Add((box.Text == "" ? "" : box.Text + ": ") + (text == null ? "" : text.GetValue(box)));
+						box.Close();
+					}
+				};
+				user.Start();
+				foreach (KeyValuePair<string, Control> page in Pages) dialog.Controls.Add(page.Value);
+				dialog.Show();
+				dialog.Controls.Clear();
+			}
+			return boxes;
+		}
+
+		/// <summary>The user presses OK: Outlook applies each page that says it is dirty.</summary>
+		public void Ok() { foreach (IPropertyPage page in Pages.Select(p => p.Value).OfType<IPropertyPage>()) if (page.Dirty) page.Apply(); }
 	}
 
 	public class Explorers : ConnectionPointContainer
@@ -161,8 +288,11 @@ namespace OfficeHost
 			this.app = app; CurrentFolder = folder;
 			Sources("0006304F-0000-0000-C000-000000000046", "0006300F-0000-0000-C000-000000000046");
 			CommandBars = new CommandBars(this, "Menu Bar", "Standard", "Advanced");
+			Panes = new OlItems<OutlookBarPane>();
+			Panes.List.Add(app.Bar);
 		}
 		public CommandBars CommandBars { get; private set; }
+		public OlItems<OutlookBarPane> Panes { get; private set; }
 		public Folder CurrentFolder { get; private set; }
 		public string Caption { get { return CurrentFolder.Name + " - Microsoft Outlook"; } }
 		public void Activate() { Raise("Activate"); }
@@ -214,20 +344,60 @@ namespace OfficeHost
 	/// </summary>
 	public class CTPFactory : ICTPFactory
 	{
-		private readonly Application app;
+		protected readonly Application App;
 		public readonly List<TaskPane> Panes = new List<TaskPane>();
-		public CTPFactory(Application app) { this.app = app; }
+		public CTPFactory(Application app) { App = app; }
 
-		public CustomTaskPane CreateCTP(string CTPAxID, string CTPTitle, object CTPParentWindow)
+		public virtual CustomTaskPane CreateCTP(string CTPAxID, string CTPTitle, object CTPParentWindow)
 		{
-			Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetExportedTypes())
-				.FirstOrDefault(t => t.GetCustomAttributes(typeof(System.Runtime.InteropServices.ProgIdAttribute), false)
-					.Cast<System.Runtime.InteropServices.ProgIdAttribute>().Any(p => p.Value == CTPAxID));
-			if (type == null) throw new System.Runtime.InteropServices.COMException("Class not registered: " + CTPAxID, unchecked((int)0x80040154));
-			TaskPane pane = new TaskPane(app, CTPTitle, CommandBars.GivenArg(CTPParentWindow) ? CTPParentWindow : app, (Control)Activator.CreateInstance(type));
+			TaskPane pane = new TaskPane(App, CTPTitle, CommandBars.GivenArg(CTPParentWindow) ? CTPParentWindow : App, Create(CTPAxID));
 			Panes.Add(pane);
 			return pane;
 		}
+
+		/// <summary>An ActiveX control by its ProgID: the class carrying it among the loaded assemblies.</summary>
+		public static Control Create(string progId)
+		{
+			Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetExportedTypes())
+				.FirstOrDefault(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(p => p.Value == progId));
+			if (type == null) throw new COMException("Class not registered: " + progId, unchecked((int)0x80040154));
+			return (Control)Activator.CreateInstance(type);
+		}
+	}
+
+	/// <summary>
+	/// The Tools-for-Office runtime's custom task pane collection of an add-in: Add puts a
+	/// UserControl in a new pane of a window, Remove takes a pane away. The runtime hands it to the
+	/// add-in as its task-pane factory too: a pane asked for by ProgID gets a control of that class.
+	/// </summary>
+	public class CustomTaskPaneCollection : CTPFactory
+	{
+		public CustomTaskPaneCollection(Application app) : base(app) { }
+		public override CustomTaskPane CreateCTP(string CTPAxID, string CTPTitle, object CTPParentWindow) { return Add((UserControl)Create(CTPAxID), CTPTitle, CTPParentWindow); }
+		public ToolsTaskPane Add(UserControl control, string title, object window)
+		{
+			ToolsTaskPane pane = new ToolsTaskPane(App, title, CommandBars.GivenArg(window) ? window : App, control);
+			Panes.Add(pane);
+			return pane;
+		}
+		public void Remove(ToolsTaskPane pane)
+		{
+			if (!Panes.Remove(pane)) throw new ArgumentException("The task pane is not in the collection");
+			pane.Delete();
+		}
+	}
+
+	/// <summary>A Tools-for-Office task pane: its Control, and VisibleChanged and DockPositionChanged raised with the pane as sender.</summary>
+	public class ToolsTaskPane : TaskPane
+	{
+		public ToolsTaskPane(object app, string title, object window, UserControl content) : base(app, title, window, content)
+		{
+			VisibleStateChange += pane => { if (VisibleChanged != null) VisibleChanged(this, EventArgs.Empty); };
+			DockPositionStateChange += pane => { if (DockPositionChanged != null) DockPositionChanged(this, EventArgs.Empty); };
+		}
+		public UserControl Control { get { return (UserControl)ContentControl; } }
+		public event EventHandler VisibleChanged;
+		public event EventHandler DockPositionChanged;
 	}
 
 	public class TaskPane : CustomTaskPane

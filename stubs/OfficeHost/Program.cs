@@ -1,7 +1,8 @@
 // Stands in for Office starting an add-in built on the runtime: "excel" or "outlook" plays that
 // host and drives the example add-in as Office does (OnConnection, the ribbon, the task-pane
-// factory, OnAddInsUpdate, OnStartupComplete, a click, a host event, OnBeginShutdown,
-// OnDisconnection); "register" writes and removes the add-in's keys; no argument runs all three.
+// factory, OnAddInsUpdate, OnStartupComplete, a click, a host event, Outlook's extras,
+// OnBeginShutdown, OnDisconnection); "officetools" loads the Tools-for-Office example into Excel;
+// "register" writes and removes the add-in's keys; no argument runs all four.
 using System;
 using System.IO;
 using System.Linq;
@@ -21,13 +22,14 @@ namespace OfficeHost
 			string what = args.Length > 0 ? args[0] : "all";
 			if (what == "all" || what == "excel") new Session(new Excel("14.0"), Console.Out).Run();
 			if (what == "all" || what == "outlook") new Session(new Outlook("14.0"), Console.Out).Run();
+			if (what == "all" || what == "officetools") Session.OfficeTools(Console.Out);
 			if (what == "all" || what == "register") Session.Registration(Console.Out);
 			return 0;
 		}
 	}
 
 	/// <summary>One load of the example add-in into one host, step by step.</summary>
-	public class Session
+	public partial class Session
 	{
 		public readonly Application App;
 		public readonly ExampleAddin.AddinModule Module = new ExampleAddin.AddinModule();
@@ -67,6 +69,7 @@ namespace OfficeHost
 				((Outlook)App).Inspectors.Add(mail);
 				Out.WriteLine("Inspector opened for '{0}'", mail);
 				LoadRibbon(ribbonId);
+				OutlookExtras();
 			}
 			CommandBarButton button = (CommandBarButton)Bars.FindControl(Type.Missing, Type.Missing, "Example.SayHello", Type.Missing);
 			Out.WriteLine("Click on '{0}' -> default action '{1}'", button.Caption, button.Execute());
@@ -85,13 +88,19 @@ namespace OfficeHost
 			else
 			{
 				MailItem mail = (MailItem)((Outlook)App).ActiveInspector.CurrentItem;
-				Out.WriteLine("Item sent -> {0}", ((Outlook)App).Send(mail));
+				Out.WriteLine("Item sent -> {0}; inspectors open: {1}", ((Outlook)App).Send(mail), ((Outlook)App).Inspectors.Count);
 			}
 			Addin.OnBeginShutdown(ref custom);
 			Out.WriteLine("OnBeginShutdown");
 			Addin.OnDisconnection(ext_DisconnectMode.ext_dm_UserClosed, ref custom);
 			Out.WriteLine("OnDisconnection (user unloads the add-in) -> host bars: {0}; control left: {1}", String.Join(", ", Bars.Bars.Select(Describe)),
 				Bars.FindControl(Type.Missing, Type.Missing, "Example.SayHello", Type.Missing) != null);
+			if (App is Outlook)
+			{
+				Out.WriteLine("  Outlook bar: {0}", OutlookBar((Outlook)App));
+				Inspector next = ((Outlook)App).Inspectors.Add(new MailItem("Next"));
+				Out.WriteLine("  a new inspector's bars: {0}", Describe(next));
+			}
 		}
 
 		public void Connect(ext_ConnectMode mode)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ObroVik.Tests
 {
-	/// <summary>The runtime's jobs 1 to 8, driven by the Office stand-in with the example add-in.</summary>
+	/// <summary>The runtime's jobs 1 to 8, driven by the Office stand-in with the example add-ins.</summary>
 	public class OfficeHostTests : IDisposable
 	{
 		private readonly StringWriter log = new StringWriter();
@@ -119,6 +119,61 @@ namespace ObroVik.Tests
 			Assert.NotNull(app.ActiveExplorer.CommandBars.Bars.SingleOrDefault(b => b.Name == "Mail Tools"));
 			Explorer second = app.Explorers.Add(app.Session.SentItems);
 			Assert.NotNull(second.CommandBars.Bars.SingleOrDefault(b => b.Name == "Mail Tools"));
+		}
+
+		[Fact]
+		public void Job6_InspectorBarIsBuiltForTheFolderAndItsClickReachesTheAddin()
+		{
+			Session s = Start(new Outlook("14.0"));
+			Outlook app = (Outlook)s.App;
+			Inspector inspector = app.Inspectors.Add(new MailItem("Draft"));
+			Assert.Contains(@"NewInspector in folder 'Personal Folders\Inbox'", log.ToString());
+			((CommandBarButton)inspector.CommandBars.FindControl(Type.Missing, Type.Missing, "Example.ReplyLater", Type.Missing)).Execute();
+			Assert.Contains("inspector button 'Reply Later' clicked", log.ToString());
+			s.Addin.OnDisconnection(ext_DisconnectMode.ext_dm_UserClosed, ref custom);
+			Assert.Null(app.Inspectors.Add(new MailItem("Next")).CommandBars.FindControl(Type.Missing, Type.Missing, "Example.ReplyLater", Type.Missing));
+		}
+
+		[Fact]
+		public void Job6_OptionsAndInboxPropertiesGetTheAddinsPagesAndOkAppliesThem()
+		{
+			Session s = Start(new Outlook("14.0"));
+			Outlook app = (Outlook)s.App;
+			PropertyPages options = app.Options(), inbox = app.Session.Properties(app.Session.Inbox);
+			Assert.Equal("Example", Assert.Single(options.Pages).Key);
+			Assert.IsType<ExampleAddin.FolderPage>(Assert.Single(inbox.Pages).Value);
+			Assert.Empty(app.Session.Properties(app.Session.SentItems).Pages);
+			options.Ok();
+			inbox.Ok();
+			Assert.Contains("OptionsPage applied", log.ToString());
+			Assert.Contains("FolderPage applied", log.ToString());
+		}
+
+		[Fact]
+		public void Job6_ShortcutManagerAddsItsGroupAndShortcutAndUnloadingRemovesThem()
+		{
+			Session s = Start(new Outlook("14.0"));
+			Outlook app = (Outlook)s.App;
+			Assert.Same(app.Session.Inbox, app.Bar.Groups.Item("Example").Shortcuts.Item("Example Inbox").Target);
+			s.Addin.OnDisconnection(ext_DisconnectMode.ext_dm_UserClosed, ref custom);
+			Assert.Equal(new[] { "Outlook Shortcuts" }, app.Bar.Groups.List.Select(g => g.Name));
+		}
+
+		[Fact]
+		public void Job4_ToolsForOfficePaneIsAddedToTheCollectionShownHiddenAndRemovedOnUnload()
+		{
+			Excel excel = new Excel("14.0");
+			CustomTaskPaneCollection panes = new CustomTaskPaneCollection(excel);
+			ExampleAddin.AddinModule.Log = log;
+			ToolsAddin module = Session.LoadTools(excel, panes);
+			ToolsTaskPane pane = (ToolsTaskPane)Assert.Single(panes.Panes);
+			Assert.IsType<ExampleAddin.PaneControl>(pane.Control);
+			module.Pane[pane.Window].Visible = false;
+			Assert.False(pane.Visible);
+			pane.Visible = true;
+			Assert.EndsWith("Tools-for-Office pane visible state changed to True" + Environment.NewLine, log.ToString());
+			((IDTExtensibility2)module).OnDisconnection(ext_DisconnectMode.ext_dm_UserClosed, ref custom);
+			Assert.Empty(panes.Panes);
 		}
 
 		[Fact]

@@ -1,6 +1,8 @@
 // The example add-in built on the runtime, as an add-in author writes it: a command bar with a
 // button and a popup, a ribbon tab with a group and a button, a task pane with a UserControl,
-// and an Excel and an Outlook app-events component; each handler prints what reaches it.
+// an Excel and an Outlook app-events component, and Outlook's extras (an inspector command bar
+// with a button, an options page, a folder page, an Outlook bar group with a shortcut); each
+// handler prints what reaches it.
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -26,6 +28,10 @@ namespace ExampleAddin
 		public OBDELIXTaskPane Pane;
 		public OBDELIXExcelAppEvents ExcelEvents;
 		public OBDELIXOutlookAppEvents OutlookEvents;
+		public OBDELIXOlInspectorCommandBar InspectorBar;
+		public OBDELIXCommandBarButton ReplyLater;
+		public OBDELIXOlFolderPage InboxPage;
+		public OBDELIXOlBarShortcutManager Shortcuts;
 
 		public AddinModule() { InitializeComponent(); }
 
@@ -45,6 +51,10 @@ namespace ExampleAddin
 			Pane = new OBDELIXTaskPane();
 			ExcelEvents = new OBDELIXExcelAppEvents(components);
 			OutlookEvents = new OBDELIXOutlookAppEvents(components);
+			InspectorBar = new OBDELIXOlInspectorCommandBar(components);
+			ReplyLater = new OBDELIXCommandBarButton(components);
+			InboxPage = new OBDELIXOlFolderPage();
+			Shortcuts = new OBDELIXOlBarShortcutManager(components);
 
 			CommandBar.CommandBarName = "Example Bar";
 			CommandBar.CommandBarTag = "5f0b8c2e-7d41-4a36-9b1e-2c8d4e6f1a03";
@@ -90,6 +100,32 @@ namespace ExampleAddin
 
 			ExcelEvents.WorkbookOpen += (sender, book) => Log.WriteLine("  add-in: Excel WorkbookOpen '{0}'", book);
 			OutlookEvents.ItemSend += (sender, e) => Log.WriteLine("  add-in: Outlook ItemSend '{0}'", e.Item);
+			OutlookEvents.NewInspector += (sender, inspector, folder) => Log.WriteLine("  add-in: Outlook NewInspector in folder '{0}'", folder);
+
+			InspectorBar.CommandBarName = "Example Mail Bar";
+			InspectorBar.Temporary = true;
+			InspectorBar.UseForRibbon = true;
+			InspectorBar.Controls.Add(ReplyLater);
+			ReplyLater.Caption = "Reply Later";
+			ReplyLater.ControlTag = "Example.ReplyLater";
+			ReplyLater.Temporary = true;
+			ReplyLater.Click += sender => Log.WriteLine("  add-in: inspector button '{0}' clicked", ((OBDELIXCommandBarButton)sender).Caption);
+
+			PageType = typeof(OptionsPage).FullName;
+			PageTitle = "Example";
+			PageControl = new OptionsPage();
+			InboxPage.FolderName = @"Personal Folders\Inbox";
+			InboxPage.PageType = typeof(FolderPage).FullName;
+			InboxPage.PageTitle = "Example Folder";
+			FolderPages.Add(InboxPage);
+
+			OBDELIXOlBarGroup group = new OBDELIXOlBarGroup();
+			OBDELIXOlBarShortcut shortcut = new OBDELIXOlBarShortcut();
+			group.Caption = "Example";
+			shortcut.Caption = "Example Inbox";
+			shortcut.Target = @"Personal Folders\Inbox";
+			group.Shortcuts.Add(shortcut);
+			Shortcuts.Groups.Add(group);
 
 			AddinName = "Example Add-in";
 			Description = "The runtime's example add-in";
@@ -100,6 +136,15 @@ namespace ExampleAddin
 			AddinFinalize += (s, e) => Log.WriteLine("  add-in: AddinFinalize");
 		}
 	}
+
+	/// <summary>The add-in's page in Outlook's Options dialog; Outlook applies it when the user presses OK.</summary>
+	public class OptionsPage : OBDELIXOlPropertyPage
+	{
+		public OptionsPage() { Apply += (s, e) => AddinModule.Log.WriteLine("  add-in: {0} applied", GetType().Name); }
+	}
+
+	/// <summary>The add-in's page in the Properties of the folder its FolderName names.</summary>
+	public class FolderPage : OptionsPage { }
 
 	/// <summary>The task pane's content: the host creates it by its ProgID.</summary>
 	[Guid("6A1C7F00-5E2B-4C1D-9E3A-0B1D2C3E4F52"), ProgId("ExampleAddin.PaneControl"), ComVisible(true)]
