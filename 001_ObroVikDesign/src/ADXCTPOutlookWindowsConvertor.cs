@@ -26,9 +26,8 @@ namespace ObroVik.Design
             if (destinationType == typeof(string))
             {
                 string stringResult = string.Empty;
-                // Reads the flags from the property through the context rather than from the value
-                // argument, so the context must carry an instance and a descriptor.
-                int result = (int)context.PropertyDescriptor.GetValue(context.Instance);
+                // Reads the flags from the value argument.
+                int result = Convert.ToInt32(value);
                 stringResult = ((result & (int)ADXCTPOutlookWindow.Explorers) == (int)ADXCTPOutlookWindow.Explorers ? "Explorers;" : "") +
                     ((result & (int)ADXCTPOutlookWindow.Inspectors) == (int)ADXCTPOutlookWindow.Inspectors ? "Inspectors;" : "");
                 // Drops the trailing ';'. No flags shows as "(None)".
