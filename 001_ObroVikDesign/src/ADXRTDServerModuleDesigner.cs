@@ -888,7 +888,7 @@ namespace ObroVik.Design
 				folder = Path.GetDirectoryName(primaryOutput);
 				// Old loader files are deleted first, so the copy below brings in the current ones
 				// from the Loader folder.
-				string[] del = Directory.GetFiles(folder, "adxloader*");
+				string[] del = Directory.Exists(folder) ? Directory.GetFiles(folder, "adxloader*") : new string[0];
 				foreach (string fdel in del)
 				{
 					try
