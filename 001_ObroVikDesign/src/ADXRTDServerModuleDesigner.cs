@@ -383,6 +383,8 @@ namespace ObroVik.Design
 										sup.Attributes.Append(attr);
 										UpdateConfig(f, d);
 									}
+									else
+										UpdateConfig(f, d);
 								}
 							}
 							else

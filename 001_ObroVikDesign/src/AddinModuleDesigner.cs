@@ -1423,6 +1423,8 @@ namespace ObroVik.Design
                                         newNode.Attributes.Append(attr);
                                         UpdateConfig(fullName, doc);
                                         }
+                                    else
+                                        UpdateConfig(fullName, doc);
                                 }
                             else
                                 if (!Globals.CompareOBDELIXStrings(version, "DEFAULT"))
@@ -1723,7 +1725,7 @@ namespace ObroVik.Design
                 // copies are made from the project's Loader folder. Delete failures are swallowed,
                 // so a locked file stays and is not overwritten by the copy step below, because
                 // that step only copies when the target is missing.
-                files = Directory.GetFiles(tempFolder, "adxloader*");
+                files = Directory.Exists(tempFolder) ? Directory.GetFiles(tempFolder, "adxloader*") : new string[0];
                 foreach (string file in files)
                     {
                     try

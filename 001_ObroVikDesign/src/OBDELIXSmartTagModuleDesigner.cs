@@ -319,6 +319,9 @@ namespace ObroVik.Design
 										node.Attributes.Append(attr);
 										this.UpdateConfig(cfgFile, doc);
 									}
+									else{
+										this.UpdateConfig(cfgFile, doc);
+									}
 								}
 							}
 							else{

@@ -399,6 +399,8 @@ public class ADXRTDServerModuleDesigner : System.Windows.Forms.Design.ComponentD
 								newNode.Attributes.Append(verAttr);
 								UpdateConfig(cfgFile, doc);
 							}
+							else
+								UpdateConfig(cfgFile, doc);
 						}
 						else if(Globals.CompareOBDELIXStrings(version, "DEFAULT") == false)
 						{

@@ -1420,6 +1420,8 @@ namespace ObroVik.Design
 								tmpNode.Attributes.Append(atrValue);
 								this.UpdateConfig(path, configDoc);
 							}
+							else
+								this.UpdateConfig(path, configDoc);
 						}
 						else
 							if(!Globals.CompareOBDELIXStrings(strVersion, "DEFAULT"))
@@ -1931,7 +1933,7 @@ namespace ObroVik.Design
 				// Every file starting with "adxloader" is removed from the output folder first;
 				// files that cannot be deleted are left in place.
 				d = Path.GetDirectoryName(this.primaryOutput);
-				files = Directory.GetFiles(d, "adxloader*");
+				files = Directory.Exists(d) ? Directory.GetFiles(d, "adxloader*") : new string[0];
 				foreach(string fl in files)
 				{
 					try

@@ -352,8 +352,8 @@ namespace ObroVik.Design
 							{                                
                                 node = (XmlNode)element;
                                                                 
-                                // requiredRuntime is removed in memory first. It reaches disk only
-                                // when one of the save paths below also runs.
+                                // requiredRuntime is removed in memory first and saved by one of
+                                // the paths below.
                                 element = node["requiredRuntime"];
                                 if (element != null)                                
                                     node.RemoveChild(element);
@@ -376,9 +376,6 @@ namespace ObroVik.Design
                                     else
                                         node.RemoveChild(element);
 
-                                    // Saved only on this branch and the create branches, so a lone
-                                    // requiredRuntime removal with "DEFAULT" and no
-                                    // supportedRuntime is not written.
                                     UpdateConfig(configFile, doc);
                                 }
                                 else
@@ -391,6 +388,8 @@ namespace ObroVik.Design
                                         node.Attributes.Append(att);
                                         UpdateConfig(configFile, doc);
                                     }
+                                    else
+                                        UpdateConfig(configFile, doc);
                                 }
 							}
                             else
