@@ -25,10 +25,8 @@ namespace ObroVik.Design
         {
             if (destinationType == typeof(string))
             {
-                // Reads the flags from the property through the descriptor context and ignores the
-                // value argument. The context must therefore carry an instance and a property
-                // descriptor, and the property must unbox to int.
-                int result = (int)context.PropertyDescriptor.GetValue(context.Instance);
+                // Reads the flags from the value argument, which may be the enum or an integer.
+                int result = System.Convert.ToInt32(value);
                 // Each flag is tested with a full-mask equality, (result & flag) == flag. A flag
                 // made of several bits shows only when all of its bits are set. A flag equal to
                 // zero would always show. Example: with MailRead and WordDocument set, this gives
