@@ -161,6 +161,8 @@ namespace ObroVik.Design{
 								  listBox.SelectedIndex = 0;
 							}
 						}
+						else
+							listBox.SelectedIndex = -1;
                         edSvc.DropDownControl(listBox);
 						// Index 0 stores an empty string, not the "(none)" text; when nothing is
 						// selected (-1) the incoming value is returned unchanged.
