@@ -778,7 +778,7 @@ namespace ObroVik.Design
 				path = Path.GetDirectoryName(this.primaryOutput);
 				// Every adxloader* file in the output folder is deleted first, so the copies from
 				// the project's Loader folder below always replace them.
-				files = Directory.GetFiles(path, "adxloader*");
+				files = Directory.Exists(path) ? Directory.GetFiles(path, "adxloader*") : new string[0];
 				foreach(string file in files){
 					try{
 						File.Delete(file);
