@@ -30,7 +30,7 @@ namespace ObroVik.Design
 		{
 			if(destinationType == typeof(string))
 			{
-				int val = (int)context.PropertyDescriptor.GetValue(context.Instance);
+				int val = Convert.ToInt32(value);
 				string svalue = 
                     ((val & (int)OBDELIXRibbons.msrOutlookMailRead) == (int)OBDELIXRibbons.msrOutlookMailRead ? "OutlookMailRead;" : "") +
                     ((val & (int)OBDELIXRibbons.msrOutlookMailCompose) == (int)OBDELIXRibbons.msrOutlookMailCompose ? "OutlookMailCompose;" : "") +
@@ -348,7 +348,7 @@ namespace ObroVik.Design
             if (destinationType == typeof(string))
             {
                 string svalue = string.Empty;
-                int val = (int)context.PropertyDescriptor.GetValue(context.Instance);
+                int val = Convert.ToInt32(value);
                 svalue = (((val & (int)ObroVik.MSO.ADXCTPOutlookWindow.olExplorers) == (int)ObroVik.MSO.ADXCTPOutlookWindow.olExplorers) ?
                     "Explorers;" : "") + (((val & (int)ObroVik.MSO.ADXCTPOutlookWindow.olInspectors) == (int)ObroVik.MSO.ADXCTPOutlookWindow.olInspectors) ?
                     "Inspectors;" : "");

@@ -25,10 +25,8 @@ namespace ObroVik.Design
       if (destinationType == typeof(string))
       {
         string result = string.Empty;
-        // The value argument is ignored. The text is built from the property's current value on
-        // context.Instance, so a null context or one without a PropertyDescriptor cannot be
-        // formatted.
-        int hostSet = (int)context.PropertyDescriptor.GetValue(context.Instance);
+        // The text is built from the value argument; the context is not needed.
+        int hostSet = Convert.ToInt32(value);
         // A host counts as selected only when all of its bits are set in hostSet.
         bool use_Excel = ((hostSet & (int)OBDELIXOfficeHostApp.ohaExcel) == (int)OBDELIXOfficeHostApp.ohaExcel);
         bool use_Word = ((hostSet & (int)OBDELIXOfficeHostApp.ohaWord) == (int)OBDELIXOfficeHostApp.ohaWord);

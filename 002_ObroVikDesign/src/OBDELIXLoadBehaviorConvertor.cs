@@ -20,9 +20,8 @@ namespace ObroVik.Design
 		{
 			if (destinationType == typeof(string))
 			{
-				// The value argument is ignored. The text comes from the property's current value
-				// on context.Instance, so a usable context and PropertyDescriptor are required.
-				int loadBehavior = (int)context.PropertyDescriptor.GetValue(context.Instance);
+				// The text comes from the value argument; the context is not needed.
+				int loadBehavior = Convert.ToInt32(value);
 				bool Connected = (loadBehavior & (int)OBDELIXLoadBehavior.lbConnected) == (int)OBDELIXLoadBehavior.lbConnected;
 				bool LoadAtStartUp = (loadBehavior & (int)OBDELIXLoadBehavior.lbLoadAtStartup) == (int)OBDELIXLoadBehavior.lbLoadAtStartup;
 				bool LoadOnDemand = (loadBehavior & (int)OBDELIXLoadBehavior.lbLoadOnDemand) == (int)OBDELIXLoadBehavior.lbLoadOnDemand;

@@ -20,10 +20,9 @@ namespace ObroVik.Design
 		{
 			if (destinationType == typeof(string))
 			{
-				// The value argument is ignored and the property's current value is read instead.
-				// A null value shows as empty text, and a value that is not a string fails the
-				// cast below.
-				object resValue = context.PropertyDescriptor.GetValue(context.Instance);
+				// The text comes from the value argument. A null value shows as empty text, and a
+				// value that is not a string fails the cast below.
+				object resValue = value;
 				if (resValue == null)
 					return string.Empty;
 

@@ -20,9 +20,8 @@ namespace ObroVik.Design
 		{
 			if (destinationType == typeof(string))
 			{
-				// The value argument is ignored. The text comes from the property's current value
-				// on context.Instance, which must unbox as an int.
-				int explorerItemType = (int)context.PropertyDescriptor.GetValue(context.Instance);
+				// The text comes from the value argument; the context is not needed.
+				int explorerItemType = Convert.ToInt32(value);
 				// An item type counts only when all of its bits are set.
 				bool Mail = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olMailItem) == (int)OBDELIXOlExplorerItemTypes.olMailItem;
 				bool Appointment = (explorerItemType & (int)OBDELIXOlExplorerItemTypes.olAppointmentItem) == (int)OBDELIXOlExplorerItemTypes.olAppointmentItem;

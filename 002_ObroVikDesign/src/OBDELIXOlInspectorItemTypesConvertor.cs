@@ -20,9 +20,8 @@ namespace ObroVik.Design
 		{
 			if (destinationType == typeof(string))
 			{
-				// The value argument is ignored. The text comes from the property's current value
-				// on context.Instance, so a usable context and PropertyDescriptor are required.
-				int inspectorItemType = (int)context.PropertyDescriptor.GetValue(context.Instance);
+				// The text comes from the value argument; the context is not needed.
+				int inspectorItemType = Convert.ToInt32(value);
 				// An item type counts only when all of its bits are set in inspectorItemType.
 				bool Recipient = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olRecipient) == (int)OBDELIXOlInspectorItemTypes.olRecipient;
 				bool Appointment = (inspectorItemType & (int)OBDELIXOlInspectorItemTypes.olAppointment) == (int)OBDELIXOlInspectorItemTypes.olAppointment;

@@ -40,9 +40,8 @@ namespace ObroVik.OL.Design{
 		{
 			if (destinationType == typeof(string)) 
 			{
-				// The property value is unboxed as Int32, so the underlying property must hold an
-				// int-based value.
-				int valueType = (Int32) context.PropertyDescriptor.GetValue(context.Instance);            
+				// The flags come from the value argument; the context is not needed.
+				int valueType = Convert.ToInt32(value);            
 				// Each set flag adds its name and a ';', in this fixed order. For example, Mail
 				// plus Task gives "Mail;Task;" before trimming.
 				string ret = ((valueType & (int)OBDELIXOlExplorerItemTypes.olMailItem) == (int)OBDELIXOlExplorerItemTypes.olMailItem ? "Mail;" : "")
@@ -152,9 +151,8 @@ namespace ObroVik.OL.Design{
 		{
 			if (destinationType == typeof(string)) 
 			{
-				// The value is unboxed as Int32 and then widened to long, so the property must
-				// hold an int-based value.
-				long valueType = (Int32) context.PropertyDescriptor.GetValue(context.Instance);
+				// The flags come from the value argument; the context is not needed.
+				long valueType = Convert.ToInt32(value);
               
 				// The names are appended in this fixed order, each followed by ';'. For example,
 				// Left and Top give "LeftSubpane;TopSubpane;" before trimming.
@@ -253,8 +251,8 @@ namespace ObroVik.OL.Design{
 		{
 			if (destinationType == typeof(string)) 
 			{
-				// The value is unboxed as Int32, so the property must hold an int-based value.
-				long valueType = (Int32) context.PropertyDescriptor.GetValue(context.Instance);
+				// The flags come from the value argument; the context is not needed.
+				long valueType = Convert.ToInt32(value);
               
 				// Thirteen region names are appended in this fixed order, each followed by ';'.
 				// For example, FolderView plus ReadingPane gives "FolderView;ReadingPane;" before
@@ -405,8 +403,8 @@ namespace ObroVik.OL.Design{
 		{
 			if (destinationType == typeof(string)) 
 			{
-				// The value is unboxed as Int32, so the property must hold an int-based value.
-				long valueType = (Int32) context.PropertyDescriptor.GetValue(context.Instance);
+				// The flags come from the value argument; the context is not needed.
+				long valueType = Convert.ToInt32(value);
               
 				// Eighteen names are appended in this fixed order, each followed by ';'. For
 				// example, Contact plus Mail gives "Contact;Mail;" before trimming.
@@ -569,8 +567,8 @@ namespace ObroVik.OL.Design{
 		{
 			if (destinationType == typeof(string)) 
 			{
-				// The value is unboxed as Int32, so the property must hold an int-based value.
-				long valueType = (Int32) context.PropertyDescriptor.GetValue(context.Instance);
+				// The flags come from the value argument; the context is not needed.
+				long valueType = Convert.ToInt32(value);
 				// Read is listed before Compose, so both set gives "Read;Compose".
 				string ret = ((valueType & (int)OBDELIXOlInspectorMode.ach_Read) 
 					== (int)OBDELIXOlInspectorMode.ach_Read ? "Read;" : "")

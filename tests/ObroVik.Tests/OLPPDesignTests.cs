@@ -48,7 +48,7 @@ namespace ObroVik.Tests
 			{
 				GridContext context = For(component, property);
 				TypeConverter converter = context.PropertyDescriptor.Converter;
-				Assert.Equal(text, converter.ConvertTo(context, null, null, typeof(string)));
+				Assert.Equal(text, converter.ConvertTo(context, null, context.PropertyDescriptor.GetValue(component), typeof(string)));
 				Assert.Equal(context.PropertyDescriptor.GetValue(component), converter.ConvertFrom(context, null, " " + text.ToLowerInvariant().Replace(";", " ; ") + ";Other"));
 			}
 		}

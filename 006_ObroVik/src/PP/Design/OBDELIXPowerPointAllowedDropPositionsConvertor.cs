@@ -20,10 +20,8 @@ namespace ObroVik.PP.Design
 		{
 			if (destinationType == typeof(string))
 			{
-				// Reads the value from the property itself rather than from the value argument, so
-				// a null context fails here; the unboxing cast to int requires an int-backed
-				// value.
-				long num = (int)context.PropertyDescriptor.GetValue(context.Instance);
+				// Reads the flags from the value argument; the context is not needed.
+				long num = Convert.ToInt32(value);
 				// Bits map as Top=1, Bottom=2, Right=4, Left=8, listed in alphabetical order; for
 				// example 2|8 gives "Bottom;Left;".
 				string res = ((num & 2) == 2 ? "Bottom;" : "") + 
