@@ -927,7 +927,7 @@ namespace ObroVik.Design
             destination = Path.GetDirectoryName(primaryOutput);            
             
             //remove old adxloaders which were renamed by prev. session
-            files = Directory.GetFiles(destination,	"adxloader*");
+            files = Directory.Exists(destination) ? Directory.GetFiles(destination,	"adxloader*") : new string[0];
             foreach(string file in files)
             {
                 try
@@ -1008,6 +1008,10 @@ namespace ObroVik.Design
 				{
 					object objMainWindow = this.dteObj.GetType().InvokeMember("MainWindow", BindingFlags.GetProperty, null, this.dteObj, null);					
 					int hwnd = Convert.ToInt32(objMainWindow.GetType().InvokeMember("HWnd", BindingFlags.GetProperty, null, objMainWindow, null));
+					object objSolution = this.dteObj.GetType().InvokeMember("Solution", BindingFlags.GetProperty, null, this.dteObj, null);
+					object objBuild = objSolution.GetType().InvokeMember("SolutionBuild", BindingFlags.GetProperty, null, objSolution, null);
+					if (mode == OBDELIXMode.Register && Convert.ToInt32(objBuild.GetType().InvokeMember("LastBuildInfo", BindingFlags.GetProperty, null, objBuild, null)) != 0)
+						throw new System.ApplicationException("Error: The project build failed.");
 
 					string afterXllClass = string.Empty;
 					string afterPublicToken = string.Empty;
