@@ -98,9 +98,6 @@ namespace ObroVik.MSO
         {
             [return: ComAliasName("stdole.OLE_HANDLE")]
             get;
-            [param: ComAliasName("stdole.OLE_HANDLE")]
-            [param: In]
-            set;
         }
         [DispId(1610678274)]
         short Type { get; }
@@ -123,6 +120,8 @@ namespace ObroVik.MSO
         /// CurDC.
         /// </summary>
         void Render([In] int hdc, [In] int x, [In] int y, [In] int cx, [In] int cy, [In][ComAliasName("stdole.OLE_XPOS_HIMETRIC")] int xSrc, [In][ComAliasName("stdole.OLE_YPOS_HIMETRIC")] int ySrc, [In][ComAliasName("stdole.OLE_XSIZE_HIMETRIC")] int cxSrc, [In][ComAliasName("stdole.OLE_YSIZE_HIMETRIC")] int cySrc, [In] IntPtr prcWBounds);
+        [DispId(1610678278)]
+        void SetHPal([In][ComAliasName("stdole.OLE_HANDLE")] int hPal);
         [DispId(1610678279)]
         int CurDC { get; }
 
