@@ -39,11 +39,11 @@ namespace ObroVik.MSO {
         object Form { [DispId(64313)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
 
         /// <summary>
-        /// Write-only: there is no getter, so the current text cannot be read back through this
-        /// interface.
+        /// Read-write: the getter precedes the setter, so the current text can be read back
+        /// through this interface.
         /// </summary>
         [DispId(64309)]
-        string Detail { [DispId(64309)] [param: MarshalAs(UnmanagedType.BStr)] set; }
+        string Detail { [DispId(64309)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(64309)] [param: MarshalAs(UnmanagedType.BStr)] set; }
 
         [DispId(64096)]
         object Item { [DispId(64096)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
