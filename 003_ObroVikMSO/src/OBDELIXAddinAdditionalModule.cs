@@ -33,12 +33,12 @@ namespace ObroVik.MSO
 		}
 
 		/// <summary>
-		/// The finalizer calls Dispose(), so the cleanup below can also run on the finalizer
-		/// thread.
+		/// The finalizer calls Dispose(false), so the managed cleanup below does not run on the
+		/// finalizer thread.
 		/// </summary>
 		~OBDELIXAddinAdditionalModule()
 		{
-			this.Dispose();
+			this.Dispose(false);
 		}
 		/// <summary>
 		/// Clean up any resources being used.
