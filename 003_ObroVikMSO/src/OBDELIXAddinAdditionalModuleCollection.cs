@@ -53,7 +53,7 @@ namespace ObroVik.MSO
 			get
 			{
 				foreach (OBDELIXAddinAdditionalModuleItem item in base.List)
-					if (Globals.CompareOBDELIXStrings(item.Module.ModuleName, moduleName))
+					if (item.Module != null && Globals.CompareOBDELIXStrings(item.Module.ModuleName, moduleName))
 						return item;
 				return null;
 			}
