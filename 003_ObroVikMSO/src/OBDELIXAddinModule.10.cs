@@ -733,9 +733,10 @@ namespace ObroVik.MSO
 
          void ObroVik.MSO.IVisioApplicationEvents.WindowActivated(object window)
          {
-            // Only the timer is armed here. The toolbar reconnection and the handler call happen
+            // Only the window is stored and the timer armed here. The toolbar reconnection and the handler call happen
             // about 100 ms later in timer_Elapsed, outside this callback. The window argument is
             // not released in this method.
+            timer.window = window;
             timer.Enabled = true;
          }
 
