@@ -44,6 +44,7 @@ namespace ObroVik.MSO {
 						hWin = IntPtr.Zero;
 						for (i = 0; i < len; i++) {
 							item = null;
+							hWin = IntPtr.Zero;
 							try {
 								ar[0] = i;
 								item = oWindows.GetType().InvokeMember("Item",
