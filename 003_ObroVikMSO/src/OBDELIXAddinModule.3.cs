@@ -1352,6 +1352,8 @@ namespace ObroVik.MSO
             // connPoints[1].
             for (int i = 0; i < celt; i++)
             {
+                if (currentConnection + 1 >= this.connPoints.Count)
+                    return 1;
                 pceltFetched = pceltFetched + 1;
                 currentConnection++;
                 rgelt.SetValue(connPoints[currentConnection], pceltFetched - 1);
