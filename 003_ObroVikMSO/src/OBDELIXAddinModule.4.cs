@@ -439,9 +439,9 @@ namespace ObroVik.MSO
               {
                 try
                 {
-                  // The adapter needs a constructor taking the module type and an int. If none
+                  // The adapter needs a constructor taking the control type and an int. If none
                   // exists, ci is null and the catch leaves the control without an adapter.
-                  System.Reflection.ConstructorInfo ci = ControlAdapterClass.GetConstructor(new System.Type[] { this.GetType(), typeof(int) });
+                  System.Reflection.ConstructorInfo ci = ControlAdapterClass.GetConstructor(new System.Type[] { abstractControl.GetType(), typeof(int) });
                   abstractControl.SetControlAdapter(ci.Invoke(new object[] { abstractControl, 0 }));
                 }
                 catch
