@@ -982,9 +982,9 @@ namespace ObroVik.MSO
                         catch { }
                         if (cbControls != null)
                         {
-                            // With several matches, each is tried in turn until the control
+                            // With one or more matches, each is tried in turn until the control
                             // reports it is connected.
-                            if (cbControls.Count > 1)
+                            if (cbControls.Count >= 1)
                             {
                                 for (; !control.IsConnected && nValue <= cbControls.Count; nValue++)
                                     control.ControlObj = cbControls[nValue];
