@@ -465,7 +465,7 @@ namespace ObroVik.MSO {
 			Type realAdditionalModuleType = null;
 			bool deleteApplicationObject = false;
 			string pID = GetProgID();
-			obdelixComponents = GetContainer();
+			obdelixComponents = GetContainer() ?? new Container();
 			OBDELIXAddinAdditionalModule realAdditionalModule = null;
 
 			connectMode = OBDELIXConnectMode.obdelix_cm_External;
