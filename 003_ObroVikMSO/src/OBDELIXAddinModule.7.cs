@@ -611,8 +611,8 @@ namespace ObroVik.MSO {
                   // as is, so it is not connected twice.
                   if (atType == DocumentActivateType.atWindowActivate && module.IsConnected) {
                     doc = module.DocumentObj;
-                    docName = (string) Convert.ToString(doc.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, doc, null));
-                    if (Globals.CompareOBDELIXStrings(docName, docPath))
+                    string connectedName = (string) Convert.ToString(doc.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, doc, null));
+                    if (Globals.CompareOBDELIXStrings(connectedName, docPath))
                       continue;
                   }
 
