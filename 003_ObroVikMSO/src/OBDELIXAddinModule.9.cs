@@ -235,8 +235,8 @@ namespace ObroVik.MSO
 
 				try
 				{
-					// A sheet module is matched to the closing workbook by FullName. Detaching
-					// stops at the first match, so at most one module is detached per close.
+					// A sheet module is matched to the closing workbook by FullName. Every
+					// matching module is detached on close.
 					if ((workbook != null) && Convert.ToBoolean(owner.HostApplication.GetType().InvokeMember(
 						"Visible", BindingFlags.GetProperty, null, owner.HostApplication, null)))
 					{
@@ -258,7 +258,7 @@ namespace ObroVik.MSO
 									{
 										sheetModule.ClearControls();
 										sheetModule.RemoveConnection();
-										break;
+										continue;
 									}
 								}
 							}
