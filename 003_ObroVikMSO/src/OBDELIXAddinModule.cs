@@ -484,13 +484,12 @@ namespace ObroVik.MSO
 		}
 		
 		/// <summary>
-		/// The finalizer calls the public Dispose(), which ends up in Dispose(true), so cleanup of
-		/// event sinks and COM objects also runs on the finalizer thread when the module was never
-		/// disposed explicitly.
+		/// The finalizer calls Dispose(false), so cleanup of event sinks and COM objects never
+		/// runs on the finalizer thread when the module was never disposed explicitly.
 		/// </summary>
 		~OBDELIXAddinModule()
 		{
-			Dispose();
+			Dispose(false);
 		}
 		/// <summary>
 		/// Disposes of the resources (other than memory) used by the module. 
@@ -509,6 +508,12 @@ namespace ObroVik.MSO
 					// learned its host, that is while applicationType is still ohaUnknown.
 					this.FinalizeComponent();
 				}
+			}
+			else if (this.hostWndHook != 0)
+			{
+				// The finalizer still removes the host window hook, which points at this module.
+				Win32.UnhookWindowsHookEx(this.hostWndHook);
+				this.hostWndHook = 0;
 			}
 			base.Dispose( disposing );
 		}

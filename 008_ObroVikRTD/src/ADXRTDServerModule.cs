@@ -488,7 +488,7 @@ namespace ObroVik.RTD
 
 		~ADXRTDServerModule()
 		{
-			Dispose();
+			Dispose(false);
 		}
 
 		#endregion

@@ -82,7 +82,7 @@ namespace ObroVik.SmartTag
 
 		~OBDELIXSmartTagModule()
 		{
-			this.Dispose();
+			this.Dispose(false);
 		}
 
 		#endregion
