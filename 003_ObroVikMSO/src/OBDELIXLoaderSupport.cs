@@ -87,6 +87,7 @@ namespace ObroVik.MSO
                     }
                 }
                 WriteToLog("Connecting to the application domain of the ObroVik loader.");
+                loaderSupportInst = this;
                 domain = AppDomain.CurrentDomain;
                 domain.AssemblyResolve += AssemblyResolveEventHandler;
                 WriteToLog("Success.");
@@ -173,6 +174,7 @@ namespace ObroVik.MSO
             AppDomain domain = null;
             try
             {
+                loaderSupportInst = this;
                 domain = AppDomain.CurrentDomain;
                 domain.AssemblyResolve += AssemblyResolveEventHandler;
                 assembly = domain.Load(assemblyIdentity);
@@ -263,6 +265,7 @@ namespace ObroVik.MSO
                 // returns true.
                 if (Globals.CompareOBDELIXStrings(dllType, "assembly"))
                 {
+                    loaderSupportInst = this;
                     domain = AppDomain.CurrentDomain;
                     domain.AssemblyResolve += AssemblyResolveEventHandler;
                     // LoadFrom loads by file path rather than by display name, unlike the other
