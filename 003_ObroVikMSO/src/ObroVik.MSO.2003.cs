@@ -360,10 +360,10 @@ namespace ObroVik.MSO
 									// Strips only the matched leading name, so "Inbox\Projects"
 									// becomes "\Projects"; the separator is removed separately
 									// below.
-									target = target.Remove(0, folderName.Length);
+									string rest = target.Remove(0, folderName.Length);
 									// A path ending in a separator right after this name also
 									// resolves to this folder.
-									if (target == "\\")
+									if (rest == "\\")
 									{
 										result = folder;
 									}
@@ -371,11 +371,11 @@ namespace ObroVik.MSO
 									{
 										try
 										{
-											target = target.Remove(0, 1);
+											rest = rest.Remove(0, 1);
 											// The recursive call releases this Folders collection
 											// itself, so it is not tracked here.
-											subFolders = folder.GetType().InvokeMember("Folders", BindingFlags.GetProperty, null, folder, null);
-											result = this.ScanNestedFolders(subFolders, target);
+											object nestedFolders = folder.GetType().InvokeMember("Folders", BindingFlags.GetProperty, null, folder, null);
+											result = this.ScanNestedFolders(nestedFolders, rest);
 										}
 										finally
 										{
@@ -479,8 +479,8 @@ namespace ObroVik.MSO
 									{
 										// The top-level search follows the same name-stripping
 										// rules as ScanNestedFolders.
-										target = target.Remove(0, folderName.Length);
-										if (target == "\\")
+										string rest = target.Remove(0, folderName.Length);
+										if (rest == "\\")
 										{
 											shortcut = folder;
 										}
@@ -488,11 +488,11 @@ namespace ObroVik.MSO
 										{
 											try
 											{
-												target = target.Remove(0, 1);
+												rest = rest.Remove(0, 1);
 												subFolders = folder.GetType().InvokeMember("Folders", BindingFlags.GetProperty, null, folder, null);
 												// ScanNestedFolders releases subFolders, so it is
 												// not released in the finally below.
-												shortcut = this.ScanNestedFolders(subFolders, target);
+												shortcut = this.ScanNestedFolders(subFolders, rest);
 											}
 											finally
 											{
@@ -535,7 +535,7 @@ namespace ObroVik.MSO
 							result = outlookShortcuts.GetType().InvokeMember("Add", BindingFlags.InvokeMethod, null, outlookShortcuts, new object[3]{targetObj, name, Type.Missing});
 						}
 					}
-					else if (targetObj.GetType().IsCOMObject)
+					else if (targetObj != null && targetObj.GetType().IsCOMObject)
 					{
 						result = outlookShortcuts.GetType().InvokeMember("Add", BindingFlags.InvokeMethod, null, outlookShortcuts, new object[3]{targetObj, name, Type.Missing});
 					}
