@@ -153,9 +153,8 @@ using extNS = Extensibility;
 
 			public object Application
 			{
-				// Converts to string, so callers get the application's string form, not the COM
-				// object itself.
-				get { return Convert.ToString(paneObj.GetType().InvokeMember("Application", BindingFlags.GetProperty, null, paneObj, null)); }
+				// Returns the host application's COM object as the pane reports it.
+				get { return paneObj.GetType().InvokeMember("Application", BindingFlags.GetProperty, null, paneObj, null); }
 			}
 			
 			public object CTP
