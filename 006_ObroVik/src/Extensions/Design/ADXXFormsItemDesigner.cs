@@ -419,6 +419,8 @@ namespace ObroVik.Extensions.Design
         for (i = 1; i <= countMe; i++)
         {
           projectItem = null;
+          fileCodeModel = null;
+          codeElements = null;
           try
           {
             projectItem = projectItems.GetType().InvokeMember("Item", BindingFlags.InvokeMethod, null, projectItems, new object[] { i });
