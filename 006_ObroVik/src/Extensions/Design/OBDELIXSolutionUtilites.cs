@@ -331,6 +331,8 @@ namespace ObroVik.Extensions.Design
 				for(i1=1; i1 <= num; i1++)
 				{
 					item = null;
+					xc = null;
+					ob3 = null;
 					try
 					{
 						item = pi.GetType().InvokeMember("Item",  BindingFlags.InvokeMethod, null,
