@@ -165,6 +165,7 @@ namespace ObroVik.OL.Design
             {
                 string className = processedClass.FullName;
                 CodeElements attribs = processedClass.Attributes;
+                this.addinProgID = className;
                 if (attribs.Count == 0)
                 {
                     this.addinProgID = className;

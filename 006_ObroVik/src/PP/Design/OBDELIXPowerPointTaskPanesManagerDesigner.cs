@@ -74,6 +74,7 @@ namespace ObroVik.PP.Design
 			{
 				string fullName = codeClass.FullName;
 				EnvDTE.CodeElements attributes= codeClass.Attributes;
+				this.addinProgID = fullName;
 				if (attributes.Count == 0)
 				{
 					this.addinProgID = fullName;		
