@@ -518,9 +518,9 @@ namespace ObroVik.RegAddin {
 							CaspolSecurityPolicyCreator.AddSecurityPolicy(addin, isMachine, codeGroupKeyName, friendlyName + " - code group.", primaryOutput, System.IO.Path.GetFileNameWithoutExtension(primaryOutput), System.IO.Path.GetFileName(primaryOutput) + " - code group.");
 						}
 
-						// Covers Excel (1) through Publisher (512). A host is written only when it
+						// Covers Excel (1) through InfoPath (1024). A host is written only when it
 						// is both in the add-in's mask and found by IsHostAppInstalled.
-						for(int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaPublisher; i = i*2) {
+						for(int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaInfoPath; i = i*2) {
 							if(((obdelixHosts & i) == i) && IsHostAppInstalled((OBDELIXOfficeHostApp)i)) {
 								// user hive
 								try {
