@@ -182,6 +182,7 @@ namespace ObroVik.SmartTag
 			if (module != null)
 			{
 				smartTags = new SortedList();
+				System.Threading.Interlocked.Increment(ref OBDELIXSmartTagGlobal.ModuleRefCount);
 				if (module.GetContainer() != null)
 				{
 					// Only OBDELIXSmartTag components are indexed. Keys are boxed ints 1..tagCount in
@@ -216,7 +217,12 @@ namespace ObroVik.SmartTag
 				if (module != null)
 				{
 					smartTags.Clear();
-					module.Dispose();
+					if (System.Threading.Interlocked.Decrement(ref OBDELIXSmartTagGlobal.ModuleRefCount) == 0)
+					{
+						if (OBDELIXSmartTagGlobal.SmartTagModule == module)
+							OBDELIXSmartTagGlobal.SmartTagModule = null;
+						module.Dispose();
+					}
 				}
 			}
 			System.GC.SuppressFinalize(this);

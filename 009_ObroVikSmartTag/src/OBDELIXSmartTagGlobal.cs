@@ -12,6 +12,11 @@ namespace ObroVik.SmartTag
 			/// </summary>
 			public static OBDELIXSmartTagModule SmartTagModule = null;
 
+			/// <summary>
+			/// Recognizers and actions holding SmartTagModule; the last one to go disposes it.
+			/// </summary>
+			public static int ModuleRefCount = 0;
+
 			#endregion Public Fields 
 	}
 }

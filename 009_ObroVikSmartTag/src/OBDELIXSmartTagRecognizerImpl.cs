@@ -173,6 +173,7 @@ namespace ObroVik.SmartTag
       if (this.module != null)
 			{
 				this.smartTags = new SortedList();
+				System.Threading.Interlocked.Increment(ref OBDELIXSmartTagGlobal.ModuleRefCount);
 				if (this.module.GetContainer() != null)
 				{
 					ComponentCollection _containerComponents = this.module.GetContainer().Components;
@@ -265,7 +266,12 @@ namespace ObroVik.SmartTag
 						this.module.DoError(this, OBDELIXExternalException.Wrap(err));
 					}
 					this.smartTags.Clear();
-					this.module.Dispose();
+					if (System.Threading.Interlocked.Decrement(ref OBDELIXSmartTagGlobal.ModuleRefCount) == 0)
+					{
+						if (OBDELIXSmartTagGlobal.SmartTagModule == this.module)
+							OBDELIXSmartTagGlobal.SmartTagModule = null;
+						this.module.Dispose();
+					}
 				}
 			}
 			GC.SuppressFinalize(this);
