@@ -32,6 +32,7 @@ namespace ObroVik.SmartTag {
 		/// Runs only if Dispose was never called, since Dispose suppresses finalization.
 		/// </summary>
 		~OBDELIXLocalizedList() {
+			disposed = true;
 			Dispose();
 		}
 		//*****************************************************************
