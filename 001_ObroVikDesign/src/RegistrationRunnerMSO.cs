@@ -169,7 +169,7 @@ namespace ObroVik.Design
             Byte[] buffer = null;
             try
             {
-                fs = new System.IO.FileStream(filename, System.IO.FileMode.Open);
+                fs = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                 buffer = new byte[(int)fs.Length];
                 fs.Read(buffer, 0, buffer.Length);
             }

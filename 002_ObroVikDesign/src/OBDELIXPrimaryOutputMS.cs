@@ -51,7 +51,7 @@ namespace ObroVik.Design
 			byte[] Buffer = null;
 			try
 			{
-				fs = new FileStream(filename, FileMode.Open);
+				fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 				Buffer = new byte[(int)fs.Length];
 				fs.Read(Buffer, 0, Buffer.Length);
 			} 

@@ -210,7 +210,7 @@ namespace ObroVik.Design
 			byte[] buffer = null;
 			try
 			{
-				fs = new FileStream(filename, FileMode.Open);
+				fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 				buffer = new byte[(int)fs.Length];
 				fs.Read(buffer, 0, buffer.Length);
 			}

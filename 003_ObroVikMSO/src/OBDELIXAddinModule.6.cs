@@ -414,7 +414,7 @@ namespace ObroVik.MSO {
 	        byte[] buffer = null;
 
 			try {
-				fs = new FileStream(filename, FileMode.Open);
+				fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 				buffer = new Byte[fs.Length];
 				fs.Read(buffer, 0, buffer.Length);
 			}
