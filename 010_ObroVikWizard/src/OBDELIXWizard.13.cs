@@ -1443,7 +1443,7 @@ namespace ObroVik.Wizard
 									string hostAccess = string.Empty;
 									string hostProject = string.Empty;
 
-									if (hostPIAs && piasList.Count > 0)
+									if (hostPIAs && piasList != null && piasList.Count > 0)
 										GenerateHostAccess(OBDELIXProjectLang.CPP, piasList, mso2000, Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {175})), ref hostAccess, ref hostProject);
 
 									tString = tString.Replace("%SAFE_HOST_NAMESPACE%", hostProject);
