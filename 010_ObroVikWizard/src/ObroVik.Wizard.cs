@@ -308,6 +308,7 @@ namespace ObroVik.Wizard {
 								saveSolutionAfterAddingProject, customParams, binPath);
 							break;
 						default:
+							((_DTE)application).SuppressUI = supSUI;
 							throw new System.Exception("Unsupported project type.");
 					}
 					if (retval == wizardResult.wizardResultSuccess)
