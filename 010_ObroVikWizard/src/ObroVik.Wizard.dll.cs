@@ -1078,8 +1078,8 @@ namespace ObroVik.Wizard {
 		}
 
 		/// <summary>
-		/// Template removal covers only the versions GetInstalledVSVersions returns, which is at
-		/// most "8.0".
+		/// Template removal covers only the versions GetInstalledVSVersions returns, which are
+		/// those among "7.0" to "10.0" with an InstallDir.
 		/// </summary>
 		private void Uninstall() {
 			string traveling = this.Context.Parameters["Installation"];
@@ -1349,13 +1349,10 @@ namespace ObroVik.Wizard {
                                 }
                             }
 
-                            // Only a non-empty result replaces the original. When every line is
-                            // filtered out, vsFile keeps its content.
-                            if (newFileData != string.Empty)
-                            {
-                                swVSFile.Write(newFileData);
-                                modified = true;
-                            }
+                            // The result replaces the original, even when every line is
+                            // filtered out and the file becomes empty.
+                            swVSFile.Write(newFileData);
+                            modified = true;
                         }
                     }
                 }
@@ -1579,25 +1576,29 @@ namespace ObroVik.Wizard {
 		}
 
 		/// <summary>
-		/// Only the 8.0 key is probed, so the result is "8.0" or "".
+		/// The 7.0 through 10.0 keys are probed, and the versions with an InstallDir are joined
+		/// with ';', or "" when none is found.
 		/// </summary>
 		private string GetInstalledVSVersions() {
 			string vsVersion = string.Empty;
-			try {
-				using (OBDELIXRegistry aKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\8.0", false)) {
-					if (aKey.CurrentKey != null) {
-						string installDir = (string)(aKey.CurrentKey.GetValue("InstallDir", string.Empty));
-						if (installDir != string.Empty) {
-							if (vsVersion != String.Empty) {
-								vsVersion += ";";
+			string[] versions = new string[] { "7.0", "7.1", "8.0", "9.0", "10.0" };
+			foreach (string ver in versions) {
+				try {
+					using (OBDELIXRegistry aKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\" + ver, false)) {
+						if (aKey.CurrentKey != null) {
+							string installDir = (string)(aKey.CurrentKey.GetValue("InstallDir", string.Empty));
+							if (installDir != string.Empty) {
+								if (vsVersion != String.Empty) {
+									vsVersion += ";";
+								}
+								vsVersion += ver;
 							}
-							vsVersion += "8.0";
 						}
 					}
 				}
-			}
 
-			catch {
+				catch {
+				}
 			}
 			return vsVersion;
 		}
