@@ -67,7 +67,7 @@ namespace ObroVik.OL {
 									reg = Registry.LocalMachine.CreateSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName)
 										.OpenSubKey(Consts.InsProdKey)
 										.OpenSubKey(asm.FullName)
-										.OpenSubKey(asm.FullName);
+										.OpenSubKey(asm.FullName, true);
 								} catch {
 									reg = null;
 								}
