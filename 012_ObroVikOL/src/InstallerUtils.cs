@@ -1580,7 +1580,7 @@ namespace ObroVik.OL
 				try 
 				{ 
 					regActConList = Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXOLProductName);
-					regActConList = Registry.LocalMachine.OpenSubKey(Consts.SWKey, true).OpenSubKey(Consts.CompanyName, true).OpenSubKey(Consts.InsProdKey, true).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXOLProductName);
+					regActConList = Registry.LocalMachine.OpenSubKey(Consts.SWKey, true).OpenSubKey(Consts.CompanyName, true).OpenSubKey(Consts.InsProdKey, true).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXOLProductName, true);
 				}
 				catch 
 				{ 
