@@ -28,7 +28,7 @@ namespace ObroVik.OL
         /// <summary>
         /// Visual Studio v2010 is supported.
         /// </summary>
-        v2010 = 10,
+        v2010 = 16,
     }
 
     #endregion
