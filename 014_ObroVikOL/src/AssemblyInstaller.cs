@@ -229,10 +229,10 @@ namespace ObroVik.OL
 								try
 								{
 									// CreateSubKey is used only for the root software key. The
-									// deeper keys are opened read-only, and a missing level
-									// throws, which leaves reg null. The write below then fails
-									// and is caught by the outer handler.
-									reg = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(assembly.FullName).OpenSubKey(assembly.FullName);
+									// intermediate keys are opened read-only and the last one
+									// writable, and a missing level throws, which leaves reg
+									// null. The write below is then skipped.
+									reg = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(assembly.FullName).OpenSubKey(assembly.FullName, true);
 								}
 								catch
 								{
