@@ -626,9 +626,9 @@ namespace ObroVik.OL
                                 WizardInstaller.DeletePPWizards(type);
                             }
 
-                            // The uninstall list stops at the 14 Express types. The 15 Express
-                            // types get their wizards deleted but no command removal.
-                            if ((type == "VB2005EXPRESS") || (type == "VCS2005EXPRESS") || (type == "VB2008EXPRESS") || (type == "VCS2008EXPRESS") || (type == "VB2010EXPRESS") || (type == "VCS2010EXPRESS") || (type == "VB11EXPRESS") || (type == "VCS11EXPRESS") || (type == "VB12EXPRESS") || (type == "VCS12EXPRESS") || (type == "VB14EXPRESS") || (type == "VCS14EXPRESS"))
+                            // The uninstall list matches the install list, including the 15
+                            // Express types, so their commands are removed as well.
+                            if ((type == "VB2005EXPRESS") || (type == "VCS2005EXPRESS") || (type == "VB2008EXPRESS") || (type == "VCS2008EXPRESS") || (type == "VB2010EXPRESS") || (type == "VCS2010EXPRESS") || (type == "VB11EXPRESS") || (type == "VCS11EXPRESS") || (type == "VB12EXPRESS") || (type == "VCS12EXPRESS") || (type == "VB14EXPRESS") || (type == "VCS14EXPRESS") || (type == "VB15EXPRESS") || (type == "VCS15EXPRESS"))
                             {
                                 if (args[0].ToUpper() == Consts.productOBDELIXOlFormsManager.ToUpper())
                                 {
