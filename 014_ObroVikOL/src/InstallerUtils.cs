@@ -510,8 +510,7 @@ namespace ObroVik.OL
             }
      
             /// <summary>
-            /// Reverse of AddOBDELIXOlFormsManagerCommandToAddinModule. This list has no "15",
-            /// "16" or "17" entries, so those indexes reach the default message.
+            /// Reverse of AddOBDELIXOlFormsManagerCommandToAddinModule, key for key.
             /// </summary>
             internal static void DeleteOBDELIXOlFormsManagerCommand(string index, bool toX64 = false)
             {
@@ -524,6 +523,9 @@ namespace ObroVik.OL
                     case "11":
                     case "12":
                     case "14":
+                    case "15":
+                    case "16":
+                    case "17":
                         InstallerUtils.UnregisterOBDELIXOlFormsManager(Consts.ObroVikKey, toX64);
                         break;
                     case "2005EXPRESS":
@@ -573,6 +575,12 @@ namespace ObroVik.OL
                         break;
                     case "VCS14EXPRESS":
                         InstallerUtils.UnregisterOBDELIXOlFormsManager(Consts.ObroVikVCS14ExpressKey);
+                        break;
+                    case "VB15EXPRESS":
+                        InstallerUtils.UnregisterOBDELIXOlFormsManager(Consts.ObroVikVB15ExpressKey);
+                        break;
+                    case "VCS15EXPRESS":
+                        InstallerUtils.UnregisterOBDELIXOlFormsManager(Consts.ObroVikVCS15ExpressKey);
                         break;
                     default:
                         // An unknown index is reported to the user rather than thrown, so
@@ -2378,14 +2386,14 @@ namespace ObroVik.OL
                                 OpenSubKey(Consts.PluginsKey).
                                 OpenSubKey(Consts.ADXXOLProductName);
 
-                            // This second chain replaces the first result. Its last levels are
-                            // opened read-only.
+                            // This second chain replaces the first result. Its last level is
+                            // opened with write access.
                             subKeyRoot = Registry.LocalMachine.OpenSubKey(Consts.SWKey, true).
                                 OpenSubKey(Consts.CompanyName, true).
                                 OpenSubKey(Consts.InsProdKey, true).
                                 OpenSubKey(Consts.ObroVikKey).
                                 OpenSubKey(Consts.PluginsKey).
-                                OpenSubKey(Consts.ADXXOLProductName);
+                                OpenSubKey(Consts.ADXXOLProductName, true);
 
                         }
                         catch
@@ -2529,9 +2537,16 @@ namespace ObroVik.OL
                 internal static void RegisrtyPackage2005(string index, string strguid, string file)
                 {
 
-                    // "2005" and "2008" get no version here and stay empty, so for them
-                    // OpenSubKey("") opens the VisualStudio key itself.
+                    // An index not listed below leaves the version empty.
                     string ver = string.Empty;
+                    if (index == "2005" || index == "VB2005EXPRESS" || index == "VCS2005EXPRESS")
+                    {
+                        ver = "8.0";
+                    }
+                    if (index == "2008" || index == "VB2008EXPRESS" || index == "VCS2008EXPRESS")
+                    {
+                        ver = "9.0";
+                    }
                     if (index == "2010")
                     {
                         ver = "10.0";
