@@ -394,7 +394,7 @@ namespace ObroVik.OL
             EntryPoint.Main(new string[] { "ANY", "UnInstall", "DeleteFile", TARGETDIR + "Bin\\ObroVik.XL.2003.dll" });
             EntryPoint.Main(new string[] { "ANY", "UnInstall", "UnRegisterAssembly", "2003", TARGETDIR + "Bin\\VelbeNia.2003.dll" });
             EntryPoint.Main(new string[] { "ANY", "UnInstall", "DeleteFile", TARGETDIR + "Bin\\ADXOLUtils.dll" });
-            EntryPoint.Main(new string[] { "ANY", "UnInstall", "DeleteFile", "2003", TARGETDIR + "Bin\\VelbeNia.2003.dll" });
+            EntryPoint.Main(new string[] { "ANY", "UnInstall", "DeleteFile", TARGETDIR + "Bin\\VelbeNia.2003.dll" });
             // Wizard and command entries are removed per host tag. These tags must match the ones
             // used in Install, including CHR2003 for Outlook only.
             EntryPoint.Main(new string[] { "ADXOLFM", "UnInstall", "Wizards", "2003" });

@@ -629,7 +629,7 @@ namespace ObroVik.OL
 			// Delete ADXOLUTILS
 			EntryPoint.Main(new string[4] { "ANY", "UnInstall", "DeleteFile", TARGETDIR + "Bin\\ADXOLUtils.dll"});
 			// Delete Wizard
-			EntryPoint.Main(new string[5] { "ANY", "UnInstall", "DeleteFile", "2003", TARGETDIR + "Bin\\VelbeNia.2003.dll"});
+			EntryPoint.Main(new string[4] { "ANY", "UnInstall", "DeleteFile", TARGETDIR + "Bin\\VelbeNia.2003.dll"});
 
 			// UnInstall wizard
 			EntryPoint.Main(new string[4] { "ADXOLFM", "UnInstall", "Wizards", "2003" });

@@ -1252,7 +1252,7 @@ namespace ObroVik.OL {
             // version images
             EntryPoint.Main(new string[] { "ANY", "UnInstall", "DeleteDir", TARGETDIR + ObroVik.OL.Consts.ImagesDir });
 
-            EntryPoint.Main(new string[] { "ANY", "UnInstall", "DeleteFile", "2005", TARGETDIR + "Bin\\VelbeNia.2005.dll" });
+            EntryPoint.Main(new string[] { "ANY", "UnInstall", "DeleteFile", TARGETDIR + "Bin\\VelbeNia.2005.dll" });
 		}
 
         /// <summary>
