@@ -421,7 +421,7 @@ namespace ObroVik.OL
 
 		/// <summary>
 		/// Walks the same setup-API instances with the same filters as GetVSInstallDir and returns
-		/// their installation paths.
+		/// their instance identifiers.
 		/// </summary>
 		internal static List<string> GetVSInstanceID(int vsVersion)
 		{
@@ -449,7 +449,7 @@ namespace ObroVik.OL
 							}
 							string version = rgInstances[0].GetInstallationVersion();
 							if (!string.IsNullOrEmpty(version) && version.StartsWith(vsVersion + "."))
-								result.Add(rgInstances[0].GetInstallationPath());
+								result.Add(rgInstances[0].GetInstanceId());
 							Marshal.ReleaseComObject(rgInstances[0]);
 							rgInstances[0] = null;
 						}
