@@ -68,7 +68,7 @@ namespace Microsoft.Office.Interop.InfoPath
                     int _Index = 0;
                     // The count covers helpers of all events, so a count of 1 means this is the
                     // last subscription of any kind and not just the last XDocumentChange handler.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
@@ -143,7 +143,7 @@ namespace Microsoft.Office.Interop.InfoPath
                     int _Index = 0;
                     // Count is read across all events; reaching zero here releases the point
                     // shared with every other event.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
@@ -207,7 +207,7 @@ namespace Microsoft.Office.Interop.InfoPath
                 {
                     int _Index = 0;
                     // Count covers all events, not only XDocumentOpen handlers.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
@@ -270,7 +270,7 @@ namespace Microsoft.Office.Interop.InfoPath
                 {
                     int _Index = 0;
                     // Count covers all events, not only NewXDocument handlers.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
@@ -333,7 +333,7 @@ namespace Microsoft.Office.Interop.InfoPath
                 {
                     int _Index = 0;
                     // Count covers all events, not only XDocumentBeforeSave handlers.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
@@ -396,7 +396,7 @@ namespace Microsoft.Office.Interop.InfoPath
                 {
                     int _Index = 0;
                     // Count covers all events, not only XDocumentBeforePrint handlers.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
@@ -459,7 +459,7 @@ namespace Microsoft.Office.Interop.InfoPath
                 {
                     int _Index = 0;
                     // Count covers all events, not only XDocumentBeforeClose handlers.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
@@ -522,7 +522,7 @@ namespace Microsoft.Office.Interop.InfoPath
                 {
                     int _Index = 0;
                     // Count covers all events, not only WindowSize handlers.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
@@ -585,7 +585,7 @@ namespace Microsoft.Office.Interop.InfoPath
                 {
                     int _Index = 0;
                     // Count covers all events, not only WindowDeactivate handlers.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
@@ -648,7 +648,7 @@ namespace Microsoft.Office.Interop.InfoPath
                 {
                     int _Index = 0;
                     // Count covers all events, not only WindowActivate handlers.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do
