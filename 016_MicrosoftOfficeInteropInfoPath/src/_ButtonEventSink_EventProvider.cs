@@ -63,7 +63,7 @@ namespace Microsoft.Office.Interop.InfoPath
                     int _Index = 0;
                     // The count is read before any removal; when it was 1, removing the match
                     // leaves the list empty, and the point is released.
-                    int _Count = m_aEventSinkHelpers.Count;
+                    int _Count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     if (_Index < _Count)
                     {
                         do

@@ -46,14 +46,14 @@ namespace Microsoft.Office.Interop.InfoPath
 		/// <summary>
 		/// Removes only the first sink whose delegate equals the handler; a handler added twice
 		/// needs two removes. Calling this before any add, or after the last sink was removed,
-		/// finds a null list and throws.
+		/// finds a null list and does nothing.
 		/// </summary>
 		public void remove_OnAfterChange(_DataDOMEventSink_OnAfterChangeEventHandler handler)
 		{
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
@@ -115,7 +115,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
@@ -169,7 +169,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{

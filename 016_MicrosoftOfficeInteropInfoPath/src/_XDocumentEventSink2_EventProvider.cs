@@ -45,12 +45,16 @@ namespace Microsoft.Office.Interop.InfoPath
 
 		/// <summary>
 		/// Finds the first sink holding an equal delegate; duplicates need one remove each. With no
-		/// sinks yet, or after all were removed, the list is null and this throws.
+		/// sinks yet, or after all were removed, the list is null and this does nothing.
 		/// </summary>
 		public void remove_OnSign(_XDocumentEventSink2_OnSignEventHandler handler)
 		{
 			lock (this)
 			{
+				if(m_aEventSinkHelpers == null)
+				{
+					return;
+				}
 				
 				int count = m_aEventSinkHelpers.Count;
 		
@@ -114,7 +118,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
@@ -168,7 +172,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
@@ -222,7 +226,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
@@ -276,7 +280,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
@@ -330,7 +334,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
@@ -384,7 +388,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
@@ -438,7 +442,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
@@ -492,7 +496,7 @@ namespace Microsoft.Office.Interop.InfoPath
 			lock (this)
 			{
 				
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 		
 				for (int index = 0; index < count; index++)
 				{
