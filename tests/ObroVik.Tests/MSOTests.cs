@@ -41,5 +41,27 @@ namespace ObroVik.Tests
 			}
 			finally { Registry.CurrentUser.DeleteSubKeyTree(key, false); }
 		}
+
+		[Fact]
+		public void AnAddinWithoutAContainerUninstallsAndRemovesItsHostKey()
+		{
+			const string key = @"Software\Microsoft\Office\Excel\AddIns\ObroVik.Tests.LifeCycleAddin";
+			OfficeHost.Session.InstallExcel(true);
+			try
+			{
+				IDTExtensibility2 addin = new LifeCycleAddin();
+				Array custom = new object[0];
+				addin.OnConnection(new MSOComponentsTests.Excel(), ext_ConnectMode.ext_cm_AfterStartup, null, ref custom);
+				addin.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+				Assert.NotNull(Registry.CurrentUser.OpenSubKey(key));
+				new LifeCycleAddin { SupportedApps = OBDELIXOfficeHostApp.ohaExcel }.UninstallControls();
+				Assert.Null(Registry.CurrentUser.OpenSubKey(key));
+			}
+			finally
+			{
+				OfficeHost.Session.InstallExcel(false);
+				Registry.CurrentUser.DeleteSubKeyTree(key, false);
+			}
+		}
 	}
 }

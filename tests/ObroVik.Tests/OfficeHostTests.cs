@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Xml;
 using Extensibility;
 using Microsoft.Win32;
@@ -106,6 +107,16 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
+		public void AnExtendedExplorerEventOfOutlook2010ReachesTheAddinAndCanCancel()
+		{
+			Session s = Start(new Outlook("14.0"));
+			s.Module.OutlookEvents.ExplorerBeforeItemCopy += (sender, e) => e.Cancel = true;
+			object[] args = { false };
+			Assert.Equal(1, ((Outlook)s.App).ActiveExplorer.Raise("BeforeItemCopy", args));
+			Assert.True((bool)args[0]);
+		}
+
+		[Fact]
 		public void Job6_ExplorerCommandBarGoesOnEveryExplorerOfItsFolders()
 		{
 			Session s = new Session(new Outlook("14.0"), log);
@@ -157,6 +168,16 @@ namespace ObroVik.Tests
 			Assert.Same(app.Session.Inbox, app.Bar.Groups.Item("Example").Shortcuts.Item("Example Inbox").Target);
 			s.Addin.OnDisconnection(ext_DisconnectMode.ext_dm_UserClosed, ref custom);
 			Assert.Equal(new[] { "Outlook Shortcuts" }, app.Bar.Groups.List.Select(g => g.Name));
+		}
+
+		[Fact]
+		public void AShortcutFindsItsFolderPastAnEarlierRootWhoseNameBeginsTheSame()
+		{
+			Outlook app = new Outlook("14.0");
+			new Folder("Personal", app.Session, 0);
+			app.Session.Folders.List.Reverse(); // "Personal" is listed before "Personal Folders"
+			Start(app);
+			Assert.Same(app.Session.Inbox, app.Bar.Groups.Item("Example").Shortcuts.Item("Example Inbox").Target);
 		}
 
 		[Fact]
@@ -263,6 +284,22 @@ namespace ObroVik.Tests
 			Assert.Same(saved, HelloButton(second));
 			saved.Execute();
 			Assert.Single(log.ToString().Split('\n'), l => l.Contains("'Say Hello' clicked"));
+		}
+
+		[Fact]
+		public void NextPastTheLastConnectionPointFetchesWhatRemainsAndReturnsFalse()
+		{
+			Session s = Start(new Excel("14.0"));
+			UCOMIEnumConnectionPoints points;
+			((UCOMIConnectionPointContainer)s.Module).EnumConnectionPoints(out points);
+			points.Reset();
+			UCOMIConnectionPoint[] fetched = new UCOMIConnectionPoint[3];
+			int count;
+			Assert.Equal(1, points.Next(3, fetched, out count));
+			Assert.Equal(2, count);
+			Assert.NotNull(fetched[1]);
+			Assert.Equal(1, points.Next(1, fetched, out count));
+			Assert.Equal(0, count);
 		}
 
 		[Fact]

@@ -190,6 +190,18 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
+		public void ARecognizerLoadedAgainSharesTheModuleTheActionStillHolds()
+		{
+			SmartTagModule module = Load();
+			((IDisposable)recognizer).Dispose();
+			recognizer = new SmartTagRecognizer();
+			Assert.Equal(2, ((ISmartTagRecognizer)recognizer).SmartTagCount);
+			Assert.Same(module, ((SmartTagRecognizer)recognizer).SmartTagModule);
+			Assert.Equal(2, action.get_VerbCount(City));
+			Done();
+		}
+
+		[Fact]
 		public void RegistrationNeedsTheGuidsOfRecognizerAndAction()
 		{
 			OBDELIXSmartTagModule.OBDELIXSmartTagRegister(typeof(SmartTagModule), typeof(RtdSmartTagTests), typeof(SmartTagAction));
