@@ -22,6 +22,18 @@ namespace ObroVik.Tests
 				new OBDELIXOlInspectorItemTypesConvertor().ConvertFrom(null, null, "TaskRequestAccept;Report"));
 		}
 
+		// Without a property grid context the text comes from the value being converted.
+		[Fact]
+		public void ConvertorsShowTheFlagsOfTheValueWithoutAContext()
+		{
+			Assert.Equal("Connected;LoadOnDemand",
+				new OBDELIXLoadBehaviorConvertor().ConvertTo(null, null, OBDELIXLoadBehavior.lbConnected | OBDELIXLoadBehavior.lbLoadOnDemand, typeof(string)));
+			Assert.Equal("Mail;DistributionList",
+				new OBDELIXOlExplorerItemTypesConvertor().ConvertTo(null, null, OBDELIXOlExplorerItemTypes.olMailItem | OBDELIXOlExplorerItemTypes.olDistributionListItem, typeof(string)));
+			Assert.Equal("Mail;Task",
+				new OBDELIXOlInspectorItemTypesConvertor().ConvertTo(null, null, OBDELIXOlInspectorItemTypes.olMail | OBDELIXOlInspectorItemTypes.olTask, typeof(string)));
+		}
+
 		// The tree editor forms open with the resources this assembly ships (their image lists,
 		// icons and the collection-editor layout that Mono's System.Design lacks).
 		[Fact]

@@ -98,34 +98,54 @@ namespace ObroVik.Tests
 		{
 			SeedCore();
 			Seed(Registry.LocalMachine, @"Software\Microsoft\VisualStudio\14.0\Packages");
+			Seed(Registry.LocalMachine, @"Software\Microsoft\VCSExpress\8.0\Packages");
 			string bin = Path.Combine(dir, "Bin");
 			string plugin = CoreKey + @"\Plugins\OBDELIX Extensions .NET for Microsoft Outlook";
 			string package = @"Software\Microsoft\VisualStudio\14.0\Packages\" + Guid;
+			string express = @"Software\Microsoft\VCSExpress\8.0\Packages\" + Guid;
 			string folder = @"Software\Microsoft\.NETFramework\AssemblyFolders\ObroVikInstallerTests";
 
 			Assert.Equal(0, OL("ADXOLFM", "Install", "ADXMSOCommand", "2005", bin));
 			Assert.Equal(0, OL("ANY", "Install", "RegisterPackage", "14", bin + "/1033/VelbeNiaUI.dll", Guid));
+			Assert.Equal(0, OL("ANY", "Install", "RegisterPackage", "VCS2005EXPRESS", bin + "/UI.dll", Guid));
 			Assert.Equal(0, OL("ANY", "Install", "AssemblyFolder", "2005", "ObroVikInstallerTests", bin));
 			Assert.Equal(0, OL("ANY", "Install", "ADXOLUTILS", bin + "/ADXOLUtils.dll"));
 			Assert.Equal(bin, Value(Registry.LocalMachine, plugin, "InstallDir"));
 			Assert.Equal("10.2.4714 Trial", Value(Registry.LocalMachine, plugin, "Version"));
 			Assert.Equal("ObroVik.OL.OBDELIXOlFormsManager", Value(Registry.LocalMachine, plugin + @"\VS2005 Commands\Add Outlook Forms Manager", ""));
 			Assert.Equal(bin + "/1033/VelbeNiaUI.dll", Value(Registry.LocalMachine, package, "InprocServer32"));
+			Assert.Equal(bin + "/UI.dll", Value(Registry.LocalMachine, express, "InprocServer32"));
 			Assert.Equal(bin, Value(Registry.LocalMachine, folder, ""));
 			Assert.Equal("{2ED3D537-18B3-4329-97EC-4711C007069D}", Value(Registry.ClassesRoot, @"ADXOLUtils.VelbeNiaGenerator\CLSID", ""));
 			Assert.Equal(bin + "/ADXOLUtils.dll", Value(Registry.ClassesRoot, @"CLSID\{2ED3D537-18B3-4329-97EC-4711C007069D}\InprocServer32", ""));
 
 			Assert.Equal(0, OL("ADXOLFM", "UnInstall", "ADXMSOCommand", "2005"));
 			Assert.Equal(0, OL("ANY", "UnInstall", "RegisterPackage", "14", bin + "/1033/VelbeNiaUI.dll", Guid));
+			Assert.Equal(0, OL("ANY", "UnInstall", "RegisterPackage", "VCS2005EXPRESS", bin + "/UI.dll", Guid));
 			Assert.Equal(0, OL("ANY", "UnInstall", "AssemblyFolder", "2005", "ObroVikInstallerTests", bin));
 			Assert.Equal(0, OL("ADXOLFM", "UnInstall", "ADXOLUTILS", bin + "/ADXOLUtils.dll"));
 			// Only this product's plugin goes; the core product's key, not empty, stays.
 			Assert.Null(Registry.LocalMachine.OpenSubKey(CoreKey + @"\Plugins"));
 			Assert.NotNull(Registry.LocalMachine.OpenSubKey(CoreKey + "\\" + Core));
 			Assert.Null(Registry.LocalMachine.OpenSubKey(package));
+			Assert.Null(Registry.LocalMachine.OpenSubKey(express));
 			Assert.Null(Registry.LocalMachine.OpenSubKey(folder));
 			Assert.Null(Registry.ClassesRoot.OpenSubKey("ADXOLUtils.VelbeNiaGenerator"));
 			Assert.Null(Registry.ClassesRoot.OpenSubKey(@"CLSID\{2ED3D537-18B3-4329-97EC-4711C007069D}"));
+		}
+
+		[Fact]
+		public void ExtensionsInstallerRemovesTheCommandItAddedForVisualStudio17()
+		{
+			SeedCore();
+			string bin = Path.Combine(dir, "Bin");
+			string plugin = CoreKey + @"\Plugins\OBDELIX Extensions .NET for Microsoft Outlook";
+			List<string> dialogs = new List<string>();
+			Assert.Equal(0, Run("ObroVik.OL", dialogs, "ADXOLFM", "Install", "ADXMSOCommand", "17", bin));
+			Assert.Equal(bin, Value(Registry.LocalMachine, plugin, "InstallDir"));
+			Assert.Equal(0, Run("ObroVik.OL", dialogs, "ADXOLFM", "UnInstall", "ADXMSOCommand", "17"));
+			Assert.Null(Registry.LocalMachine.OpenSubKey(plugin));
+			Assert.Empty(dialogs);
 		}
 
 		[Fact]

@@ -75,6 +75,7 @@ namespace ObroVik.Tests
 			dte.Solution.Projects.List.Add(plain);
 			object[] custom = { "WIZARD_NAME = ADDINMODULEWIZ", "WIZARD_UI = FALSE" };
 			Assert.Equal("Unsupported project type.", Assert.Throws<Exception>(() => Run(new OBDELIXWizard(), dte, AddItem(plain, "Other1", "AddinModule1.cs"), custom, DialogResult.OK)).Message);
+			Assert.False(dte.SuppressUI);
 			string box = null;
 			Assert.Equal(wizardResult.wizardResultFailure, Run(new OBDELIXWizard(), dte, AddItem(plain, "Plain1", "AddinModule1.cs"), custom, DialogResult.OK, form => box = form.Text));
 			Assert.Equal("ObroVik .NET", box);
