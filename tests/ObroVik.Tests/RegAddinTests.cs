@@ -32,7 +32,7 @@ namespace RegAddinTest {
 		static readonly string bin = AppDomain.CurrentDomain.BaseDirectory;
 		readonly string folder = Path.Combine(Path.GetTempPath(), "RegAddinTests-" + Guid.NewGuid().ToString("N"));
 
-		// The add-in and the two manifests the wizard writes for it (OBDELIXWizard.12.cs), and
+		// The add-in and the two manifests the wizard writes for it (OBDELIXWizard.LoaderManifest.cs), and
 		// Excel 12 of the current user with an OPEN option of another add-in.
 		public RegAddinTests()
 		{
