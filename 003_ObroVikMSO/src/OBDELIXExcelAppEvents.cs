@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using ADEX = ObroVik.MSO;
 
 namespace ObroVik.MSO {
 
@@ -388,7 +387,7 @@ namespace ObroVik.MSO {
 				try {
 					this.newWorkbook(this, workbook);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -401,7 +400,7 @@ namespace ObroVik.MSO {
 				try {
 					this.sheetSelectionChange(this, sheet, range);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -423,7 +422,7 @@ namespace ObroVik.MSO {
 					// line is skipped and cancel keeps the value the caller passed in.
 					cancel = e2.Cancel;
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -438,7 +437,7 @@ namespace ObroVik.MSO {
 					this.sheetBeforeRightClick(this, e2);
 					cancel = e2.Cancel;
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -450,7 +449,7 @@ namespace ObroVik.MSO {
 				try {
 					this.sheetActivate(this, sheet);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -459,7 +458,7 @@ namespace ObroVik.MSO {
 				try {
 					this.sheetDeactivate(this, sheet);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -472,7 +471,7 @@ namespace ObroVik.MSO {
 				try {
 					this.sheetCalculate(this, sheet);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -485,7 +484,7 @@ namespace ObroVik.MSO {
 				try {
 					this.sheetChange(this, sheet, range);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -497,7 +496,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookOpen(this, workbook);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -506,7 +505,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookActivate(this, workbook);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -515,7 +514,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookDeactivate(this, workbook);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -532,7 +531,7 @@ namespace ObroVik.MSO {
 					this.workbookBeforeClose(this, e2);
 					cancel = e2.Cancel;
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -549,7 +548,7 @@ namespace ObroVik.MSO {
 					// skipped and the caller's original value stands.
 					cancel = e2.Cancel;
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -564,7 +563,7 @@ namespace ObroVik.MSO {
 					this.workbookBeforePrint(this, e2);
 					cancel = e2.Cancel;
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -576,7 +575,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookNewSheet(this, workbook, sheet);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -588,7 +587,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookAddinInstall(this, workbook);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -600,7 +599,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookAddinUninstall(this, workbook);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -612,7 +611,7 @@ namespace ObroVik.MSO {
 				try {
 					this.windowResize(this, workbook, window);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -621,7 +620,7 @@ namespace ObroVik.MSO {
 				try {
 					this.windowActivate(this, workbook, window);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -630,7 +629,7 @@ namespace ObroVik.MSO {
 				try {
 					this.windowDeactivate(this, workbook, window);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -643,7 +642,7 @@ namespace ObroVik.MSO {
 				try {
 					this.sheetFollowHyperlink(this, sheet, hyperlink);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -656,7 +655,7 @@ namespace ObroVik.MSO {
 				try {
 					this.sheetPivotTableUpdate(this, sheet, pivot);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -668,7 +667,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookPivotTableCloseConnection(this, workbook, pivot);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -680,7 +679,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookPivotTableOpenConnection(this, workbook, pivot);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -692,7 +691,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookSync(this, workbook, syncEventType);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -709,7 +708,7 @@ namespace ObroVik.MSO {
 					// or stays cancelled according to the caller's original value.
 					cancel = e2.Cancel;
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -722,7 +721,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookAfterXmlImport(this, workbook, map, isRefresh, result);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -737,7 +736,7 @@ namespace ObroVik.MSO {
 					this.workbookBeforeXmlExport(this, e2);
 					cancel = e2.Cancel;
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -750,7 +749,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookAfterXmlExport(this, workbook, map, url, result);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -763,7 +762,7 @@ namespace ObroVik.MSO {
 				try {
 					this.workbookRowsetComplete(this, workbook, description, sheet, success);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -775,7 +774,7 @@ namespace ObroVik.MSO {
 				try {
 					this.afterCalculate(this, EventArgs.Empty);
 				} catch (Exception ex) {
-					this.AddinModule.DoError((object)this, ADEX.OBDELIXExternalException.Wrap(ex));
+					this.AddinModule.DoError((object)this, OBDELIXExternalException.Wrap(ex));
 				}
 			}
 		}

@@ -6,7 +6,7 @@ namespace ObroVik.MSO
 	using System.Runtime.InteropServices;
 
 	// The MapPoint, Publisher and InfoPath application events, raised by the sink helpers of
-	// OBDELIXAddinModule.11.cs. As in the other *AppEvents components, each Do* method passes the
+	// OBDELIXAddinModule.OtherAppEvents.cs. As in the other *AppEvents components, each Do* method passes the
 	// host's objects to the handlers, copies the flags the handlers may change back to the host, and
 	// sends handler exceptions to the module's DoError, leaving the flags as they came in.
 

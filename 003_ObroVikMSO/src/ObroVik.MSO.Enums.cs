@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace ObroVik.MSO 
 {
-// The namespace-level enums and delegates from A to E and from S to Z (ObroVik.MSO.1.0.cs holds F
+// The namespace-level enums and delegates from A to E and from S to Z (ObroVik.MSO.EnumsFtoR.cs holds F
 // to R). Enums that mirror a host's enum keep the host's numbers, because the event sinks cast the
 // host's values to them unchanged.
 
@@ -249,7 +249,7 @@ public enum OfficeColorScheme
 
 /// <summary>
 /// Flags: the ribbons a ribbon component is shown in. The Outlook bits follow the masks of
-/// OBDELIXAddinModule.3.cs (MailRibbons 3, MeetingRequestRibbons 12, ... SharingRibbons 393216);
+/// OBDELIXAddinModule.RibbonCallbacks.cs (MailRibbons 3, MeetingRequestRibbons 12, ... SharingRibbons 393216);
 /// the order is the one the designer's editor lists.
 /// </summary>
 [ComVisible(false), Flags]

@@ -191,7 +191,7 @@ namespace ObroVik.MSO
 	}
 
 	/// <summary>
-	/// Event form of _ICommandBarButtonEvents; for a COM object the provider in SinceHelper.cs
+	/// Event form of _ICommandBarButtonEvents; for a COM object the provider in CommandBarEventProviders.cs
 	/// advises the connection point.
 	/// </summary>
 	[ComEventInterface(typeof(_ICommandBarButtonEvents), typeof(_ICommandBarButtonEvents_EventProvider))]
@@ -210,7 +210,7 @@ namespace ObroVik.MSO
 	}
 
 	/// <summary>
-	/// Event form of _ICommandBarComboBoxEvents; for a COM object the provider in SinceHelper.cs
+	/// Event form of _ICommandBarComboBoxEvents; for a COM object the provider in CommandBarEventProviders.cs
 	/// advises the connection point.
 	/// </summary>
 	[ComEventInterface(typeof(_ICommandBarComboBoxEvents), typeof(_ICommandBarComboBoxEvents_EventProvider))]
