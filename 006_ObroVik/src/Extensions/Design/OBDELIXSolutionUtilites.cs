@@ -310,40 +310,40 @@ namespace ObroVik.Extensions.Design
 		/// </summary>
 		internal static void ProcessItems(object rootObj, OnProcessClass method)
 		{
-			int i1, i2, n, num;
+			int itemIndex, elementIndex, elementCount, itemCount;
 			object item = null;
-			object ob2 = null;
-			object ob3 = null;
-			object xc = null;
-			object pi = null;
+			object element = null;
+			object codeElements = null;
+			object codeModel = null;
+			object projectItems = null;
 
 			try
 			{
 				if (rootObj == null) 
 					return;
 
-				pi = rootObj.GetType().InvokeMember("ProjectItems",  BindingFlags.GetProperty, null, rootObj, new object [] {});
+				projectItems = rootObj.GetType().InvokeMember("ProjectItems",  BindingFlags.GetProperty, null, rootObj, new object [] {});
 
-				if (pi == null) 
+				if (projectItems == null) 
 					return;
-				num = Convert.ToInt32( pi.GetType().InvokeMember("Count",  BindingFlags.GetProperty, null, pi, new object [] {}));
+				itemCount = Convert.ToInt32( projectItems.GetType().InvokeMember("Count",  BindingFlags.GetProperty, null, projectItems, new object [] {}));
 
-				for(i1=1; i1 <= num; i1++)
+				for(itemIndex=1; itemIndex <= itemCount; itemIndex++)
 				{
 					item = null;
-					xc = null;
-					ob3 = null;
+					codeModel = null;
+					codeElements = null;
 					try
 					{
-						item = pi.GetType().InvokeMember("Item",  BindingFlags.InvokeMethod, null,
-							pi, new object [] {i1});
+						item = projectItems.GetType().InvokeMember("Item",  BindingFlags.InvokeMethod, null,
+							projectItems, new object [] {itemIndex});
 
 						// A null item ends the whole walk, not just this entry.
 						if (item == null) return;
                             					
-						xc = item.GetType().InvokeMember("FileCodeModel", BindingFlags.GetProperty, null, item, new object [] {});
+						codeModel = item.GetType().InvokeMember("FileCodeModel", BindingFlags.GetProperty, null, item, new object [] {});
 
-						if (xc == null)
+						if (codeModel == null)
 						{
 							try
 							{
@@ -357,33 +357,33 @@ namespace ObroVik.Extensions.Design
 
 						// The else branch below cannot run, because items without a code model
 						// already continued above.
-						if (xc != null)
+						if (codeModel != null)
 						{
-							ob3 = xc.GetType().InvokeMember("CodeElements",  BindingFlags.GetProperty, null, xc, new object [] {});
-							n = Convert.ToInt32(ob3.GetType().InvokeMember("Count",  BindingFlags.GetProperty, null, ob3, new object [] {}));
+							codeElements = codeModel.GetType().InvokeMember("CodeElements",  BindingFlags.GetProperty, null, codeModel, new object [] {});
+							elementCount = Convert.ToInt32(codeElements.GetType().InvokeMember("Count",  BindingFlags.GetProperty, null, codeElements, new object [] {}));
 
-							for(i2=1; i2 <= n; i2++)
+							for(elementIndex=1; elementIndex <= elementCount; elementIndex++)
 							{
-								ob2 = null;
+								element = null;
 								try
 								{
-									ob2 = ob3.GetType().InvokeMember("Item",  BindingFlags.InvokeMethod, null,
-										ob3, new object [] {i2});
+									element = codeElements.GetType().InvokeMember("Item",  BindingFlags.InvokeMethod, null,
+										codeElements, new object [] {elementIndex});
 
-									switch((ADXXFormsItemDesigner.vsCMElement) Convert.ToInt32( ob2.GetType().InvokeMember("Kind",
-										BindingFlags.GetProperty, null, ob2, new object [] {})))
+									switch((ADXXFormsItemDesigner.vsCMElement) Convert.ToInt32( element.GetType().InvokeMember("Kind",
+										BindingFlags.GetProperty, null, element, new object [] {})))
 									{
 										case ADXXFormsItemDesigner.vsCMElement.vsCMElementNamespace:
-											ProcessNamespace(ob2, method);
+											ProcessNamespace(element, method);
 											break;
 										case ADXXFormsItemDesigner.vsCMElement.vsCMElementClass:
-											ProcessClass(ob2, method);
+											ProcessClass(element, method);
 											break;
 									}
 								}
 								finally
 								{
-									if (ob2!=null && Marshal.IsComObject(ob2)) Marshal.ReleaseComObject( ob2 );
+									if (element!=null && Marshal.IsComObject(element)) Marshal.ReleaseComObject( element );
 								}
 							}
 						}
@@ -392,15 +392,15 @@ namespace ObroVik.Extensions.Design
 					}
 					finally
 					{
-						if (ob3!=null && Marshal.IsComObject(ob3)) Marshal.ReleaseComObject( ob3 );
-						if (xc!=null && Marshal.IsComObject(xc)) Marshal.ReleaseComObject( xc );
+						if (codeElements!=null && Marshal.IsComObject(codeElements)) Marshal.ReleaseComObject( codeElements );
+						if (codeModel!=null && Marshal.IsComObject(codeModel)) Marshal.ReleaseComObject( codeModel );
 						if (item!=null && Marshal.IsComObject(item)) Marshal.ReleaseComObject( item );
 					}
 				}
 			}
 			finally
 			{
-				if (pi!=null && Marshal.IsComObject(pi)) Marshal.ReleaseComObject( pi );
+				if (projectItems!=null && Marshal.IsComObject(projectItems)) Marshal.ReleaseComObject( projectItems );
 			}
 		}
 
