@@ -1,4 +1,5 @@
-// Runs the design-time jobs (11 to 14) on the example's documents and prints what each showed.
+// Runs the design-time jobs that the arguments 11 to 14 choose on the example's documents and
+// prints what each showed.
 using System;
 using System.IO;
 
@@ -13,10 +14,10 @@ namespace DesignHost
 			{
 				switch (job)
 				{
-					case "11": Job11(output); break;
-					case "12": Job12(output); break;
-					case "13": Job13(output); break;
-					case "14": Job14(output); break;
+					case "11": PropertyEditing(output); break;
+					case "12": CollectionEditors(output); break;
+					case "13": Designers(output); break;
+					case "14": OutlookPowerPointDesigners(output); break;
 					default: output.WriteLine("no such job"); return false;
 				}
 			}

@@ -1,4 +1,4 @@
-// Job 14: the Outlook forms manager and the PowerPoint task-panes manager on the add-in module,
+// The Outlook forms manager and the PowerPoint task-panes manager on the add-in module,
 // as Visual Studio drives their designers, editors, collection editors and serializers.
 using System;
 using System.CodeDom;
@@ -16,7 +16,7 @@ namespace DesignHost
 {
 	public static partial class Jobs
 	{
-		public static void Job14(TextWriter output)
+		public static void OutlookPowerPointDesigners(TextWriter output)
 		{
 			using (Document doc = Example.AddinModule())
 			{

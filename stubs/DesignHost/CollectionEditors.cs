@@ -1,4 +1,4 @@
-// Job 12: the collection editors and the command-bar, context-menu, main-menu and ribbon editor
+// The collection editors and the command-bar, context-menu, main-menu and ribbon editor
 // forms, opened on a component's collection as Visual Studio opens them: the user adds two
 // items and a wrong one (a control under a button, which holds none), and presses OK.
 using System;
@@ -13,7 +13,7 @@ namespace DesignHost
 {
 	public static partial class Jobs
 	{
-		public static void Job12(TextWriter output)
+		public static void CollectionEditors(TextWriter output)
 		{
 			using (Document doc = Example.AddinModule())
 			{

@@ -1,4 +1,4 @@
-// Job 11: property editing of the runtime's components on the add-in module, as the property
+// Property editing of the runtime's components on the add-in module, as the property
 // grid does it: each property's drop-down editor, the user's choice in it, and what the
 // property's converter shows afterwards.
 using System;
@@ -11,7 +11,7 @@ namespace DesignHost
 {
 	public static partial class Jobs
 	{
-		public static void Job11(TextWriter output)
+		public static void PropertyEditing(TextWriter output)
 		{
 			using (Document doc = Example.AddinModule())
 			{

@@ -1,4 +1,4 @@
-// Job 13: the root designers of the modules and the component designers, with their verbs as
+// The root designers of the modules and the component designers, with their verbs as
 // Visual Studio offers them on the designer's context menu, and the design-time registration
 // runners that the root designers call after a build (Register/Unregister OBDELIX Project).
 using System;
@@ -15,7 +15,7 @@ namespace DesignHost
 {
 	public static partial class Jobs
 	{
-		public static void Job13(TextWriter output)
+		public static void Designers(TextWriter output)
 		{
 			foreach (var (name, type) in new[] { ("AddinModule1", typeof(OBDELIXAddinModule)), ("AdditionalModule1", typeof(OBDELIXAddinAdditionalModule)),
 				("XLLModule1", typeof(ADXXLLModule)), ("XLLAdditionalModule1", typeof(ADXXLLAdditionalModule)), ("RTDServerModule1", typeof(ADXRTDServerModule)),
@@ -31,7 +31,7 @@ namespace DesignHost
 						foreach (IComponent ribbon in doc.Host.Container.Components.OfType<IADXRibbonComponent>())
 							output.WriteLine("ribbons " + ribbon.Site.Name + ": " + Grid.For(doc, ribbon, "Ribbons").Text);
 				}
-			// The component designers' verbs (the command bar's and ribbon's "Edit Controls" run in job 12).
+			// The component designers' verbs (the command bar's and ribbon's "Edit Controls" run with the collection editors).
 			foreach (Document doc in Example.All())
 				using (doc)
 					foreach (IComponent component in doc.Host.Container.Components.Cast<IComponent>().Where(c => c != doc.Root).ToList())
