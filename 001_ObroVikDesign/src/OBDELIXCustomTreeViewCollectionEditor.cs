@@ -323,16 +323,16 @@ namespace ObroVik.Design
         /// </summary>
         private bool IsAnyObjectInheritedReadOnly(object[] items)
         {
-            bool flag = false;
+            bool serviceFetched = false;
             IInheritanceService service = null;
-            foreach (object obj2 in items)
+            foreach (object item in items)
             {
-                IComponent comp = obj2 as IComponent;
+                IComponent comp = item as IComponent;
                 if ((comp != null) && (comp.Site == null))
                 {
-                    if (!flag)
+                    if (!serviceFetched)
                     {
-                        flag = true;
+                        serviceFetched = true;
                         if (this.Context != null)
                         {
                             service = (IInheritanceService)this.Context.GetService(typeof(IInheritanceService));
@@ -1303,14 +1303,14 @@ namespace ObroVik.Design
                     {
                         // The new order is read from the children of the first root node; the tree
                         // is expected to hold all items under that single root.
-                        object[] objArray1 = new object[this.listBox.Nodes[0].Nodes.Count];
-                        for (int num1 = 0; num1 < objArray1.Length; num1++)
+                        object[] newOrder = new object[this.listBox.Nodes[0].Nodes.Count];
+                        for (int i = 0; i < newOrder.Length; i++)
                         {
-                            objArray1[num1] = ((ListItem)this.listBox.Nodes[0].Nodes[num1].Tag).Value;
+                            newOrder[i] = ((ListItem)this.listBox.Nodes[0].Nodes[i].Tag).Value;
                         }
                         // Assigning Items raises changing/changed around SetItems, so the
                         // reordering is recorded by the designer.
-                        this.Items = objArray1;
+                        this.Items = newOrder;
                     }
                     if (this.createdItems != null)
                     {
@@ -1666,19 +1666,19 @@ namespace ObroVik.Design
                 }
                 // Number of decimal digits in the node count. For example, 250 nodes gives log10 ≈
                 // 2.39, so 2 + 1 = 3. An empty tree is treated as 1 node to keep the log defined.
-                int num2 = ((int)(Math.Log((double)count) / LOG10)) + 1;
+                int digitCount = ((int)(Math.Log((double)count) / LOG10)) + 1;
                 // Room for the index digits. With a font height of 13 and a 1 px border: 4 + 3·6 +
                 // 4 = 26 px.
-                int num4 = 4 + ((num2 * (this.Font.Height / 2)) + (SystemInformation.BorderSize.Width * 4));
-                SizeF ef = g.MeasureString(this.GetDisplayText(item), this.listBox.Font);
-                int num5 = 0;
+                int indexWidth = 4 + ((digitCount * (this.Font.Height / 2)) + (SystemInformation.BorderSize.Width * 4));
+                SizeF textSize = g.MeasureString(this.GetDisplayText(item), this.listBox.Font);
+                int swatchWidth = 0;
                 if ((item.Editor != null) && item.Editor.GetPaintValueSupported())
                 {
                     // Extra 21 px (18 + 3) for a painted value swatch, when the item's editor
                     // paints values.
-                    num5 = 0x12 + 3;
+                    swatchWidth = 0x12 + 3;
                 }
-                return (((int)Math.Ceiling((double)ef.Width)) + num4) + num5 + (SystemInformation.BorderSize.Width * 4);
+                return (((int)Math.Ceiling((double)textSize.Width)) + indexWidth) + swatchWidth + (SystemInformation.BorderSize.Width * 4);
             }
             protected override void OnFontChanged(EventArgs e)
             {
@@ -1696,9 +1696,9 @@ namespace ObroVik.Design
                 // dialog dirty, so OK will write the collection back.
                 if (!this.dirty)
                 {
-                    foreach (object obj2 in this.originalItems)
+                    foreach (object item in this.originalItems)
                     {
-                        if (obj2 == e.Component)
+                        if (item == e.Component)
                         {
                             this.dirty = true;
                             break;
