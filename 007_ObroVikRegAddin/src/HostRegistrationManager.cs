@@ -272,8 +272,8 @@ namespace ObroVik.RegAddin {
 		/// </summary>
 		private bool IsHostAppInstalled(OBDELIXOfficeHostApp host) {
 			// try to find the requested application
-			Type tp = Type.GetTypeFromProgID(obdelixOfficeProgIDs[IndexOfApp(host)], false);
-			if(tp == null) {
+			Type hostType = Type.GetTypeFromProgID(obdelixOfficeProgIDs[IndexOfApp(host)], false);
+			if(hostType == null) {
 				// the application hasn't been installed yet
 				// try to find a side-by-side installation of the application
 				try {
@@ -295,13 +295,13 @@ namespace ObroVik.RegAddin {
 									maxVersion = aVersion;
 							}
 							if(maxVersion != 0)
-								tp = Type.GetTypeFromProgID(obdelixOfficeProgIDs[IndexOfApp(host)] + "." + maxVersion.ToString().Replace(",", "."), false);
+								hostType = Type.GetTypeFromProgID(obdelixOfficeProgIDs[IndexOfApp(host)] + "." + maxVersion.ToString().Replace(",", "."), false);
 						}
 					}
 				}
 				catch {}
 			}
-			return tp != null;
+			return hostType != null;
 		}
 
 		/// <summary>

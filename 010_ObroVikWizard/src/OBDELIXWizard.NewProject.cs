@@ -266,11 +266,11 @@ namespace ObroVik.Wizard
 					WriteToLog("Checking the OBDELIXUtils.TemplateGenerator class...");
 					// Every template comes from the COM-registered OBDELIXUtils.TemplateGenerator. An
 					// unregistered class is fatal before any file is written.
-					Type type1 = Type.GetTypeFromProgID("OBDELIXUtils.TemplateGenerator", false);
-					if (type1 == null)
+					Type templateGeneratorType = Type.GetTypeFromProgID("OBDELIXUtils.TemplateGenerator", false);
+					if (templateGeneratorType == null)
 						throw new Exception("Class TemplateGenerator is not registered.");
 					WriteToLog("The class is registered successfully.");
-					templateGenerator = Activator.CreateInstance(type1);
+					templateGenerator = Activator.CreateInstance(templateGeneratorType);
 
 					wizardResult _res = wizardResult.wizardResultSuccess;
 					string projFileInterm = "";
@@ -325,7 +325,7 @@ namespace ObroVik.Wizard
 						// Template ids such as 123 are the generator's own selectors. Each id
 						// pairs with a file name and a language further down, and every branch
 						// follows the same pattern.
-						template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {123}));
+						template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {123}));
 						
 						template = template.Replace("$safeprojectname$", inputName);
 	
@@ -435,7 +435,7 @@ namespace ObroVik.Wizard
 							#region AssemblyInfo
 
 							WriteToLog("Getting the AssemblyInfo template...");
-							template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {5}));
+							template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {5}));
 
 							// The delay-sign line is reused as the slot for ComVisible(true), and
 							// both key attributes are commented out. Signing is configured through
@@ -490,9 +490,9 @@ namespace ObroVik.Wizard
 									WriteToLog("Getting the AddinModule template...");
 									projFileInterm = "AddinModule.cs";
 									if (createVSTOLoader)
-										template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {182}));
+										template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {182}));
 									else
-										template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {1}));
+										template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {1}));
 	
 									// With a shim, the module's ShimProgID is set to
 									// "<name>Shim.Proxy". Otherwise the placeholder is cleared so
@@ -514,14 +514,14 @@ namespace ObroVik.Wizard
 								{
 									WriteToLog("Getting the RTDServerModule template...");
 									projFileInterm = "RTDServerModule.cs";
-									template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {23}));
+									template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {23}));
 									break;
 								}
 								case OBDELIXNewProjectType.SmartTags:
 								{
 									WriteToLog("Getting the SmartTagModule template...");
 									projFileInterm = "SmartTagModule.cs";
-									template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {31}));
+									template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {31}));
 									if (canShim)
 										template = template.Replace("%SAFE_USE_SHIM%", "true");
 									else
@@ -532,7 +532,7 @@ namespace ObroVik.Wizard
 								{
 									WriteToLog("Getting the XLLModule template...");
 									projFileInterm = "XLLModule.cs";
-									template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {188}));
+									template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {188}));
 									if (supportedApps > 0)
 										template = template.Replace("%SAFE_SUPPORTEDAPPS%", GenerateSupportedApps(OBDELIXProjectLang.CSharp, supportedApps));
 									else
@@ -563,7 +563,7 @@ namespace ObroVik.Wizard
 							// non-empty PIA list. Otherwise both placeholders are replaced with
 							// empty text.
 							if (hostPIAs && piasList.Count > 0)
-								GenerateHostAccess(OBDELIXProjectLang.CSharp , piasList, mso2000, Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {172})), ref hostAccess, ref hostProject);
+								GenerateHostAccess(OBDELIXProjectLang.CSharp , piasList, mso2000, Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {172})), ref hostAccess, ref hostProject);
 
 							template = template.Replace("%SAFE_HOST_NAMESPACE%", hostProject);
 							template = template.Replace("%SAFE_HOST_ACCESS%", hostAccess);
@@ -584,7 +584,7 @@ namespace ObroVik.Wizard
 							{
 								WriteToLog("Getting the SmartTagImpl template...");
 								projFileInterm = "SmartTagImpl.cs";
-								template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {34}));
+								template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {34}));
 								
 								template = template.Replace("%SAFE_NAMESPACE_NAME%", newProjectName);
 	
@@ -698,7 +698,7 @@ namespace ObroVik.Wizard
 						if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Templates)))
 							Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Templates));
 
-						tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {125}));
+						tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {125}));
 						
 						tString = tString.Replace("$safeprojectname$", inputName);
 
@@ -793,7 +793,7 @@ namespace ObroVik.Wizard
 
 							#region AssemblyInfo
 
-							tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {6}));
+							tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {6}));
 							// The empty VB key-file attribute is removed completely rather than
 							// commented out.
 							tString = tString.Replace("<Assembly: AssemblyKeyFile(\"\")>", string.Empty);
@@ -835,9 +835,9 @@ namespace ObroVik.Wizard
 								{
 									projFileInterm = "AddinModule.vb";
 									if (createVSTOLoader)
-										tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {183}));
+										tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {183}));
 									else
-										tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {2}));
+										tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {2}));
 	
 									if (canShim)
 										tString = tString.Replace("%SAFE_SHIMPROGID_PROPERTY%", "Me.ShimProgID = \"" + newProjectName + "Shim.Proxy\"");
@@ -853,13 +853,13 @@ namespace ObroVik.Wizard
 								case OBDELIXNewProjectType.RTDServer:
 								{
 									projFileInterm = "RTDServerModule.vb";
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {24}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {24}));
 									break;
 								}
 								case OBDELIXNewProjectType.SmartTags:
 								{
 									projFileInterm = "SmartTagModule.vb";
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {32}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {32}));
 									if (canShim)
 										tString = tString.Replace("%SAFE_USE_SHIM%", "True");
 									else
@@ -869,7 +869,7 @@ namespace ObroVik.Wizard
 								case OBDELIXNewProjectType.XLLAddin:
 								{
 									projFileInterm = "XLLModule.vb";
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {189}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {189}));
 									if (supportedApps > 0)
 										tString = tString.Replace("%SAFE_SUPPORTEDAPPS%", GenerateSupportedApps(OBDELIXProjectLang.VB, supportedApps));
 									else
@@ -892,7 +892,7 @@ namespace ObroVik.Wizard
 							string hostProject = string.Empty;
 
 							if (hostPIAs && piasList.Count > 0)
-								GenerateHostAccess(OBDELIXProjectLang.VB, piasList, mso2000, Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {173})), ref hostAccess, ref hostProject);
+								GenerateHostAccess(OBDELIXProjectLang.VB, piasList, mso2000, Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {173})), ref hostAccess, ref hostProject);
 
 							tString = tString.Replace("%SAFE_HOST_NAMESPACE%", hostProject);
 							tString = tString.Replace("%SAFE_HOST_ACCESS%", hostAccess);
@@ -911,7 +911,7 @@ namespace ObroVik.Wizard
 							if (prjType == OBDELIXNewProjectType.SmartTags)
 							{
 								projFileInterm = "SmartTagImpl.vb";
-								tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {33}));
+								tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {33}));
 								
 								tString = tString.Replace("%SAFE_NAMESPACE_NAME%", newProjectName);
 
@@ -1201,7 +1201,7 @@ namespace ObroVik.Wizard
 									}
 									#region AssemblyInfo
 
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {8}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {8}));
 
 									tString = tString.Replace("[assembly:AssemblyDelaySignAttribute(false)]", "[assembly:ComVisible(true)]");
 									tString = tString.Replace("[assembly:AssemblyKeyFileAttribute(\"\")]", "//[assembly:AssemblyKeyFileAttribute(\"\")]");
@@ -1250,15 +1250,15 @@ namespace ObroVik.Wizard
 											if (NativeMethods.CompareOBDELIXStrings(regKey, "7.1") || NativeMethods.CompareOBDELIXStrings(regKey, "8.0") || NativeMethods.CompareOBDELIXStrings(regKey, "9.0") || NativeMethods.CompareOBDELIXStrings(regKey, "10.0"))
 											{
 												if (useOldSyntax)
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {20}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {20}));
 												else if (createVSTOLoader)
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {186}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {186}));
 												else
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {132}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {132}));
 											}
 											else
 											{
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {9}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {9}));
 												if (canShim)
 													tString = tString.Replace("%SAFE_SHIMPROGID_PROPERTY%", "this->ShimProgID = S\"" + newProjectName + "Shim.Proxy\";");
 												else
@@ -1272,12 +1272,12 @@ namespace ObroVik.Wizard
 											if (NativeMethods.CompareOBDELIXStrings(regKey, "7.1") || NativeMethods.CompareOBDELIXStrings(regKey, "8.0") || NativeMethods.CompareOBDELIXStrings(regKey, "9.0") || NativeMethods.CompareOBDELIXStrings(regKey, "10.0"))
 											{
 												if (useOldSyntax)
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {30}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {30}));
 												else
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {134}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {134}));
 											}
 											else
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {26}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {26}));
 											break;
 										}
 										case OBDELIXNewProjectType.SmartTags:
@@ -1286,12 +1286,12 @@ namespace ObroVik.Wizard
 											if (NativeMethods.CompareOBDELIXStrings(regKey, "7.1") || NativeMethods.CompareOBDELIXStrings(regKey, "8.0") || NativeMethods.CompareOBDELIXStrings(regKey, "9.0") || NativeMethods.CompareOBDELIXStrings(regKey, "10.0"))
 											{
 												if (useOldSyntax)
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {41}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {41}));
 												else
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {136}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {136}));
 											}
 											else
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {36}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {36}));
 											break;
 										}
 										case OBDELIXNewProjectType.XLLAddin:
@@ -1302,7 +1302,7 @@ namespace ObroVik.Wizard
 											// AssemblyInfo text, and that text gets written as
 											// XLLModule.cpp.
 											if (NativeMethods.CompareOBDELIXStrings(regKey, "8.0") || NativeMethods.CompareOBDELIXStrings(regKey, "9.0") || NativeMethods.CompareOBDELIXStrings(regKey, "10.0"))
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {192}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {192}));
 											break;
 										}
 									}
@@ -1318,7 +1318,7 @@ namespace ObroVik.Wizard
 										prjProp.GetType().InvokeMember("AddFile", BindingFlags.InvokeMethod, null, prjProp, new string[] {Path.Combine(newProjectLocation, projFileInterm)});
 									}
 
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {10}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {10}));
 									tString = tString.Replace("%SAFE_NAMESPACE_NAME%", newProjectName);
 
 									char[] stringSeparators5 = new char[] {'\''};
@@ -1352,7 +1352,7 @@ namespace ObroVik.Wizard
 											{
 												if (useOldSyntax)
 												{
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {19}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {19}));
 													if (canShim)
 														tString = tString.Replace("%SAFE_SHIMPROGID_PROPERTY%", "this->ShimProgID = S\"" + newProjectName + "Shim.Proxy\";");
 													else
@@ -1360,12 +1360,12 @@ namespace ObroVik.Wizard
 												}
 												else if (createVSTOLoader)
 												{
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {187}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {187}));
 													tString = tString.Replace("%SAFE_SHIMPROGID_PROPERTY%", "");
 												}
 												else
 												{
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {133}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {133}));
 													if (canShim)
 														tString = tString.Replace("%SAFE_SHIMPROGID_PROPERTY%", "this->ShimProgID = L\"" + newProjectName + "Shim.Proxy\";");
 													else
@@ -1378,7 +1378,7 @@ namespace ObroVik.Wizard
 													tString = tString.Replace("%SAFE_SUPPORTEDAPPS%", string.Empty);
 											}
 											else
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {7}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {7}));
 											break;
 										}
 										case OBDELIXNewProjectType.RTDServer:
@@ -1387,12 +1387,12 @@ namespace ObroVik.Wizard
 											if (NativeMethods.CompareOBDELIXStrings(regKey, "7.1") || NativeMethods.CompareOBDELIXStrings(regKey, "8.0") || NativeMethods.CompareOBDELIXStrings(regKey, "9.0") || NativeMethods.CompareOBDELIXStrings(regKey, "10.0"))
 											{
 												if (useOldSyntax)
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {29}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {29}));
 												else
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {135}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {135}));
 											}
 											else
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {25}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {25}));
 											break;
 										}
 										case OBDELIXNewProjectType.SmartTags:
@@ -1401,9 +1401,9 @@ namespace ObroVik.Wizard
 											if (NativeMethods.CompareOBDELIXStrings(regKey, "7.1") || NativeMethods.CompareOBDELIXStrings(regKey, "8.0") || NativeMethods.CompareOBDELIXStrings(regKey, "9.0") || NativeMethods.CompareOBDELIXStrings(regKey, "10.0"))
 											{
 												if (useOldSyntax)
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {40}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {40}));
 												else
-													tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {137}));
+													tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {137}));
 		
 												if (canShim)
 													tString = tString.Replace("%SAFE_USE_SHIM%", "true");
@@ -1411,7 +1411,7 @@ namespace ObroVik.Wizard
 													tString = tString.Replace("%SAFE_USE_SHIM%", "false");
 											}
 											else
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {35}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {35}));
 											break;
 										}
 										case OBDELIXNewProjectType.XLLAddin:
@@ -1419,7 +1419,7 @@ namespace ObroVik.Wizard
 											projFileInterm = "XLLModule.h";
 											if (NativeMethods.CompareOBDELIXStrings(regKey, "8.0") || NativeMethods.CompareOBDELIXStrings(regKey, "9.0") || NativeMethods.CompareOBDELIXStrings(regKey, "10.0"))
 											{
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {190}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {190}));
 												if (supportedApps > 0)
 													tString = tString.Replace("%SAFE_SUPPORTEDAPPS%", GenerateSupportedApps(OBDELIXProjectLang.CPP, supportedApps));
 												else
@@ -1444,7 +1444,7 @@ namespace ObroVik.Wizard
 									string hostProject = string.Empty;
 
 									if (hostPIAs && piasList != null && piasList.Count > 0)
-										GenerateHostAccess(OBDELIXProjectLang.CPP, piasList, mso2000, Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {175})), ref hostAccess, ref hostProject);
+										GenerateHostAccess(OBDELIXProjectLang.CPP, piasList, mso2000, Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {175})), ref hostAccess, ref hostProject);
 
 									tString = tString.Replace("%SAFE_HOST_NAMESPACE%", hostProject);
 									// The new C++ syntax uses '^' handles instead of '*' pointers,
@@ -1468,7 +1468,7 @@ namespace ObroVik.Wizard
 										}
 									}
 
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {11}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {11}));
 									char[] stringSeparators7 = new char[] {'\''};
 									string[] strArr7 = tString.Split(stringSeparators7);
 			
@@ -1484,12 +1484,12 @@ namespace ObroVik.Wizard
 										if (NativeMethods.CompareOBDELIXStrings(regKey, "7.1") || NativeMethods.CompareOBDELIXStrings(regKey, "8.0") || NativeMethods.CompareOBDELIXStrings(regKey, "9.0") || NativeMethods.CompareOBDELIXStrings(regKey, "10.0"))
 										{
 											if (useOldSyntax)
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {43}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {43}));
 											else
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {138}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {138}));
 										}
 										else
-											tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {38}));
+											tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {38}));
 										tString = tString.Replace("%SAFE_NAMESPACE_NAME%", newProjectName);
 						
 										char[] stringSeparators8 = new char[] {'\''};
@@ -1504,12 +1504,12 @@ namespace ObroVik.Wizard
 										if (NativeMethods.CompareOBDELIXStrings(regKey, "7.1") || NativeMethods.CompareOBDELIXStrings(regKey, "8.0") || NativeMethods.CompareOBDELIXStrings(regKey, "9.0") || NativeMethods.CompareOBDELIXStrings(regKey, "10.0"))
 										{
 											if (useOldSyntax)
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {42}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {42}));
 											else
-												tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {139}));
+												tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {139}));
 										}
 										else
-											tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {37}));
+											tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {37}));
 										tString = tString.Replace("%SAFE_NAMESPACE_NAME%", newProjectName);
 
 										tString = tString.Replace("%SAFE_GUID1%", NativeMethods.ToUpperOBDELIXString(Guid.NewGuid().ToString()));
@@ -1690,7 +1690,7 @@ namespace ObroVik.Wizard
 						if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Templates)))
 							Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Templates));
 
-						tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {126}));
+						tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {126}));
 
 						tString = tString.Replace("$safeprojectname$", inputName);
 
@@ -1783,7 +1783,7 @@ namespace ObroVik.Wizard
 
 							#region AssemblyInfo
 
-							tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {13}));
+							tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {13}));
 
 							tString = tString.Replace("@assembly AssemblyDelaySign(false)", "@assembly ComVisible(true)");
 							tString = tString.Replace("/** @assembly AssemblyKeyFile(\"\") */", "// /** @assembly AssemblyKeyFile(\"\") */");
@@ -1824,9 +1824,9 @@ namespace ObroVik.Wizard
 								{
 									projFileInterm = "AddinModule.jsl";
 									if (createVSTOLoader)
-										tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {185}));
+										tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {185}));
 									else
-										tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {14}));
+										tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {14}));
 
 									if (canShim)
 										tString = tString.Replace("%SAFE_SHIMPROGID_PROPERTY%", "this.set_ShimProgID(\"" + newProjectName + "Shim.Proxy\");");
@@ -1842,13 +1842,13 @@ namespace ObroVik.Wizard
 								case OBDELIXNewProjectType.RTDServer:
 								{
 									projFileInterm = "RTDServerModule.jsl";
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {27}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {27}));
 									break;
 								}
 								case OBDELIXNewProjectType.SmartTags:
 								{
 									projFileInterm = "SmartTagModule.jsl";
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {44}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {44}));
 									if (canShim)
 										tString = tString.Replace("%SAFE_USE_SHIM%", "true");
 									else
@@ -1858,7 +1858,7 @@ namespace ObroVik.Wizard
 								case OBDELIXNewProjectType.XLLAddin:
 								{
 									projFileInterm = "XLLModule.jsl";
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {191}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {191}));
 									if (supportedApps > 0)
 										tString = tString.Replace("%SAFE_SUPPORTEDAPPS%", GenerateSupportedApps(OBDELIXProjectLang.JSharp, supportedApps));
 									else
@@ -1882,7 +1882,7 @@ namespace ObroVik.Wizard
 							string hostProject = string.Empty;
 
 							if (hostPIAs && piasList.Count > 0)
-								GenerateHostAccess(OBDELIXProjectLang.JSharp, piasList, mso2000, Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {174})), ref hostAccess, ref hostProject);
+								GenerateHostAccess(OBDELIXProjectLang.JSharp, piasList, mso2000, Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {174})), ref hostAccess, ref hostProject);
 
 							tString = tString.Replace("%SAFE_HOST_NAMESPACE%", hostProject);
 							tString = tString.Replace("%SAFE_HOST_ACCESS%", hostAccess);
@@ -1901,7 +1901,7 @@ namespace ObroVik.Wizard
 							if (prjType == OBDELIXNewProjectType.SmartTags)
 							{
 								projFileInterm = "SmartTagImpl.jsl";
-								tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {45}));
+								tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {45}));
 
 								tString = tString.Replace("%SAFE_PACKAGE_NAME%", newProjectName);
 
@@ -2028,7 +2028,7 @@ namespace ObroVik.Wizard
 						if (oxygenePresent)
 							tString = GetChromeTemplate(regKey);
 						else
-							tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {179}));
+							tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {179}));
 
 						tString = tString.Replace("%PROJECTNAME%", inputName);
 						if (runtimeVersion != string.Empty)
@@ -2115,7 +2115,7 @@ namespace ObroVik.Wizard
 
 							#region AssemblyInfo
 
-							tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {171}));
+							tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {171}));
 
 							tString = tString.Replace("%SAFE_NAMESPACE_NAME%", newProjectName);
 
@@ -2154,9 +2154,9 @@ namespace ObroVik.Wizard
 								{
 									projFileInterm = "AddinModule.pas";
 									if (createVSTOLoader)
-										tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {184}));
+										tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {184}));
 									else
-										tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {158}));
+										tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {158}));
 
 									tString = tString.Replace("%SAFE_CLASS_NAME%", "AddinModule");
 
@@ -2174,14 +2174,14 @@ namespace ObroVik.Wizard
 								case OBDELIXNewProjectType.RTDServer:
 								{
 									projFileInterm = "RTDServerModule.pas";
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {159}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {159}));
 									tString = tString.Replace("%SAFE_CLASS_NAME%", "RTDServerModule");
 									break;
 								}
 								case OBDELIXNewProjectType.SmartTags:
 								{
 									projFileInterm = "SmartTagModule.pas";
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {160}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {160}));
 									tString = tString.Replace("%SAFE_CLASS_NAME%", "SmartTagModule");
 									if (canShim)
 										tString = tString.Replace("%SAFE_USE_SHIM%", "True");
@@ -2192,7 +2192,7 @@ namespace ObroVik.Wizard
 								case OBDELIXNewProjectType.XLLAddin:
 								{
 									projFileInterm = "XLLModule.pas";
-									tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {195}));
+									tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {195}));
 									tString = tString.Replace("%SAFE_CLASS_NAME%", "XLLModule");
 									if (supportedApps > 0)
 										tString = tString.Replace("%SAFE_SUPPORTEDAPPS%", GenerateSupportedApps(OBDELIXProjectLang.Chrome, supportedApps));
@@ -2219,7 +2219,7 @@ namespace ObroVik.Wizard
 							string hostProject = ";^";
 
 							if (hostPIAs && piasList.Count > 0)
-								GenerateHostAccess(OBDELIXProjectLang.Chrome, piasList, mso2000, Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {178})), ref hostAccess, ref hostProject);
+								GenerateHostAccess(OBDELIXProjectLang.Chrome, piasList, mso2000, Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {178})), ref hostAccess, ref hostProject);
 
 							tString = tString.Replace("%SAFE_HOST_NAMESPACE%", hostProject);
 							tString = tString.Replace("%SAFE_HOST_ACCESS%", hostAccess);
@@ -2238,7 +2238,7 @@ namespace ObroVik.Wizard
 							if (prjType == OBDELIXNewProjectType.SmartTags)
 							{
 								projFileInterm = "SmartTagImpl.pas";
-								tString = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {161}));
+								tString = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator, new object[] {161}));
 								tString = tString.Replace("%SAFE_NAMESPACE_NAME%", newProjectName);
 								
 								tString = tString.Replace("%SAFE_GUID1%", NativeMethods.ToUpperOBDELIXString(Guid.NewGuid().ToString()));
@@ -2348,7 +2348,7 @@ namespace ObroVik.Wizard
 								if (!Directory.Exists(Path.Combine(newProjectLocation, inputName + "Setup")))
 									Directory.CreateDirectory(Path.Combine(newProjectLocation, inputName + "Setup"));
 								
-								templateGenerator2 = Activator.CreateInstance(type1);
+								templateGenerator2 = Activator.CreateInstance(templateGeneratorType);
 
 								bool isOBDELIXShim = true;
 								string template = string.Empty;
@@ -2370,12 +2370,12 @@ namespace ObroVik.Wizard
 										if (projectLanguage == OBDELIXProjectLang.Chrome)
 										{
 											if (oxygenePresent)
-												template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {176}));
+												template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {176}));
 											else
-												template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {180}));
+												template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {180}));
 										}
 										else
-											template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {176}));
+											template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {176}));
 
 										// Three install modes exist. With the loader, adxloader's
 										// DllRegister/DllUnregister entry points do the work. With
@@ -2406,12 +2406,12 @@ namespace ObroVik.Wizard
 										if (projectLanguage == OBDELIXProjectLang.Chrome)
 										{
 											if (oxygenePresent)
-												template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {177}));
+												template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {177}));
 											else
-												template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {180}));
+												template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {180}));
 										}
 										else
-											template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {177}));
+											template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {177}));
 
 										if (createLoader)
 										{
@@ -2430,12 +2430,12 @@ namespace ObroVik.Wizard
 										if (projectLanguage == OBDELIXProjectLang.Chrome)
 										{
 											if (oxygenePresent)
-												template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {177}));
+												template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {177}));
 											else
-												template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {180}));
+												template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {180}));
 										}
 										else
-											template = Convert.ToString(type1.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {177}));
+											template = Convert.ToString(templateGeneratorType.InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, templateGenerator2, new object[] {177}));
 
 										if (createLoader)
 										{

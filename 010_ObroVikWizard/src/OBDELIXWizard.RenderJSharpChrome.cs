@@ -706,13 +706,13 @@ namespace ObroVik.Wizard
 				{ 
 					// The value defaults to an empty string when missing. Directory.Exists returns
 					// false for an empty string, so a missing value counts as not installed.
-					string tp = (string)key.CurrentKey.GetValue("ProjectTemplatesDir", string.Empty);
-					if(Directory.Exists(tp))
+					string templatesDir = (string)key.CurrentKey.GetValue("ProjectTemplatesDir", string.Empty);
+					if(Directory.Exists(templatesDir))
 					{
 						return true;
 					}
-					tp = (string)key.CurrentKey.GetValue("ItemTemplatesDir", string.Empty);
-					if(Directory.Exists(tp))
+					templatesDir = (string)key.CurrentKey.GetValue("ItemTemplatesDir", string.Empty);
+					if(Directory.Exists(templatesDir))
 					{
 						return true;
 					}
@@ -733,8 +733,8 @@ namespace ObroVik.Wizard
 				{
 					if(key.CurrentKey != null) 
 					{ 
-						string tp = (string)key.CurrentKey.GetValue("ProjectTemplatesDir", string.Empty);
-						if(tp != string.Empty && Directory.Exists(tp)) { return true; }
+						string templatesDir = (string)key.CurrentKey.GetValue("ProjectTemplatesDir", string.Empty);
+						if(templatesDir != string.Empty && Directory.Exists(templatesDir)) { return true; }
 					}
 				}
 			}
