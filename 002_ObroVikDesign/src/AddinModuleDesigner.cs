@@ -1288,8 +1288,7 @@ namespace ObroVik.Design
 		private OBDELIXListViewItem GetConfiguration(OBDELIXListViewItem item, string id, string configName)
 		{
 			string path = string.Empty;
-			bool flag = Globals.IsHostInstalled(id, ref path);
-			if (!flag)
+			if (!Globals.IsHostInstalled(id, ref path))
 			{
 				item.SubItems[1].Text = "Not Installed";
 				return item;
@@ -1349,8 +1348,7 @@ namespace ObroVik.Design
 		private void SetConfiguration(OBDELIXListViewItem item, string id, string configName)
 		{
 			string path = string.Empty;
-			bool flag = Globals.IsHostInstalled(id, ref path);
-			if (!flag)
+			if (!Globals.IsHostInstalled(id, ref path))
 				return;
 
 			string strVersion = item.SubItems[1].Text;
@@ -2374,7 +2372,7 @@ namespace ObroVik.Design
 		/// </summary>
 		private string GetChromeOutputPath(string fullPath, string configuration)
 		{
-			bool flag = false;
+			bool inMatchingGroup = false;
 			XmlTextReader reader = null;
 			try
 			{
@@ -2392,17 +2390,17 @@ namespace ObroVik.Design
 						{
 							// Each new PropertyGroup resets the match, so an OutputPath is taken
 							// only from a group that matched.
-							flag = false;
+							inMatchingGroup = false;
 							if (reader.HasAttributes)
 							{
 								string str = reader.GetAttribute("Condition");
 								if (Globals.IndexOfOBDELIXString(str, configuration) > 0)
 								{
-									flag = true;
+									inMatchingGroup = true;
 								}
 							}
 						}
-						else if (flag && Globals.CompareOBDELIXStrings(reader.Name, "OutputPath") && (!reader.IsEmptyElement))
+						else if (inMatchingGroup && Globals.CompareOBDELIXStrings(reader.Name, "OutputPath") && (!reader.IsEmptyElement))
 						{
 							return reader.ReadElementString();
 						}

@@ -1185,7 +1185,7 @@ namespace ObroVik.MSO
 		        }
 				else if (this.beforeID > 0)
 				{
-					bool flag = true;
+					bool neighbourFound = true;
 					ICommandBar cmBar = null;
 					ICommandBarControl cmPresent = null;
 					ICommandBarControl cmBeforeId = null;
@@ -1203,9 +1203,9 @@ namespace ObroVik.MSO
 					}
 					catch
 					{
-						flag = false;
+						neighbourFound = false;
 					}
-					if((!flag) || (cmPresent.Id != this.beforeID))
+					if((!neighbourFound) || (cmPresent.Id != this.beforeID))
 					{
 						// FindControl searches for the target id. If it is not found, beforeInd
 						// stays 0 and the control is not moved.
@@ -1216,7 +1216,7 @@ namespace ObroVik.MSO
 				}
 				else if(this.afterID > 0)
 				{
-					bool flag = true;
+					bool neighbourFound = true;
 					ICommandBar cmBar = null;
 					ICommandBarControl cmPresent = null;
 					ICommandBarControl cmAfterId = null;
@@ -1233,9 +1233,9 @@ namespace ObroVik.MSO
 					}
 					catch
 					{
-						flag = false;
+						neighbourFound = false;
 					}
-					if((!flag) || (cmPresent.Id != this.afterID))
+					if((!neighbourFound) || (cmPresent.Id != this.afterID))
 					{
 						cmAfterId = cmBar.FindControl(System.Reflection.Missing.Value, this.afterID, System.Reflection.Missing.Value, System.Reflection.Missing.Value, false);
 						// Move inserts before the given index, so "after" means the target's index
