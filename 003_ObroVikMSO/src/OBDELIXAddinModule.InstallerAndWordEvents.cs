@@ -509,13 +509,13 @@ namespace ObroVik.MSO {
         if (!cancel) {
           try {
             if (document != null && Convert.ToBoolean(owner.HostApplication.GetType().InvokeMember("Visible", BindingFlags.GetProperty, null , owner.HostApplication, null))) {
-              docPath = (string) System.Convert.ToString(document.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, document, null));
+              docPath = System.Convert.ToString(document.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, document, null));
               foreach (OBDELIXAddinAdditionalModuleItem item in owner.Modules) {
                 if (item.Module is OBDELIXWordDocumentModule) {
                   module = item.Module as OBDELIXWordDocumentModule;
                   if (module.IsConnected) {
                     doc = module.DocumentObj;
-                    docName = (string) Convert.ToString(doc.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, doc, null));
+                    docName = Convert.ToString(doc.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, doc, null));
                     // Only the first connected module bound to the closing document is closed and
                     // disconnected.
                     if (Globals.CompareOBDELIXStrings(docName, docPath)) {
@@ -541,13 +541,13 @@ namespace ObroVik.MSO {
 
         try {
           if (document != null && Convert.ToBoolean(owner.HostApplication.GetType().InvokeMember("Visible", BindingFlags.GetProperty, null , owner.HostApplication, null))) {
-            docPath = (string) System.Convert.ToString(document.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, document, null));
+            docPath = System.Convert.ToString(document.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, document, null));
             foreach (OBDELIXAddinAdditionalModuleItem item in owner.Modules) {
               if (item.Module is OBDELIXWordDocumentModule) {
                 module = item.Module as OBDELIXWordDocumentModule;
                 if (module.IsConnected) {
                   doc = module.DocumentObj;
-                  docName = (string) Convert.ToString(doc.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, doc, null));
+                  docName = Convert.ToString(doc.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, doc, null));
                   if (Globals.CompareOBDELIXStrings(docName, docPath)) {
                     module.DoSync(syncEventType);
                     break;
@@ -577,7 +577,7 @@ namespace ObroVik.MSO {
 
         try {
           if (document != null && Convert.ToBoolean(owner.HostApplication.GetType().InvokeMember("Visible", BindingFlags.GetProperty, null , owner.HostApplication, null))) {
-            docPath = (string) Convert.ToString(document.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, document, null));
+            docPath = Convert.ToString(document.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, document, null));
             foreach (OBDELIXAddinAdditionalModuleItem item in owner.Modules) {
 
               if (item.Module is OBDELIXWordDocumentModule) {
@@ -611,7 +611,7 @@ namespace ObroVik.MSO {
                   // as is, so it is not connected twice.
                   if (atType == DocumentActivateType.atWindowActivate && module.IsConnected) {
                     doc = module.DocumentObj;
-                    string connectedName = (string) Convert.ToString(doc.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, doc, null));
+                    string connectedName = Convert.ToString(doc.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, doc, null));
                     if (Globals.CompareOBDELIXStrings(connectedName, docPath))
                       continue;
                   }
