@@ -14,14 +14,15 @@ using Xunit;
 
 namespace ObroVik.Tests
 {
-	// Jobs 11 to 14 as the stand-in designer host runs them on the example's design surfaces.
+	// The design-time runs (arguments 11 to 14) as the stand-in designer host runs them on the
+	// example's design surfaces.
 	public class DesignHostTests : IDisposable
 	{
 		public DesignHostTests() { Dialogs.Start(); }
 		public void Dispose() { Dialogs.Stop(); }
 
 		[Fact]
-		public void Job11_TheGridsDropDownEditorsSetTheValueTheConverterShows()
+		public void TheGridsDropDownEditorsSetTheValueTheConverterShows()
 		{
 			using (Document doc = Example.AddinModule())
 				foreach (var (name, property, checks, text) in new[] { ("AddinModule1", "LoadBehavior", new[] { "Connected", "LoadOnDemand" }, "Connected;LoadOnDemand"),
@@ -42,7 +43,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job12_EditorFormsAddTwoControlsRefuseOneUnderAButtonAndHandThemToTheComponent()
+		public void EditorFormsAddTwoControlsRefuseOneUnderAButtonAndHandThemToTheComponent()
 		{
 			using (Document doc = Example.AddinModule())
 				foreach (var (name, item, type) in new[] { ("commandBar1", "Button", typeof(OBDELIXCommandBarButton)), ("ribbonTab1", "Group", typeof(OBDELIXRibbonGroup)) })
@@ -58,7 +59,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job13_RootDesignerVerbsAddComponentsUntilComActivation()
+		public void RootDesignerVerbsAddComponentsUntilComActivation()
 		{
 			using (var doc = new Document("AddinModule1", typeof(OBDELIXAddinModule)))
 			{
@@ -82,7 +83,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job13_RegistrationRunnerWritesAndRemovesTheAddinKeysOfTheInstalledHosts()
+		public void RegistrationRunnerWritesAndRemovesTheAddinKeysOfTheInstalledHosts()
 		{
 			string addin = Path.Combine(Path.GetDirectoryName(typeof(Jobs).Assembly.Location), "ExampleAddin.dll");
 			const string key = @"Software\Microsoft\Office\Excel\Addins\ExampleAddin.AddinModule";
@@ -100,7 +101,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job14_FormsManagerItemsAddedInItsEditorAreSitedAndWrittenIntoTheCode()
+		public void FormsManagerItemsAddedInItsEditorAreSitedAndWrittenIntoTheCode()
 		{
 			using (Document doc = Example.AddinModule())
 			{
@@ -114,7 +115,7 @@ namespace ObroVik.Tests
 			}
 		}
 
-		// The rules the jobs rest on.
+		// The rules the design-time runs rest on.
 		[Fact]
 		public void FlagConvertersRoundTripAFlagSet()
 		{

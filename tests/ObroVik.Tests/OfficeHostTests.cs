@@ -11,7 +11,7 @@ using Xunit;
 
 namespace ObroVik.Tests
 {
-	/// <summary>The runtime's jobs 1 to 8, driven by the Office stand-in with the example add-ins.</summary>
+	/// <summary>The add-in runtime driven by the Office stand-in with the example add-ins.</summary>
 	public class OfficeHostTests : IDisposable
 	{
 		private readonly StringWriter log = new StringWriter();
@@ -35,7 +35,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job1_LifeCycleRaisesTheModuleEventsOnceInOrder()
+		public void LifeCycleRaisesTheModuleEventsOnceInOrder()
 		{
 			Session s = new Session(new Outlook("14.0"), log);
 			s.Connect(ext_ConnectMode.ext_cm_Startup);
@@ -52,7 +52,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job2_CommandBarAndControlsAreCreatedInTheHostAndAClickReachesTheAddin()
+		public void CommandBarAndControlsAreCreatedInTheHostAndAClickReachesTheAddin()
 		{
 			Session s = Start(new Excel("14.0"));
 			CommandBar bar = (CommandBar)s.App.CommandBars["Example Bar"];
@@ -64,7 +64,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job3_GetCustomUIBuildsTheRibbonAndItsCallbacksReachTheComponents()
+		public void GetCustomUIBuildsTheRibbonAndItsCallbacksReachTheComponents()
 		{
 			Session s = Start(new Excel("14.0"));
 			XmlDocument doc = s.LoadRibbon("Microsoft.Excel.Workbook");
@@ -76,7 +76,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job4_TaskPaneIsCreatedWithTheUserControlShownHiddenAndDocked()
+		public void TaskPaneIsCreatedWithTheUserControlShownHiddenAndDocked()
 		{
 			Session s = Start(new Excel("14.0"));
 			TaskPane pane = s.App.TaskPaneFactory.Panes.Single();
@@ -95,7 +95,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job5_HostEventsReachTheAppEventsComponents()
+		public void HostEventsReachTheAppEventsComponents()
 		{
 			Session excel = Start(new Excel("14.0"));
 			((Excel)excel.App).Workbooks.Open("Budget.xlsx");
@@ -117,7 +117,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job6_ExplorerCommandBarGoesOnEveryExplorerOfItsFolders()
+		public void ExplorerCommandBarGoesOnEveryExplorerOfItsFolders()
 		{
 			Session s = new Session(new Outlook("14.0"), log);
 			OBDELIXOlExplorerCommandBar bar = new OBDELIXOlExplorerCommandBar(s.Module.GetContainer());
@@ -133,7 +133,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job6_InspectorBarIsBuiltForTheFolderAndItsClickReachesTheAddin()
+		public void InspectorBarIsBuiltForTheFolderAndItsClickReachesTheAddin()
 		{
 			Session s = Start(new Outlook("14.0"));
 			Outlook app = (Outlook)s.App;
@@ -146,7 +146,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job6_OptionsAndInboxPropertiesGetTheAddinsPagesAndOkAppliesThem()
+		public void OptionsAndInboxPropertiesGetTheAddinsPagesAndOkAppliesThem()
 		{
 			Session s = Start(new Outlook("14.0"));
 			Outlook app = (Outlook)s.App;
@@ -161,7 +161,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job6_ShortcutManagerAddsItsGroupAndShortcutAndUnloadingRemovesThem()
+		public void ShortcutManagerAddsItsGroupAndShortcutAndUnloadingRemovesThem()
 		{
 			Session s = Start(new Outlook("14.0"));
 			Outlook app = (Outlook)s.App;
@@ -181,7 +181,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job4_ToolsForOfficePaneIsAddedToTheCollectionShownHiddenAndRemovedOnUnload()
+		public void ToolsForOfficePaneIsAddedToTheCollectionShownHiddenAndRemovedOnUnload()
 		{
 			Excel excel = new Excel("14.0");
 			CustomTaskPaneCollection panes = new CustomTaskPaneCollection(excel);
@@ -198,7 +198,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job7_AutomationAddinRegistersItsOpenEntryOnceAndUnregisters()
+		public void AutomationAddinRegistersItsOpenEntryOnceAndUnregisters()
 		{
 			Session.InstallExcel(true);
 			try
@@ -219,7 +219,7 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void Job8_FirstStartWritesTheHostsAddinKeyAndUninstallRemovesIt()
+		public void FirstStartWritesTheHostsAddinKeyAndUninstallRemovesIt()
 		{
 			Session.InstallExcel(true);
 			try
