@@ -32,15 +32,12 @@ namespace ObroVik.Design
         {
             int i;
             string name;
-            EnvDTE.ProjectItem obj = null;
-            EnvDTE.ProjectItems coll = null;
-
-            coll = rootObj;
+            EnvDTE.ProjectItem projectItem = null;
             // EnvDTE collections are 1-based, so the loop runs from 1 through Count inclusive.
-            for (i = 1; i <= coll.Count; i++)
+            for (i = 1; i <= rootObj.Count; i++)
             {
-                obj = coll.Item(i);
-                name = obj.Name;
+                projectItem = rootObj.Item(i);
+                name = projectItem.Name;
                 // Extensions are compared through the shared helper, so a file matches on either
                 // the document or the template extension.
                 if (Globals.CompareOBDELIXStrings(Path.GetExtension(name), templateExt) ||
@@ -49,7 +46,7 @@ namespace ObroVik.Design
                     listBox.Items.Add(Path.GetFileName(name));
                 }
                 else
-                    this.ProcessItems(obj.ProjectItems, listBox, documentExt, templateExt);
+                    this.ProcessItems(projectItem.ProjectItems, listBox, documentExt, templateExt);
             }
         }
 
@@ -124,24 +121,21 @@ namespace ObroVik.Design
         {
             int i;
             string name;
-            EnvDTE.ProjectItem obj = null;
-            EnvDTE.ProjectItems coll = null;
-
-            coll = rootObj;
+            EnvDTE.ProjectItem projectItem = null;
 
             // Remove shifts later items down, which is why the loop leaves immediately after
             // removing.
-            for (i = 1; i <= coll.Count; i++)
+            for (i = 1; i <= rootObj.Count; i++)
             {
-                obj = coll.Item(i);
-                name = obj.Name;
+                projectItem = rootObj.Item(i);
+                name = projectItem.Name;
                 if (Globals.CompareOBDELIXStrings(Path.GetFileName(name), itemName))
                 {
-                    obj.Remove();
+                    projectItem.Remove();
                     return;
                 }
                 
-                this.RemoveItem(obj.ProjectItems, itemName);
+                this.RemoveItem(projectItem.ProjectItems, itemName);
             }
         }
 
