@@ -404,7 +404,7 @@ namespace ObroVik.Design
                 // i takes single bits 1, 2, 4 … 512, one per host. Cleanup covers every installed
                 // host regardless of SupportedApps, so install also drops keys for hosts no longer
                 // selected. Uninstall relies on this loop alone to remove keys.
-                for (int i = 1; i <= 512; i *= 2)
+                for (int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaPublisher; i *= 2)
                 {
                     // Clear Other Installations :)
                     if (Globals.IsHostAppInstalled((OBDELIXOfficeHostApp)i))
@@ -471,7 +471,7 @@ namespace ObroVik.Design
                             null, addin, null));
                             // Install writes keys only for hosts that are both selected in the
                             // mask and installed.
-                            for (int i = 1; i <= 512; i = i * 2)
+                            for (int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaPublisher; i = i * 2)
                             {
                                 if (((wac & i) == i) &&
                                     Globals.IsHostAppInstalled((OBDELIXOfficeHostApp)i))

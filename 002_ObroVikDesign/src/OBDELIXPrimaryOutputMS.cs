@@ -256,7 +256,7 @@ namespace ObroVik.Design
 				}
 				// Walks the ten single-bit host flags 1, 2, 4 up to 512. Removal covers every
 				// installed host, not only the supported ones.
-				for (int i = 1; i <= 512; i *= 2)
+				for (int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaPublisher; i *= 2)
 				{
 					if (Globals.IsHostAppInstalled((OBDELIXOfficeHostApp) i))
 					{
@@ -308,7 +308,7 @@ namespace ObroVik.Design
 					case (int) OBDELIXMode.Register:
 						string description = Convert.ToString(addin.GetType().InvokeMember("Description", BindingFlags.GetProperty, null, addin, null));
 						int loadBehavior = Convert.ToInt32(addin.GetType().InvokeMember("LoadBehavior", BindingFlags.GetProperty, null, addin, null));
-						for (int i = 1; i <= 512; i *= 2)
+						for (int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaPublisher; i *= 2)
 						{
 							// Example: SupportedApps 5 writes keys for hosts 1 and 4, if
 							// installed.

@@ -405,7 +405,7 @@ namespace ObroVik.Design
 					// existing key for every installed host, not only the supported ones, so hosts
 					// removed from SupportedApps lose their old entries. It runs for both register
 					// and unregister.
-					for (int i = 1; i <= 512; i = i * 2)
+					for (int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaPublisher; i = i * 2)
 					{
 						if (Globals.IsHostAppInstalled((OBDELIXOfficeHostApp)i))
 						{
@@ -468,7 +468,7 @@ namespace ObroVik.Design
 						{
 							string description = Convert.ToString(addin.GetType().InvokeMember("Description", BindingFlags.GetProperty, null, addin, null));
 							int loadBehavior = Convert.ToInt32(addin.GetType().InvokeMember("LoadBehavior", BindingFlags.GetProperty, null, addin, null));
-							for (int i = 1; i <= 512; i = i * 2)
+							for (int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaPublisher; i = i * 2)
 							{
 								if (((supportedApps & i) == i) && Globals.IsHostAppInstalled((OBDELIXOfficeHostApp)i))
 								{

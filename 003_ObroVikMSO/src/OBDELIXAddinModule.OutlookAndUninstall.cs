@@ -505,7 +505,7 @@ namespace ObroVik.MSO {
 
 		    // Walks the single-bit host flags 1, 2, 4 … 1024 (eleven values); a host is processed
 		    // only when its bit is set in SupportedApps and the host is installed.
-		    for (int i = 1; i <= 1024; i *= 2) {
+		    for (int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaInfoPath; i *= 2) {
 		        if ((SupportedApps & (OBDELIXOfficeHostApp)i) == (OBDELIXOfficeHostApp)i && Globals.IsHostAppInstalled((OBDELIXOfficeHostApp)i)) {
 					if (pID != string.Empty) {
 						try {

@@ -405,7 +405,7 @@ namespace ObroVik.Wizard {
                 // Goes through every single-host flag, 1, 2, 4 … 1024. Every installed host is
                 // cleaned, not only those in SupportedApps, so a host dropped from SupportedApps
                 // loses its stale key.
-                for (int i = 1; i <= 1024; i *= 2) {
+                for (int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaInfoPath; i *= 2) {
                     if (this.IsHostAppInstalled((OBDELIXOfficeHostApp)i)) {
                         try {
                             using (OBDELIXRegistry regKey = OBDELIXRegistry.CurrentUser.OpenKey(this.GetRegKey((OBDELIXOfficeHostApp)i, progID), false)) {
@@ -631,7 +631,7 @@ namespace ObroVik.Wizard {
                         
                         // Writes add-in keys only for hosts that are both set in the SupportedApps
                         // bitmask and installed. For example, a mask of 3 means Excel and Word.
-                        for (int i = 1; i <= 1024; i *= 2) {
+                        for (int i = 1; i <= (int)OBDELIXOfficeHostApp.ohaInfoPath; i *= 2) {
                             if ((supportedApps & i) == i) {
                                 if (this.IsHostAppInstalled((OBDELIXOfficeHostApp)i)) {
                                     #region HKEY_CURRENT_USER
