@@ -1042,10 +1042,8 @@ public class ADXRTDServerModuleDesigner : System.Windows.Forms.Design.ComponentD
 			{
 				object mainWindow = this.dteObj.GetType().InvokeMember("MainWindow", BindingFlags.GetProperty, null, this.dteObj, null);
 				int hwnd = Convert.ToInt32(mainWindow.GetType().InvokeMember("HWnd", BindingFlags.GetProperty, null, mainWindow, null));
-				object objSolution = this.dteObj.GetType().InvokeMember("Solution", BindingFlags.GetProperty, null, this.dteObj, null);
-				object objBuild = objSolution.GetType().InvokeMember("SolutionBuild", BindingFlags.GetProperty, null, objSolution, null);
-				if (mode == OBDELIXMode.Register && Convert.ToInt32(objBuild.GetType().InvokeMember("LastBuildInfo", BindingFlags.GetProperty, null, objBuild, null)) != 0)
-					throw new System.ApplicationException("Error: The project build failed.");
+				if (mode == OBDELIXMode.Register)
+					RegistrationRunnerMSO.CheckLastBuild(this.dteObj);
 				string destClass = String.Empty;
 				string publicToken = String.Empty;
 				string primaryOutputFileName = Path.GetFileNameWithoutExtension(primaryOutput);

@@ -2099,10 +2099,8 @@ namespace ObroVik.Design
 					null,
 					windowObj,
 					null));
-				object objSolution = this.dteObj.GetType().InvokeMember("Solution", BindingFlags.GetProperty, null, this.dteObj, null);
-				object objBuild = objSolution.GetType().InvokeMember("SolutionBuild", BindingFlags.GetProperty, null, objSolution, null);
-				if (this.mode == OBDELIXMode.Register && Convert.ToInt32(objBuild.GetType().InvokeMember("LastBuildInfo", BindingFlags.GetProperty, null, objBuild, null)) != 0)
-					throw new System.ApplicationException("Error: The project build failed.");
+				if (this.mode == OBDELIXMode.Register)
+					RegistrationRunnerMSO.CheckLastBuild(this.dteObj);
 
 				string pk = string.Empty;
 				string xllClass = string.Empty;

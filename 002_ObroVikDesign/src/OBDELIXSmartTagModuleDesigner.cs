@@ -1008,10 +1008,8 @@ namespace ObroVik.Design
 				{
 					object objMainWindow = this.dteObj.GetType().InvokeMember("MainWindow", BindingFlags.GetProperty, null, this.dteObj, null);					
 					int hwnd = Convert.ToInt32(objMainWindow.GetType().InvokeMember("HWnd", BindingFlags.GetProperty, null, objMainWindow, null));
-					object objSolution = this.dteObj.GetType().InvokeMember("Solution", BindingFlags.GetProperty, null, this.dteObj, null);
-					object objBuild = objSolution.GetType().InvokeMember("SolutionBuild", BindingFlags.GetProperty, null, objSolution, null);
-					if (mode == OBDELIXMode.Register && Convert.ToInt32(objBuild.GetType().InvokeMember("LastBuildInfo", BindingFlags.GetProperty, null, objBuild, null)) != 0)
-						throw new System.ApplicationException("Error: The project build failed.");
+					if (mode == OBDELIXMode.Register)
+						RegistrationRunnerMSO.CheckLastBuild(this.dteObj);
 
 					string afterXllClass = string.Empty;
 					string afterPublicToken = string.Empty;

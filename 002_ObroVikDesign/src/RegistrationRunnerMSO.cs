@@ -60,6 +60,18 @@ namespace ObroVik.Design
 			}
 		}
 
+		/// <summary>
+		/// Throws when Visual Studio's last solution build failed, so the assembly left from an
+		/// earlier build is not registered.
+		/// </summary>
+		public static void CheckLastBuild(object dte)
+		{
+			object solution = dte.GetType().InvokeMember("Solution", BindingFlags.GetProperty, null, dte, null);
+			object build = solution.GetType().InvokeMember("SolutionBuild", BindingFlags.GetProperty, null, solution, null);
+			if (Convert.ToInt32(build.GetType().InvokeMember("LastBuildInfo", BindingFlags.GetProperty, null, build, null)) != 0)
+				throw new System.ApplicationException("Error: The project build failed.");
+		}
+
 		public static void GetPublicToken(string assemblyfile, int handle, bool searchForXll, ref string publicToken, ref string xllClass)
 		{
 			Evidence evidence = null;

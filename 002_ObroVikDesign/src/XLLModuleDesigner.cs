@@ -1183,10 +1183,8 @@ public class XLLModuleDesigner : ComponentDocumentDesigner
 			{
 				object mainWndObj = this.DTEObj.GetType().InvokeMember("MainWindow", System.Reflection.BindingFlags.GetProperty, null, DTEObj, null);
 				int mainwindowHandle = Convert.ToInt32(mainWndObj.GetType().InvokeMember("HWnd", System.Reflection.BindingFlags.GetProperty, null, mainWndObj, null));
-				object objSolution = DTEObj.GetType().InvokeMember("Solution", System.Reflection.BindingFlags.GetProperty, null, DTEObj, null);
-				object objBuild = objSolution.GetType().InvokeMember("SolutionBuild", System.Reflection.BindingFlags.GetProperty, null, objSolution, null);
-				if (mode == OBDELIXMode.Register && Convert.ToInt32(objBuild.GetType().InvokeMember("LastBuildInfo", System.Reflection.BindingFlags.GetProperty, null, objBuild, null)) != 0)
-					throw new System.ApplicationException("Error: The project build failed.");
+				if (mode == OBDELIXMode.Register)
+					RegistrationRunnerMSO.CheckLastBuild(DTEObj);
 				string xllClass = string.Empty;
 				string publicToken = string.Empty;
 				string assemblyName = Path.GetFileNameWithoutExtension(primaryOutput);
