@@ -217,12 +217,7 @@ namespace ObroVik.SmartTag
 				if (module != null)
 				{
 					smartTags.Clear();
-					if (System.Threading.Interlocked.Decrement(ref OBDELIXSmartTagGlobal.ModuleRefCount) == 0)
-					{
-						if (OBDELIXSmartTagGlobal.SmartTagModule == module)
-							OBDELIXSmartTagGlobal.SmartTagModule = null;
-						module.Dispose();
-					}
+					OBDELIXSmartTagGlobal.ReleaseModule(module);
 				}
 			}
 			System.GC.SuppressFinalize(this);

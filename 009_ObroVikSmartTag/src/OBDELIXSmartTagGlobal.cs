@@ -18,5 +18,18 @@ namespace ObroVik.SmartTag
 			public static int ModuleRefCount = 0;
 
 			#endregion Public Fields 
+
+			/// <summary>
+			/// Drops one hold on the module; the last one clears SmartTagModule and disposes it.
+			/// </summary>
+			public static void ReleaseModule(OBDELIXSmartTagModule module)
+			{
+				if (System.Threading.Interlocked.Decrement(ref ModuleRefCount) == 0)
+				{
+					if (SmartTagModule == module)
+						SmartTagModule = null;
+					module.Dispose();
+				}
+			}
 	}
 }

@@ -266,12 +266,7 @@ namespace ObroVik.SmartTag
 						this.module.DoError(this, OBDELIXExternalException.Wrap(err));
 					}
 					this.smartTags.Clear();
-					if (System.Threading.Interlocked.Decrement(ref OBDELIXSmartTagGlobal.ModuleRefCount) == 0)
-					{
-						if (OBDELIXSmartTagGlobal.SmartTagModule == this.module)
-							OBDELIXSmartTagGlobal.SmartTagModule = null;
-						this.module.Dispose();
-					}
+					OBDELIXSmartTagGlobal.ReleaseModule(this.module);
 				}
 			}
 			GC.SuppressFinalize(this);
