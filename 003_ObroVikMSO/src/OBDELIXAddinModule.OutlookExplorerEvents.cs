@@ -333,10 +333,7 @@ namespace ObroVik.MSO
 				int hostMajor;
 				// Host versions with a major version of 10 or later get the sink with
 				// int-returning handlers. Every other version gets the plain event interface.
-				if ((Globals.IndexOfOBDELIXString(module.HostVersion, "12.") == 0) || 
-					(Globals.IndexOfOBDELIXString(module.HostVersion, "11.") == 0) ||
-					(Globals.IndexOfOBDELIXString(module.HostVersion, "10.") == 0) ||
-					(module.HostVersion != null && int.TryParse(module.HostVersion.Split('.')[0], out hostMajor) && hostMajor >= 10))
+				if (module.HostVersion != null && int.TryParse(module.HostVersion.Split('.')[0], out hostMajor) && hostMajor >= 10)
 					itemToAdd = new OlExplorerEvents_10_SinkHelper(module);
 				else
 					itemToAdd = new OlExplorerEvents_SinkHelper(module);

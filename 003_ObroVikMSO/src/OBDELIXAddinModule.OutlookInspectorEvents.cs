@@ -133,10 +133,7 @@ namespace ObroVik.MSO
               int hostMajor;
               // Host versions with a major version of 10 or later get the handler that sinks the
               // extended inspector event interface; every other version gets the basic one.
-              if (Globals.IndexOfOBDELIXString(module.HostVersion, "12.") == 0 ||
-                Globals.IndexOfOBDELIXString(module.HostVersion, "11.") == 0 ||
-                Globals.IndexOfOBDELIXString(module.HostVersion, "10.") == 0 ||
-                (module.HostVersion != null && int.TryParse(module.HostVersion.Split('.')[0], out hostMajor) && hostMajor >= 10))
+              if (module.HostVersion != null && int.TryParse(module.HostVersion.Split('.')[0], out hostMajor) && hostMajor >= 10)
               {
                 oInspectorEventHandler = new OlInspectorEvents_10_SinkHelper(module, itemClass);
               }
