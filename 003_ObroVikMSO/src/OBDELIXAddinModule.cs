@@ -509,13 +509,21 @@ namespace ObroVik.MSO
 					this.FinalizeComponent();
 				}
 			}
-			else if (this.hostWndHook != 0)
+			else
 			{
 				// The finalizer still removes the host window hook, which points at this module.
+				this.RemoveHostHook();
+			}
+			base.Dispose( disposing );
+		}
+
+		private void RemoveHostHook()
+		{
+			if (this.hostWndHook != 0)
+			{
 				Win32.UnhookWindowsHookEx(this.hostWndHook);
 				this.hostWndHook = 0;
 			}
-			base.Dispose( disposing );
 		}
 		#endregion
 
@@ -562,11 +570,7 @@ namespace ObroVik.MSO
 			{
 				// The host window hook is removed first and the handle reset to zero, so no hook
 				// callback reaches this module while the objects it uses are being torn down.
-				if (this.hostWndHook != 0)
-				{
-					Win32.UnhookWindowsHookEx(this.hostWndHook);
-					this.hostWndHook = 0;
-				}
+				this.RemoveHostHook();
 
 				if (this.nativeWindow != null)
 					this.nativeWindow.Dispose();
