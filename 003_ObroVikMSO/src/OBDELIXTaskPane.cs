@@ -216,8 +216,8 @@ namespace ObroVik.MSO
 				}
 				set
 				{
-					// When an outer caller already holds the lock, the new value is dropped, not
-					// applied; the outer caller sets panes itself.
+					// When an outer caller already holds the lock, the value is applied under that
+					// lock, without taking or clearing it here.
 					if (!parent.AsCTP.LockUpdates)
 					{
 						parent.AsCTP.LockUpdates = true;
@@ -230,6 +230,8 @@ namespace ObroVik.MSO
 							parent.AsCTP.LockUpdates = false;
 						}
 					}
+					else
+						pane.DockPosition = value;
 				}
 			}
 			/// <summary>

@@ -89,6 +89,8 @@ namespace ObroVik.Tests
 			instance.DockPosition = ADXCTPDockPosition.ctpDockPositionLeft;
 			Assert.True(pane.Visible);
 			Assert.Equal(ADXCTPDockPosition.ctpDockPositionLeft, pane.DockPosition);
+			s.Module.Pane.DockPosition = ADXCTPDockPosition.ctpDockPositionBottom;
+			Assert.Equal(ADXCTPDockPosition.ctpDockPositionBottom, pane.DockPosition);
 			pane.Visible = false;
 			Assert.False(instance.Visible);
 			Assert.EndsWith("task pane visible state changed to False" + Environment.NewLine, log.ToString());
