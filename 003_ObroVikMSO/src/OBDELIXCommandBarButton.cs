@@ -666,8 +666,8 @@ namespace ObroVik.MSO
 								Win32.OpenClipboard(0);
 								Win32.EmptyClipboard();
 								// Clipboard format 2 is a bitmap handle. Once SetClipboardData
-								// succeeds, the clipboard owns hBmpOld.
-								Win32.SetClipboardData(2u, hBmpOld);
+								// succeeds, the clipboard owns hBmpOld, and it is not deleted here.
+								bool clipboardOwnsBitmap = Win32.SetClipboardData(2u, hBmpOld) != IntPtr.Zero;
 								Win32.CloseClipboard();
 								iWindow = IntPtr.Zero;
 
@@ -679,7 +679,8 @@ namespace ObroVik.MSO
 
 								Win32.ReleaseDC(IntPtr.Zero, hdc);
 
-								Win32.DeleteObject(hBmpOld);
+								if (!clipboardOwnsBitmap)
+									Win32.DeleteObject(hBmpOld);
 								Win32.DeleteObject(hbmp);
 
 
