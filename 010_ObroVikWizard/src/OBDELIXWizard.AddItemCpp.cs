@@ -457,50 +457,50 @@ namespace ObroVik.Wizard
 					catch
 					{
 					}
-					if (assemblyName != String.Empty)
+				}
+				if (assemblyName != String.Empty)
+				{
+					if (File.Exists(Path.Combine(loaderPath, "adxloader.dll")))
 					{
-						if (File.Exists(Path.Combine(loaderPath, "adxloader.dll")))
+						try
 						{
-							try
+							string fullNameTo = Path.Combine(loaderPath, "adxloader." + assemblyName + ".dll");
+							for (int i = 1; i <= projectItems.Count; i++)
 							{
-								string fullNameTo = Path.Combine(loaderPath, "adxloader." + assemblyName + ".dll");
-								for (int i = 1; i <= projectItems.Count; i++)
+								if (NativeMethods.CompareOBDELIXStrings(projectItems.Item(i).Name, "Loader"))
 								{
-									if (NativeMethods.CompareOBDELIXStrings(projectItems.Item(i).Name, "Loader"))
+									ProjectItem prIt = projectItems.Item(i);
+									if (prIt.ProjectItems.Count > 0)
 									{
-										ProjectItem prIt = projectItems.Item(i);
-										if (prIt.ProjectItems.Count > 0)
+										for (int j = 1; j <= prIt.ProjectItems.Count; j++)
 										{
-											for (int j = 1; j <= prIt.ProjectItems.Count; j++)
+											if (NativeMethods.CompareOBDELIXStrings(prIt.ProjectItems.Item(j).Name, "adxloader.dll"))
 											{
-												if (NativeMethods.CompareOBDELIXStrings(prIt.ProjectItems.Item(j).Name, "adxloader.dll"))
-												{
-													prIt.ProjectItems.Item(j).Remove();
-													break;
-												}
+												prIt.ProjectItems.Item(j).Remove();
+												break;
 											}
 										}
-										break;
 									}
+									break;
 								}
-								File.Move(Path.Combine(loaderPath, "adxloader.dll"), fullNameTo);
-								ModifySetupProject(projectName, projectItems.ContainingProject, "adxloader." + assemblyName + ".dll");
 							}
-							catch 
-							{
-							}
+							File.Move(Path.Combine(loaderPath, "adxloader.dll"), fullNameTo);
+							ModifySetupProject(projectName, projectItems.ContainingProject, "adxloader." + assemblyName + ".dll");
 						}
-
-						wizardResult wr = AddVCProjectItem(
-							RenderTemplateCpp(0, 190, "WIZARD_NAME = XLLMODULEWIZ", newItemName, newItemLocation, projectName, false, sdkRoot, AXVersion),
-							RenderImplTemplateCpp(0, 192, "WIZARD_NAME = XLLMODULEWIZ", newItemName, newItemLocation, projectName, false, sdkRoot, AXVersion),
-							projectItems, AXVersion, true);
-						if (wr == wizardResult.wizardResultSuccess)
+						catch 
 						{
-							SetXllClassNameInManifest(Path.Combine(loaderPath, "adxloader.dll.manifest"), Path.GetFileNameWithoutExtension(newItemName));
 						}
-						return wr;
 					}
+
+					wizardResult wr = AddVCProjectItem(
+						RenderTemplateCpp(0, 190, "WIZARD_NAME = XLLMODULEWIZ", newItemName, newItemLocation, projectName, false, sdkRoot, AXVersion),
+						RenderImplTemplateCpp(0, 192, "WIZARD_NAME = XLLMODULEWIZ", newItemName, newItemLocation, projectName, false, sdkRoot, AXVersion),
+						projectItems, AXVersion, true);
+					if (wr == wizardResult.wizardResultSuccess)
+					{
+						SetXllClassNameInManifest(Path.Combine(loaderPath, "adxloader.dll.manifest"), Path.GetFileNameWithoutExtension(newItemName));
+					}
+					return wr;
 				}
 			}
 			return wizardResult.wizardResultFailure;

@@ -1,6 +1,6 @@
 // Stand-in for the Visual Studio automation model the wizards read: the DTE (and the registry keys
 // of the languages installed with it), its main window, the solution and its projects, project
-// items and references (see StandIn.cs for how they are played).
+// items, references and active build configuration (see StandIn.cs for how they are played).
 using System;
 using System.Collections;
 using System.IO;
@@ -91,6 +91,7 @@ namespace WizardHost
 		public string Kind = "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}";
 		public Items ProjectItems;
 		public VsProject Object;
+		public ConfigurationManager ConfigurationManager = new ConfigurationManager();
 		public Project(string name, string directory, params string[] references)
 		{
 			Name = name;
@@ -115,6 +116,25 @@ namespace WizardHost
 			File.WriteAllText(setup, "\"DeployProject\"\r\n{\r\n\"SourcePath\" = \"8:Loader\\\\adxloader.dll\"\r\n\"SourcePath\" = \"8:Loader\\\\adxloader.dll.manifest\"\r\n}\r\n");
 			solution.AddFromFile(setup, false);
 		}
+	}
+
+	[Plays(typeof(EnvDTE.ConfigurationManager))]
+	public class ConfigurationManager
+	{
+		public Configuration ActiveConfiguration = new Configuration();
+	}
+
+	/// <summary>The active build configuration; its Object holds the C++ compiler's settings, read by name.</summary>
+	[Plays(typeof(EnvDTE.Configuration))]
+	public class Configuration
+	{
+		public VcConfiguration Object = new VcConfiguration();
+	}
+
+	public class VcConfiguration
+	{
+		/// <summary>Compiled with /clr, as an add-in's C++ project is (0 would be native code).</summary>
+		public int ManagedExtensions { get; set; } = 1;
 	}
 
 	[Plays(typeof(EnvDTE.ProjectItem))]

@@ -103,6 +103,18 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
+		public void AnXllItemOfACppProjectRenamesTheLoaderAlsoWhereTheWizardAddsNoReferences()
+		{
+			Dte dte = new Dte(IntPtr.Zero) { RegistryRoot = @"Software\Microsoft\VisualStudio\11.0" };
+			WizardHost.Project addin = new WizardHost.Project("MyAddin1", TempFolder(), "ObroVik.MSO.2005") { Kind = "{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}" };
+			dte.Solution.Projects.List.Add(addin);
+			addin.AddLoader(dte.Solution);
+			Run(new OBDELIXWizard(), dte, AddItem(addin, "MyAddin1", "MyXll.h"), new object[] { "WIZARD_NAME = XLLMODULEWIZ", "WIZARD_UI = FALSE" }, DialogResult.OK);
+			Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(addin.FullName), "Loader", "adxloader.MyAddin1.dll")));
+			Assert.Single(addin.Object.References.List);
+		}
+
+		[Fact]
 		public void OutlookFolderFormWizardAddsItsReferenceToObroVikProjectsOnlyAndStopsAtTheTemplateGenerator()
 		{
 			Dte dte = new Dte(IntPtr.Zero);
