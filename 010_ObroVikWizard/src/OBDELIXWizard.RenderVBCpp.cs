@@ -562,12 +562,13 @@ namespace ObroVik.Wizard
                                     arTemplate[i] = arTemplate[i].Replace("SmartTagModule.", tmpFileName + ".");
                                     arTemplate[i] = arTemplate[i].Replace("SmartTagImpl.", tmpFileName + "Impl.");
                                 }
-                                // Scope-qualified names drop "Impl". For example, "MyTagImpl"
-                                // gives "::MyTag".
+                                // Scope-qualified names drop "Impl", except the constructor,
+                                // which keeps the class name. For example, "MyTagImpl" gives
+                                // "::MyTag" and "::MyTagImpl()".
+                                arTemplate[i] = arTemplate[i].Replace("::SmartTagModule()", "::" + tmpFileName + "()");
                                 arTemplate[i] = arTemplate[i].Replace("::SmartTagModule",
                                     "::" + tmpFileName.Replace("Impl", ""));
                                 arTemplate[i] = arTemplate[i].Replace("%SAFE_USE_SHIM%", "false");
-                                arTemplate[i] = arTemplate[i].Replace("::SmartTagModule()", "::" + tmpFileName + "()");
                                 // This uses projectName. It is the same value as dllName, which
                                 // the header path uses for this placeholder.
                                 arTemplate[i] = arTemplate[i].Replace("%SAFE_NAMESPACE_NAME_TOLOWER%", projectName.ToLower(CultureInfo.InvariantCulture));
