@@ -86,7 +86,7 @@ namespace Microsoft.Office.Interop.InfoPath {
         }
         
         [System.Runtime.InteropServices.DispIdAttribute(10)]
-        ADODB.Errors Errors {
+        ErrorsCollection Errors {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
             [System.Runtime.InteropServices.DispIdAttribute(10)]
             [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)]

@@ -83,7 +83,7 @@ namespace Microsoft.Office.Interop.InfoPath
 		}
 
 		[DispId(10)]
-		new ADODB.Errors Errors
+		new ErrorsCollection Errors
 		{
 			[DispId(10)]
 			[return: MarshalAs(UnmanagedType.Interface)]

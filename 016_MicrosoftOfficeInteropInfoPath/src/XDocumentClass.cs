@@ -172,10 +172,10 @@ namespace Microsoft.Office.Interop.InfoPath {
         }
 
         /// <summary>
-        /// Errors is typed as the ADODB Errors collection, so an ADO interop assembly has to be
-        /// referenced even by code that never touches ADO otherwise.
+        /// Errors is the form's own errors collection, as the host returns it; it is not the ADO
+        /// one.
         /// </summary>
-        extern ADODB.Errors _XDocument3.Errors {
+        extern ErrorsCollection _XDocument3.Errors {
             [MethodImpl(MethodImplOptions.InternalCall)]
             [return: MarshalAs(UnmanagedType.Interface)]
             get;
@@ -366,7 +366,7 @@ namespace Microsoft.Office.Interop.InfoPath {
             get;
         }
 
-        extern ADODB.Errors _XDocument.Errors {
+        extern ErrorsCollection _XDocument.Errors {
             [MethodImpl(MethodImplOptions.InternalCall)]
             [return: MarshalAs(UnmanagedType.Interface)]
             get;
