@@ -134,7 +134,7 @@ namespace WizardHost
 	public class VcConfiguration
 	{
 		/// <summary>Compiled with /clr, as an add-in's C++ project is (0 would be native code).</summary>
-		public int ManagedExtensions { get; set; } = 1;
+		public int ManagedExtensions { get; } = 1;
 	}
 
 	[Plays(typeof(EnvDTE.ProjectItem))]
